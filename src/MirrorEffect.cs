@@ -54,7 +54,7 @@ public class MirrorEffect : MonoBehaviour
 	/// <summary>
 	/// 回收资源.
 	/// </summary>
-	void OnDestory()
+	void OnDestroy()
 	{
 		// Releases the GPU memory of the render texture and clears it as the active target.
 		screenRT.Release();

@@ -1,0 +1,4 @@
+// Stand-in for DOTween (DG.Tweening): the game only names the namespace in a using and calls none of its members, so the namespace is all there is.
+namespace DG.Tweening
+{
+}

@@ -1,0 +1,63 @@
+// Test hooks of the PSDK stand-in (no TabTale counterpart): which ads and locations are ready, the reward, the resume event.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TabTale.Plugins.PSDK
+{
+	public static class PsdkStandIn
+	{
+		internal static bool sRewardedAdReady;
+		internal static bool sRewardedAdPlaying;
+		internal static bool sRewardedAdResult = true;
+		internal static readonly HashSet<string> sReadyLocations = new HashSet<string>();
+
+		public static void SetRewardedAdReady(bool ready)
+		{
+			if (sRewardedAdReady == ready) return;
+			sRewardedAdReady = ready;
+			PsdkSingleton<PsdkEventSystem>.Instance.RaiseRewardedAdReady(ready);
+		}
+		public static void SetRewardedAdResult(bool shouldReward) { sRewardedAdResult = shouldReward; }
+		public static void SetLocationReady(string location, bool ready)
+		{
+			if (ready ? !sReadyLocations.Add(location) : !sReadyLocations.Remove(location)) return;
+			if (ready) PsdkSingleton<PsdkEventSystem>.Instance.RaiseLocationLoaded(location);
+			else PsdkSingleton<PsdkEventSystem>.Instance.RaiseLocationFailed(location, "not ready");
+		}
+		public static void RaiseResume(AppLifeCycleResumeState state) { PsdkSingleton<PsdkEventSystem>.Instance.RaiseResume(state); }
+		public static void Reset()
+		{
+			sRewardedAdReady = false;
+			sRewardedAdPlaying = false;
+			sRewardedAdResult = true;
+			sReadyLocations.Clear();
+			sPending.Clear();
+		}
+
+		// An ad closes on the frame after it was shown, as the SDK answers after the game's own call returns.
+		static readonly List<Action> sPending = new List<Action>();
+		static PsdkStandInRunner sRunner;
+		internal static void NextFrame(Action action)
+		{
+			sPending.Add(action);
+			if (sRunner == null)
+			{
+				var go = new GameObject("PSDK");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				sRunner = go.AddComponent<PsdkStandInRunner>();
+			}
+		}
+		internal static void RunPending()
+		{
+			var due = sPending.ToArray();
+			sPending.Clear();
+			foreach (var a in due) a();
+		}
+	}
+
+	class PsdkStandInRunner : MonoBehaviour
+	{
+		void Update() { PsdkStandIn.RunPending(); }
+	}
+}
