@@ -216,7 +216,7 @@ public class CoverSceneSelectBestCoverUI : MonoBehaviour
 
 		yield return new WaitForSeconds(0.8f);
 		// 播放粒子效果
-		GameObject go = RenreRia.GlobalCommon.CocoGlobalDefs.AddChild(curselectItem.gameObject, SelectParticle);
+		GameObject go = RenreRia.GlobalCommon.TallenorGlobalDefs.AddChild(curselectItem.gameObject, SelectParticle);
 		go.GetComponent<ParticleSystem>().Play();
 		// 展现下载和确定按钮
 		iTween.ScaleTo(downLoad,Vector3.one,0.2f);
@@ -232,7 +232,7 @@ public class CoverSceneSelectBestCoverUI : MonoBehaviour
 		var parameters =  new Dictionary<string, object>();
         parameters.Add("Game_Duration", GameData.SharedData.GameDuration);
         parameters.Add("Session_Number", GameData.SharedData.SessionNumber);
-        CocoAdRewardController.SharedController.ActivitiesNumberCount(Flurry_completed, parameters);
+        TallenorAdRewardController.SharedController.ActivitiesNumberCount(Flurry_completed, parameters);
 
 		// Hidden before saving so the save cannot be triggered twice.
 		downLoad.SetActive(false);

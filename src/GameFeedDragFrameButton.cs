@@ -72,7 +72,7 @@ public class GameFeedDragFrameButton: GameUIDragButton {
                         // At zero, the free badge appears only if a rewarded video is ready now;
                         // otherwise the lock shows. The choice is not revisited until the count is
                         // set again.
-                        if(CocoAdRewardController.SharedController.IsRvAdsReady()) {
+                        if(TallenorAdRewardController.SharedController.IsRvAdsReady()) {
                             IsGetFreeShowing = true;
 
 							// Flurry埋点：Rewarded Videos Available Impression
@@ -80,7 +80,7 @@ public class GameFeedDragFrameButton: GameUIDragButton {
 							// Tracked on every set that shows the free badge, so repeated sets
 							// with zero count log repeated impressions.
 							parameters.Add("Video_Available_Impression", GameData.SharedData.getFlurrySceneName(GameMainController.SharedController.CurrentSceneId) + "_" + gameObject.name);
-							CocoAdRewardController.SharedController.ActivitiesNumberCount("Rewarded_Videos", parameters);
+							TallenorAdRewardController.SharedController.ActivitiesNumberCount("Rewarded_Videos", parameters);
 
                             if(GetfreeSprite != null) {
                                 GetfreeSprite.gameObject.SetActive(true);

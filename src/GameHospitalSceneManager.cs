@@ -38,17 +38,17 @@ public class GameHospitalSceneManager : GameSceneManagerBase
 
     private Transform mCharacterParentTrans = null;             //角色容器父节点
     private Transform mSceneRotTrans = null;                    //场景的父节点
-    private CocoSceneObjectShadow mCharacterShadow = null;      //角色阴影对象
+    private TallenorSceneObjectShadow mCharacterShadow = null;      //角色阴影对象
     private GameAnimPlayerController mCharacterAnimationController = null;      //角色动画播放
-    private CocoRoleIdleAnimationPlayer mCharacterAnimationPlayer = null;      //角色动画播放
+    private TallenorRoleIdleAnimationPlayer mCharacterAnimationPlayer = null;      //角色动画播放
 
-    private CocoDressController mDressController = null;         //换装数据
+    private TallenorDressController mDressController = null;         //换装数据
     #region
 
     /// <summary>
     ///背景移动角色播放动画
     /// </summary>
-    private CocoAnimationFlowRole[] mAnimFlowRoles;
+    private TallenorAnimationFlowRole[] mAnimFlowRoles;
     #endregion
     private GameObject mTempPonyRole = null;                    //使用Stooge动画播放
 
@@ -166,7 +166,7 @@ public class GameHospitalSceneManager : GameSceneManagerBase
 
     //返回单例
     private static GameHospitalSceneManager mSharedHospitalController = null;
-    public override ICocoSceneManagerController MainController
+    public override ITallenorSceneManagerController MainController
     {
 
         set
@@ -185,7 +185,7 @@ public class GameHospitalSceneManager : GameSceneManagerBase
                 mSharedHospitalController = this;
                 mCharacterParentTrans = mGameMainController.SceneCharaterParentTrans;
                 mSceneRotTrans = mGameMainController.SceneRootTrans;
-                mCharacterAnimationPlayer = mGaiaCharacter.GetComponent<CocoRoleIdleAnimationPlayer>();
+                mCharacterAnimationPlayer = mGaiaCharacter.GetComponent<TallenorRoleIdleAnimationPlayer>();
                 if (mCharacterAnimationPlayer != null)
                 {
                     mCharacterAnimationPlayer.enabled = false;
@@ -201,7 +201,7 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         base.Init();
         mGameMainController.CopyDressStartPrepared = false;
 
-        mDressController = CocoDressController.SharedController;
+        mDressController = TallenorDressController.SharedController;
 
         mData = GameData.SharedData;
 
@@ -335,7 +335,7 @@ public class GameHospitalSceneManager : GameSceneManagerBase
                                                     backgroundResourceName
                                                    );
         mBackground.transform.localScale = new Vector3(1.7f, 1.9f, 1.7f);
-        CocoGlobalDefs.NormalizeUITextureUVRect(mBackground, false);
+        TallenorGlobalDefs.NormalizeUITextureUVRect(mBackground, false);
         mBackgroundTrans = mBackground.transform;
         mBackgroundTrans.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         mBackgroundTrans.parent.localPosition = new Vector3(0f, 0.6f, mBackgroundTrans.parent.localPosition.z);
@@ -399,14 +399,14 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         mDressController.StopCharacterIdleAnimation(true);
         mBackgroundRootTrans.GetComponent<Collider>().enabled = false;
         mGaiaCharacter.gameObject.SetActive(true);
-        mCharacterShadow = mPonyRoleShadow.GetComponentInChildren<CocoSceneObjectShadow>();
+        mCharacterShadow = mPonyRoleShadow.GetComponentInChildren<TallenorSceneObjectShadow>();
         if (mCharacterShadow != null)
         {
             mCharacterShadow.gameObject.SetActive(false);
         }
 
-        mAnimFlowRoles = new CocoAnimationFlowRole[] {
-                                                        new CocoAnimationFlowRole(mGaiaCharacter.gameObject,mData.CharacterRootBoneName)
+        mAnimFlowRoles = new TallenorAnimationFlowRole[] {
+                                                        new TallenorAnimationFlowRole(mGaiaCharacter.gameObject,mData.CharacterRootBoneName)
                                                         };
 
         // 准备对应的播放声音资源
@@ -906,7 +906,7 @@ public class GameHospitalSceneManager : GameSceneManagerBase
                 {"Game_Duration",GameData.SharedData.GameDuration},
                 {"Session_Number", GameData.SharedData.SessionNumber}
             };
-            CocoAdRewardController.SharedController.ActivitiesNumberCount(Flurry_completed, tempInfoDic);
+            TallenorAdRewardController.SharedController.ActivitiesNumberCount(Flurry_completed, tempInfoDic);
 
             StartCoroutine(SwitchToFinishedAllMessionMode());
 
@@ -946,7 +946,7 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         yield return new WaitForEndOfFrame();
         // 预备过渡界面----下期游戏需求 物体礼物   
         GameObject pGiftParentObj = GameObject.Find("GiftCenter");
-        GameObject giftEffectObj = CocoGlobalDefs.AddChild(pGiftParentObj, null, mGetGiftPrefab);
+        GameObject giftEffectObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, mGetGiftPrefab);
         giftEffectObj.transform.localPosition = Vector3.zero;
 
         giftEffect = giftEffectObj.GetComponent<GameFeedGiftEffect>();
@@ -1264,7 +1264,7 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         // 基类处理  滑屏处理
         base.InitSceneGestureTypes();
         // 添加默认场景支持的手势种类Drag
-        mValidGestureTypes |= CocoGestureType.Drag;
+        mValidGestureTypes |= TallenorGestureType.Drag;
     }
 
     /// <summary>

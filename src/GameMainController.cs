@@ -7,7 +7,7 @@ using RenreRia.SceneManagement;
 using RenreRia.DressOrganization;
 
 [AddComponentMenu("Game/Main Controller")]
-public class GameMainController : MonoBehaviour, ICocoSceneManagerController
+public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
 {
 	#region Nested Datatype
 
@@ -31,7 +31,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 	private GameData mData = null;
 	private GamePluginManager mPluginManager = null;
 
-	private CocoDressController mDressController = null;
+	private TallenorDressController mDressController = null;
 	private bool mBasicDressStartPrepared = false;
     private bool mCopyDressStartPrepared = true;
 
@@ -122,14 +122,14 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 	private int mGameGetPonyPartyGiftNum;
 
 	#endregion
-    #region ICocoSceneManagerController implementation for GestureControllerDelegate
+    #region ITallenorSceneManagerController implementation for GestureControllerDelegate
 
-    void ICocoSceneManagerController.OnSceneWillEnter (CocoSceneManagerBase pSceneManager)
+    void ITallenorSceneManagerController.OnSceneWillEnter (TallenorSceneManagerBase pSceneManager)
     {
         mNewSceneWillEnter = true;
     }
 
-    void ICocoSceneManagerController.OnSceneDidEnter (CocoSceneManagerBase pSceneManager)
+    void ITallenorSceneManagerController.OnSceneDidEnter (TallenorSceneManagerBase pSceneManager)
     {
         mNewSceneDidEnter = true;
     }
@@ -137,7 +137,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
     /// <summary>
     /// Only the current manager's exit starts a switch; calls from any other manager are ignored.
     /// </summary>
-    void ICocoSceneManagerController.OnSceneWillExit (CocoSceneManagerBase pSceneManager)
+    void ITallenorSceneManagerController.OnSceneWillExit (TallenorSceneManagerBase pSceneManager)
     {
         if(pSceneManager != mCurrSceneManager)
         {
@@ -159,7 +159,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
     /// A manager that is no longer current is destroyed outright. The current one is left for
     /// SceneSwitchTransition to retain or destroy.
     /// </summary>
-    void ICocoSceneManagerController.OnSceneDidExit (CocoSceneManagerBase pSceneManager)
+    void ITallenorSceneManagerController.OnSceneDidExit (TallenorSceneManagerBase pSceneManager)
     {
         pSceneManager.gameObject.SetActive(false);
 
@@ -172,7 +172,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         mOldSceneDidExit = true;
     }
 
-    TapRecognizer ICocoSceneManagerController.GestureTapRecognizer
+    TapRecognizer ITallenorSceneManagerController.GestureTapRecognizer
     {
         get
         {
@@ -180,7 +180,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
     
-    DragRecognizer ICocoSceneManagerController.GestureDragRecognizer
+    DragRecognizer ITallenorSceneManagerController.GestureDragRecognizer
     {
         get
         {
@@ -188,7 +188,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
 
-    PinchRecognizer ICocoSceneManagerController.GesturePinchRecognizer
+    PinchRecognizer ITallenorSceneManagerController.GesturePinchRecognizer
     {
         get
         {
@@ -196,7 +196,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
     
-    SwipeRecognizer ICocoSceneManagerController.GestureSwipeRecognizer
+    SwipeRecognizer ITallenorSceneManagerController.GestureSwipeRecognizer
     {
         get
         {
@@ -204,7 +204,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
     
-    DragRecognizer ICocoSceneManagerController.GestureTwoFingerDragRecognizer
+    DragRecognizer ITallenorSceneManagerController.GestureTwoFingerDragRecognizer
     {
         get
         {
@@ -212,7 +212,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
 
-    FingerDownDetector ICocoSceneManagerController.GestureFingerDownRecognizer
+    FingerDownDetector ITallenorSceneManagerController.GestureFingerDownRecognizer
     {
         get
         {
@@ -220,7 +220,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
 
-    FingerUpDetector ICocoSceneManagerController.GestureFingerUpRecognizer
+    FingerUpDetector ITallenorSceneManagerController.GestureFingerUpRecognizer
     {
         get
         {
@@ -228,7 +228,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
     
-    LongPressRecognizer ICocoSceneManagerController.GestureLongPressRecognizer
+    LongPressRecognizer ITallenorSceneManagerController.GestureLongPressRecognizer
     {
         get
         {
@@ -236,7 +236,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
 
-    Transform ICocoSceneManagerController.SceneContentRootTrans
+    Transform ITallenorSceneManagerController.SceneContentRootTrans
     {
         get
         {
@@ -244,7 +244,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
 
-    Transform ICocoSceneManagerController.SceneBackgroundRootTrans
+    Transform ITallenorSceneManagerController.SceneBackgroundRootTrans
     {
         get
         {
@@ -252,7 +252,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
 
-    Transform ICocoSceneManagerController.SceneUIRootTrans
+    Transform ITallenorSceneManagerController.SceneUIRootTrans
     {
         get
         {
@@ -260,7 +260,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
     
-    bool ICocoSceneManagerController.IsReadyForSceneInit
+    bool ITallenorSceneManagerController.IsReadyForSceneInit
     {
         get
         {
@@ -270,7 +270,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
 
-    bool ICocoSceneManagerController.IsReadyForScenePlay
+    bool ITallenorSceneManagerController.IsReadyForScenePlay
     {
         get
         {
@@ -278,7 +278,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
         }
     }
 
-    bool ICocoSceneManagerController.IsReadyForSceneExit
+    bool ITallenorSceneManagerController.IsReadyForSceneExit
     {
         get
         {
@@ -401,7 +401,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 	{
 		get
 		{
-			return Application.temporaryCachePath + "/CocoPony2." + CocoPlatformSpecialSettings.DefaultImageFormat;
+			return Application.temporaryCachePath + "/CocoPony2." + TallenorPlatformSpecialSettings.DefaultImageFormat;
 		}
 	}
 
@@ -531,25 +531,25 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 	{
 		get
 		{
-			return CocoGlobalDefs.Settings_MusicIsOn;
+			return TallenorGlobalDefs.Settings_MusicIsOn;
 		}
 		
 		// Turning music on or off also drives dress sounds, the scene's own sound and every
 		// UIPlaySound under the screen root, including inactive ones.
 		set
 		{
-			if(CocoGlobalDefs.Settings_MusicIsOn == value)
+			if(TallenorGlobalDefs.Settings_MusicIsOn == value)
 			{
 				return;
 			}
 			
-			CocoGlobalDefs.Settings_MusicIsOn = value;
+			TallenorGlobalDefs.Settings_MusicIsOn = value;
 
-			mDressController.DressSoundEffectDisabled = !CocoGlobalDefs.Settings_MusicIsOn;
+			mDressController.DressSoundEffectDisabled = !TallenorGlobalDefs.Settings_MusicIsOn;
 
 			if( GetComponent<AudioSource>( ) != null )
 			{
-				if( CocoGlobalDefs.Settings_MusicIsOn )
+				if( TallenorGlobalDefs.Settings_MusicIsOn )
 				{
 					GetComponent<AudioSource>( ).Play( );
 				}
@@ -561,7 +561,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 
 			if( mCurrSceneManager != null)
 			{
-				mCurrSceneManager.SwitchSceneSound( CocoGlobalDefs.Settings_MusicIsOn );
+				mCurrSceneManager.SwitchSceneSound( TallenorGlobalDefs.Settings_MusicIsOn );
 			}
 			
 			if( mScreenRootTrans != null )
@@ -571,7 +571,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 				{
 					foreach( UIPlaySound pPlaySound in pPlaySounds )
 					{
-						pPlaySound.enabled = CocoGlobalDefs.Settings_MusicIsOn;
+						pPlaySound.enabled = TallenorGlobalDefs.Settings_MusicIsOn;
 					}
 				}
 			}
@@ -680,8 +680,8 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 		
 		mGesturePanel = GameObject.FindWithTag( "UIPanel_GestureIcon" ).GetComponent<GameGesturePanel>( );
 			
-		IsLowEndDevice = CocoPlatformSpecialSettings.IsLowEndDevice;
-		IsHeighEndDevice = CocoPlatformSpecialSettings.IsHighEndDevice;
+		IsLowEndDevice = TallenorPlatformSpecialSettings.IsLowEndDevice;
+		IsHeighEndDevice = TallenorPlatformSpecialSettings.IsHighEndDevice;
 
 		//Wall init
 		mCameraWallObj = GameObject.FindWithTag("CameraWall");
@@ -765,7 +765,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 
 	private void InitDataConfigurations()
 	{
-		CocoGlobalDefs.Settings_MusicIsOn = true;
+		TallenorGlobalDefs.Settings_MusicIsOn = true;
 
 		ShouldCheckDailyPresent = false;
 		ScreenPopupIsShowing = false;
@@ -778,13 +778,13 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 		mPluginManager = GamePluginManager.ShareManager;
 		mPluginManager.Init( );
         
-		mDressController = CocoDressController.SharedController;
+		mDressController = TallenorDressController.SharedController;
 		mDressController.MainCharacterSuitEffect = mSceneMainCharacterSuitEffect;
 		
 		mBasicDressStartPrepared = false;
 
         //Init ad reward
-        CocoAdRewardController.SharedController.InitAdReward();
+        TallenorAdRewardController.SharedController.InitAdReward();
 
 		mPluginManager.setLanchWithNotificationFlurry();
 		mPluginManager.InitLocalNotifications( mData.RecordVersionIsChanged );
@@ -975,7 +975,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 		else
 		{
 			string pSceneMangerResName = mSceneManagerDatas[ mWillEnteredSceneId ].managerNameInResources;
-			GameObject pSceneMangerGo = CocoGlobalDefs.AddChild( gameObject, pSceneMangerResName, Resources.Load( pSceneMangerResName ) as GameObject );
+			GameObject pSceneMangerGo = TallenorGlobalDefs.AddChild( gameObject, pSceneMangerResName, Resources.Load( pSceneMangerResName ) as GameObject );
 			if( pSceneMangerGo == null )
 			{
 				return;
@@ -1122,7 +1122,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 	/// or fade, wait for the old scene to report exit, retain or destroy it, prepare dress data
 	/// once, activate the new scene, wait for it to report will-enter, maybe show an interstitial,
 	/// play "out", then wait for did-enter. Each wait polls a flag set by the
-	/// ICocoSceneManagerController callbacks, so a scene manager that never calls them leaves this
+	/// ITallenorSceneManagerController callbacks, so a scene manager that never calls them leaves this
 	/// coroutine waiting forever.
 	/// </summary>
 	private IEnumerator SceneSwitchTransition( )
@@ -1157,7 +1157,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 		mProgressSlider = null;
 		
 		//Animation
-		if(!CocoPlatformSpecialSettings.IsLowEndDevice)
+		if(!TallenorPlatformSpecialSettings.IsLowEndDevice)
 		{
 			// Only one transition is registered in InitSceneDatas, so Range(0, 1) always picks
 			// index 0. Random.Range with ints excludes the upper bound, so Count is never out of
@@ -1243,7 +1243,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 		
 		if( mPluginManager.ShouldCleanAssetsAfterSceneExited )
 		{
-			yield return StartCoroutine( CocoGlobalDefs.CleanUnusedAssets( ) );
+			yield return StartCoroutine( TallenorGlobalDefs.CleanUnusedAssets( ) );
 		}
 		
 		// This path runs only if CreatCharacterDress has not already set the flag. Unlike that
@@ -1312,11 +1312,11 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 				// An interstitial is shown only for gameplay scenes, only when ads are not
 				// removed, and only once the cooldown time has passed. While it shows,
 				// IsReadyForScenePlay stays false.
-				if(!mData.AdsIsRemoved && mData.mInterstitialsFinishedTime <= Time.time && CocoAdRewardController.SharedController.ShowSceneTransitionLocation())
+				if(!mData.AdsIsRemoved && mData.mInterstitialsFinishedTime <= Time.time && TallenorAdRewardController.SharedController.ShowSceneTransitionLocation())
 				{
 					mInterstitialIsPlaying = true;
-					CocoAdRewardController.SharedController.isSceneTransitionLocationEnd = false;
-					while(!CocoAdRewardController.SharedController.isSceneTransitionLocationEnd)
+					TallenorAdRewardController.SharedController.isSceneTransitionLocationEnd = false;
+					while(!TallenorAdRewardController.SharedController.isSceneTransitionLocationEnd)
 					{
 						yield return new WaitForEndOfFrame( );
 					}
@@ -1336,7 +1336,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 		
 		//Animation
 		mSceneTransitionIsPlaying = true;
-		if(!CocoPlatformSpecialSettings.IsLowEndDevice)
+		if(!TallenorPlatformSpecialSettings.IsLowEndDevice)
 		{
 			foreach( Animation pAnim in pTransAnims )
 			{
@@ -1402,7 +1402,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 		mNewSceneDidEnter = false;
 			
 		//Clean memory after transition to new scene finished
-		yield return StartCoroutine( CocoGlobalDefs.CleanUnusedAssets( ) );
+		yield return StartCoroutine( TallenorGlobalDefs.CleanUnusedAssets( ) );
 		
 		SceneSwitchTransitionFinished = true;
 		//Wall close
@@ -1443,7 +1443,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 		//Request clean only if game has been playing
 		if( gameObject.activeInHierarchy )
 		{
-			StartCoroutine( CocoGlobalDefs.CleanUnusedAssets( ) );
+			StartCoroutine( TallenorGlobalDefs.CleanUnusedAssets( ) );
 		}
 	}
 
@@ -1645,7 +1645,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 	}
 
 	// Below methods are for gesture icons prompt
-	public void GesturePromptResetIcons( GameSceneId pSceneId, params CocoGestureType[] pGestureTypes )
+	public void GesturePromptResetIcons( GameSceneId pSceneId, params TallenorGestureType[] pGestureTypes )
 	{
 		//filter the using gesture types
 		if( pGestureTypes != null )
@@ -1656,14 +1656,14 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 			{
 				if( mData.GestureIconIsUsed( pSceneId, pGestureTypes[i] ) )
 				{
-					pGestureTypes[i] = CocoGestureType.None;
+					pGestureTypes[i] = TallenorGestureType.None;
 				}
 			}
 		}
 		mGesturePanel.ResetShowedGestureTypes( pGestureTypes );
 	}
 
-	public void GesturePromptGestureUsed( GameSceneId pSceneId, CocoGestureType pGestureType )
+	public void GesturePromptGestureUsed( GameSceneId pSceneId, TallenorGestureType pGestureType )
 	{
 		mGesturePanel.HideGestureIcon( pGestureType );
 		mData.GestureIconUsed( pSceneId, pGestureType );
@@ -1729,19 +1729,19 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 		switch (mCurrentSceneId)
 		{
 		case GameSceneId.Main:
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Cover_Page", eventData);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Cover_Page", eventData);
 			break;
 		case GameSceneId.Map:
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Map", eventData);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Map", eventData);
 			break;
 		default:
 			break;
 		}
 
 		IsGameButtonClicked = true;
-		if(CocoAdRewardController.SharedController.IsMoreAppsLocationReady)
+		if(TallenorAdRewardController.SharedController.IsMoreAppsLocationReady)
 		{
-			CocoAdRewardController.SharedController.ShowMoreApps();
+			TallenorAdRewardController.SharedController.ShowMoreApps();
 		}	
 	}
 	
@@ -1771,7 +1771,7 @@ public class GameMainController : MonoBehaviour, ICocoSceneManagerController
 	{
 		yield return new WaitForEndOfFrame( );
 		//Wait for more apps location
-		while(!CocoAdRewardController.SharedController.IsMoreAppsLocationReady)
+		while(!TallenorAdRewardController.SharedController.IsMoreAppsLocationReady)
 		{
 			yield return new WaitForEndOfFrame( );
 		}

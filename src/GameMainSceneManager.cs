@@ -17,7 +17,7 @@ public class GameMainSceneManager : GameSceneManagerBase
 
 	// 开始按钮转场动画播放器 - 用于控制什么时候才允许显示开始按钮带回
 	
-	private CocoUITransitionPlayer mStartButtonTransPlayer;
+	private TallenorUITransitionPlayer mStartButtonTransPlayer;
 
 	public GameObject mEnvironmentPrefab;
 
@@ -76,7 +76,7 @@ public class GameMainSceneManager : GameSceneManagerBase
 		{
 			if (curButton.buttonId == GameButtonId.Main_Start)
 			{
-				mStartButtonTransPlayer = curButton.GetComponent<CocoUITransitionPlayer>();
+				mStartButtonTransPlayer = curButton.GetComponent<TallenorUITransitionPlayer>();
 				if (mStartButtonTransPlayer != null)
 				{
 					// The start button stays hidden until PlayStart makes it appear with its
@@ -89,7 +89,7 @@ public class GameMainSceneManager : GameSceneManagerBase
 			curButton.onWidgetPressed += OnSpriteButtonPressed;
 		}
 
-		CocoDressController.SharedController.StopCharacterIdleAnimation(true);
+		TallenorDressController.SharedController.StopCharacterIdleAnimation(true);
 		// The shared character is hidden on the title screen.
 		GameMainController.SharedController.SceneCharacterRootTrans.gameObject.SetActive(false);
 	}
@@ -194,7 +194,7 @@ public class GameMainSceneManager : GameSceneManagerBase
 			case GameButtonId.Main_Start:
                 parameters = new Dictionary<string, object>();
                 parameters.Add("Clicks", (object)"Play");
-                CocoAdRewardController.SharedController.ActivitiesNumberCount("Cover_Page", parameters);
+                TallenorAdRewardController.SharedController.ActivitiesNumberCount("Cover_Page", parameters);
                 GamePluginManager.ShareManager.setLocalNotificationFlurry();
                 // Records an analytics event, then queues the map scene before PlayEnd starts
                 // leaving this screen.
@@ -206,7 +206,7 @@ public class GameMainSceneManager : GameSceneManagerBase
 			case GameButtonId.Main_ForParents:
                 parameters = new Dictionary<string, object>();
                 parameters.Add("Clicks", (object)"For_Parents");
-                CocoAdRewardController.SharedController.ActivitiesNumberCount("Cover_Page", parameters);
+                TallenorAdRewardController.SharedController.ActivitiesNumberCount("Cover_Page", parameters);
                 GamePluginManager.ShareManager.ShowForParents();
                 break;
 

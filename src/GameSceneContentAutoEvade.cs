@@ -61,7 +61,7 @@ public class GameSceneContentAutoEvade : MonoBehaviour
 		
 		// Offset is in viewport units; 0.1 on x moves the root a tenth of the screen width.
 		Vector3 tViewport = mEvadedRootOriginViewportPoint + (Vector3)evadedOffset;
-		Vector3 tEvadedWorldPos = RenreRia.GlobalCommon.CocoGlobalDefs.GetWorldPosFromViewport(mEvadedRootInCamera, tViewport, mEvadedRootOriginPos.z);
+		Vector3 tEvadedWorldPos = RenreRia.GlobalCommon.TallenorGlobalDefs.GetWorldPosFromViewport(mEvadedRootInCamera, tViewport, mEvadedRootOriginPos.z);
 		
 		if ( evadedHorizontally ) {
 			// A zero offset snaps back exactly to the saved position rather than a value rebuilt

@@ -54,7 +54,7 @@ public class GameSceneLockMask : MonoBehaviour
 
 		// Spawns the overlay under the screen root; a leftover one is destroyed first so only one
 		// exists.
-		mLockMasktObj = CocoGlobalDefs.AddChild(mMainController.ScreenRootTrans.gameObject, lockMaskObjectPrefab);
+		mLockMasktObj = TallenorGlobalDefs.AddChild(mMainController.ScreenRootTrans.gameObject, lockMaskObjectPrefab);
 		
 		GameUISpriteIDButton vjHint = null;
 		GameUISpriteIDButton[] lButtons = mLockMasktObj.GetComponentsInChildren<GameUISpriteIDButton>();
@@ -182,7 +182,7 @@ public class GameSceneLockMask : MonoBehaviour
 	/// <summary>
 	/// Clicks are ignored while any store is open or after the overlay has finished.
 	/// </summary>
-	void OnSpriteButtonClicked(CocoUIWidget<CocoUISpriteButtonData> pItem) {
+	void OnSpriteButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pItem) {
 		if ( mMiniStoreManager != null && mMiniStoreManager.MiniStoreIsProcessing) {
 			return;
 		}
@@ -320,7 +320,7 @@ public class GameSceneLockMask : MonoBehaviour
 	/// <summary>
 	/// Presses show only while the overlay is active, so finished buttons do not stay pressed.
 	/// </summary>
-	void OnSpriteButtonPressed(CocoUIWidget<CocoUISpriteButtonData> pItem, bool pIsDown) {
+	void OnSpriteButtonPressed(TallenorUIWidget<TallenorUISpriteButtonData> pItem, bool pIsDown) {
 		if ( !mSceneLockMaskIsProcessing ) {
 			return;
 		}

@@ -16,7 +16,7 @@ class SceneImageBackground
 		mIsCleaned = false;
 		// The load runs on a shared helper's coroutine, so it outlives this object and must check
 		// mIsCleaned before touching the texture.
-		CocoGlobalDefs.ShareGlobalHelper.StartCoroutine(LoadBackgroundTexture());	
+		TallenorGlobalDefs.ShareGlobalHelper.StartCoroutine(LoadBackgroundTexture());	
 	}
 		
 	public void CleanBackground()
@@ -38,9 +38,9 @@ class SceneImageBackground
 				CocoAssetBundleAssetRefData<Texture2D> lAssetBundleData = (CocoAssetBundleAssetRefData<Texture2D>) backgroundData;
 				lAssetBundleData.UnuseAsset();
 			}
-			else if ( backgroundData is CocoTextureRefData )
+			else if ( backgroundData is TallenorTextureRefData )
 			{
-				CocoTextureRefData lTextureData = (CocoTextureRefData) backgroundData;
+				TallenorTextureRefData lTextureData = (TallenorTextureRefData) backgroundData;
 				lTextureData.UnuseTexture();
 			}
 			
@@ -79,7 +79,7 @@ class SceneImageBackground
 		mIsCleaned = false;
 		mLinkedAssetDataNode = pAssetDataNode;
 		
-		CocoGlobalDefs.ShareGlobalHelper.StartCoroutine(LoadBackgroundTexture());
+		TallenorGlobalDefs.ShareGlobalHelper.StartCoroutine(LoadBackgroundTexture());
 	}
 	
 	IEnumerator LoadBackgroundTexture(){
@@ -119,15 +119,15 @@ class SceneImageBackground
 			CocoAssetBundleAssetRefData<Texture2D> lAssetBundleData = (CocoAssetBundleAssetRefData<Texture2D>) mLinkedAssetDataNode.Value;
 			lTexture = lAssetBundleData.UseAsset();
 		}
-		else if ( mLinkedAssetDataNode.Value is CocoTextureRefData ) {
-			CocoTextureRefData lTextureData = (CocoTextureRefData) mLinkedAssetDataNode.Value;
+		else if ( mLinkedAssetDataNode.Value is TallenorTextureRefData ) {
+			TallenorTextureRefData lTextureData = (TallenorTextureRefData) mLinkedAssetDataNode.Value;
 			lTexture = lTextureData.UseTexture();
 		}
 		
 		if ( lTexture != null && mUiBackground != null ) {
 			mUiBackground.mainTexture = lTexture;
 			mUiBackground.name = lTexture.name;
-			CocoGlobalDefs.NormalizeUITextureUVRect(mUiBackground, false);
+			TallenorGlobalDefs.NormalizeUITextureUVRect(mUiBackground, false);
 		}
 	}
 	

@@ -68,7 +68,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool mAwoken, mStarted, mEnableCalled;
+		internal bool mAwoken, mStartCalled, mEnableCalled;
 		internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
 		public bool useGUILayout { get; set; }
 

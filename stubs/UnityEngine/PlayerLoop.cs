@@ -46,20 +46,20 @@ namespace UnityEngine
 			while (sFixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
 			{
 				sFixedAccumulator -= Time.fixedDeltaTime;
-				foreach (var b in Running()) if (b.mStarted) b.Call("FixedUpdate");
+				foreach (var b in Running()) if (b.mStartCalled) b.Call("FixedUpdate");
 				if (FixedPhysicsStep != null) FixedPhysicsStep();
 				ResumeCoroutines(false, true);
 			}
 			foreach (var b in Running())
 			{
-				if (b.mStarted || !b.IsRunning) continue;
-				b.mStarted = true;
+				if (b.mStartCalled || !b.IsRunning) continue;
+				b.mStartCalled = true;
 				b.Call("Start");
 			}
-			foreach (var b in Running()) if (b.mStarted && b.IsRunning) b.Call("Update");
+			foreach (var b in Running()) if (b.mStartCalled && b.IsRunning) b.Call("Update");
 			RunInvokes();
 			ResumeCoroutines(false, false);
-			foreach (var b in Running()) if (b.mStarted && b.IsRunning) b.Call("LateUpdate");
+			foreach (var b in Running()) if (b.mStartCalled && b.IsRunning) b.Call("LateUpdate");
 			ResumeCoroutines(true, false);
 			ProcessDestroys();
 			if (sPendingLevel != null) FinishLevelLoad();

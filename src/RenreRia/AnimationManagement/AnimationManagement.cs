@@ -1,0 +1,4 @@
+// The maker's framework: namespace RenreRia.AnimationManagement, which the game imports.
+namespace RenreRia.AnimationManagement
+{
+}

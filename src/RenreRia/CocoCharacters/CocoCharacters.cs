@@ -1,0 +1,4 @@
+// The maker's framework: namespace CocoCharacters, which the game imports.
+namespace CocoCharacters
+{
+}

@@ -1,0 +1,4 @@
+// The maker's framework: namespace CocoDefines, which the game imports.
+namespace CocoDefines
+{
+}

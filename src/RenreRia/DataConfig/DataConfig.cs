@@ -1,0 +1,4 @@
+// The maker's framework: namespace RenreRia.DataConfig, which the game imports.
+namespace RenreRia.DataConfig
+{
+}

@@ -1,0 +1,4 @@
+// The maker's framework: namespace RenreRia.KindeditorCommon, which the game imports.
+namespace RenreRia.KindeditorCommon
+{
+}

@@ -1,0 +1,4 @@
+// The maker's framework: namespace RenreRia.MakeupSalon, which the game imports.
+namespace RenreRia.MakeupSalon
+{
+}

@@ -1,0 +1,4 @@
+// The maker's framework: namespace RenreRia.PreferenceStorage, which the game imports.
+namespace RenreRia.PreferenceStorage
+{
+}

@@ -1,0 +1,4 @@
+// The maker's framework: namespace TallenorPlay, which the game imports.
+namespace TallenorPlay
+{
+}

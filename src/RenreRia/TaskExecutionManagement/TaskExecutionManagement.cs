@@ -1,0 +1,4 @@
+// The maker's framework: namespace RenreRia.TaskExecutionManagement, which the game imports.
+namespace RenreRia.TaskExecutionManagement
+{
+}

@@ -1,0 +1,4 @@
+// The maker's framework: namespace ZenmeNia, which the game imports.
+namespace ZenmeNia
+{
+}

@@ -1,0 +1,4 @@
+// The maker's framework: namespace ZenmeNiaAdsSdkForUnity, which the game imports.
+namespace ZenmeNiaAdsSdkForUnity
+{
+}
