@@ -152,7 +152,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
 
         // The pet's rotation is saved so CleanContent can undo the turns made by walking and
         // feeding.
-        mPonyRotetionSave = bew.rotation;
+        mPonyRotetionSave = mCharacterRootTrans.rotation;
     }
 
     protected override void CleanContent()
@@ -175,7 +175,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
         base.CleanContent();
 
         //恢复小马的正面朝向
-        bew.rotation = mPonyRotetionSave;
+        mCharacterRootTrans.rotation = mPonyRotetionSave;
     }
 
     protected override void InitSceneGestureTypes()
@@ -505,7 +505,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
         Quaternion targetRotation = sleepAnimOriginObject.transform.rotation;
 
         //利用itween转动小马
-        iTween.RotateTo(bew.gameObject, targetRotation.eulerAngles, 0.5f);
+        iTween.RotateTo(mCharacterRootTrans.gameObject, targetRotation.eulerAngles, 0.5f);
         yield return new WaitForSeconds(0.5f);
 
         //播放床单的展开动画
@@ -594,7 +594,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
 
         //恢复小马的朝向
         targetRotation.eulerAngles += new Vector3(0f, 150f, 0f); //固定角度尝试
-        bew.eulerAngles = targetRotation.eulerAngles;
+        mCharacterRootTrans.eulerAngles = targetRotation.eulerAngles;
 
         //小马移动到原来的位置
         yield return StartCoroutine(mWalkController.WaitForMoveToTarget(Vector3.zero));
@@ -670,7 +670,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
 
         // The drop x is taken from the pet's x, clamped to [-1, 1], and not from the finger. For
         // example, a pet at x = 1.8 gets food at x = 1.
-        mDragPosition.x = Mathf.Clamp(bew.position.x, -1f, 1f);
+        mDragPosition.x = Mathf.Clamp(mCharacterRootTrans.position.x, -1f, 1f);
         // This keeps the drop start at or above the floor.
         mDragPosition.y = Mathf.Max(0f, mDragPosition.y);
 
@@ -707,7 +707,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
         {
             if (FoodNeedRotateToCharacter(pCategory))
             {
-                Vector3 towardFoodDirection = foodObject.transform.position - bew.position;
+                Vector3 towardFoodDirection = foodObject.transform.position - mCharacterRootTrans.position;
                 Quaternion foodTargetRotation = Quaternion.LookRotation(towardFoodDirection);
                 iTween.RotateTo(foodObject, foodTargetRotation.eulerAngles, 1f);
             }
@@ -782,9 +782,9 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
             Vector3 giftTargetPosition = mFoodTargetPosition;
             //生成食物，但是为了配合捡拾动作要调整food的世界坐标
 
-            if (Vector3.Distance(giftTargetPosition, bew.position) < 0.6f)
+            if (Vector3.Distance(giftTargetPosition, mCharacterRootTrans.position) < 0.6f)
             {
-                if (giftTargetPosition.x < bew.position.x)
+                if (giftTargetPosition.x < mCharacterRootTrans.position.x)
                 {
                     giftTargetPosition.x -= 0.6f;
                 }
@@ -1128,7 +1128,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
             return;
         }
 
-        GameObject particalSystemObject = TallenorGlobalDefs.AddChild(bew.gameObject, null, sleepParticleSystemPrefab);
+        GameObject particalSystemObject = TallenorGlobalDefs.AddChild(mCharacterRootTrans.gameObject, null, sleepParticleSystemPrefab);
         particalSystemObject.transform.localPosition = new Vector3(0f, 1.5f, 2.5f);
 
         mSleepParticleSystem = particalSystemObject.GetComponent<ParticleSystem>();
@@ -1151,12 +1151,12 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
     {
         // The drop counts as near when within 0.3 on x. It also counts when both the pet and the
         // finger are past x = 1, since food x is clamped to 1 anyway.
-        if (Mathf.Abs( mDragPosition.x - bew.position.x) < 0.3f)
+        if (Mathf.Abs( mDragPosition.x - mCharacterRootTrans.position.x) < 0.3f)
         {
             return true;
         }
 
-        if (bew.position.x > 1f
+        if (mCharacterRootTrans.position.x > 1f
          && mDragPosition.x > 1f)
         {
             return true;
@@ -1458,7 +1458,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
                 // drops below full.
                 if (mfullStrengthEffectTrans == null)
                 {
-                    mfullStrengthEffectTrans = this.AddDynamicChildObject<Transform>(bew.gameObject, fullStrengthEffectPrefab);
+                    mfullStrengthEffectTrans = this.AddDynamicChildObject<Transform>(mCharacterRootTrans.gameObject, fullStrengthEffectPrefab);
                 }
 
                 if (!mPowerFullTipShow)

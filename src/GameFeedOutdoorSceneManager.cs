@@ -136,7 +136,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		mCharacterRouteParentObject = GameObject.Find("play_route_002");
 		mCharacterRoutePathObject = GameObject.Find("play_route_001");
 		mFlyBalloonObject = GameObject.Find("party@gift");
-		mEffectPos = bex.FindChild("Horse001Pelvis");
+		mEffectPos = mCharacterTrans.FindChild("Horse001Pelvis");
 		// The balloon rig is found by name, then hidden until the fly sequence. These scene
 		// objects must exist, or later access fails.
 		mFlyBalloonObject.SetActive(false);
@@ -222,9 +222,9 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 				{
 					// The target is levelled to the nozzle's height, so the nozzle only turns
 					// horizontally. The (-90, 180, 0) offset matches the model's own forward axis.
-					Vector3 farPosition = new Vector3(bew.position.x,
+					Vector3 farPosition = new Vector3(mCharacterRootTrans.position.x,
 					                                  nozzle.transform.position.y,
-					                                  bew.transform.position.z);
+					                                  mCharacterRootTrans.transform.position.z);
 					Vector3 lookAtDirection = farPosition - nozzle.transform.position;
 					Quaternion startRotation = Quaternion.LookRotation(lookAtDirection);
 					startRotation.eulerAngles += new Vector3(-90,180,0);
@@ -371,7 +371,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		Vector3 tTouchPos = UICamera.currentTouch.pos;
 		// The touch is projected at the character's depth, so the X comparison in
 		// ShouldTriggerInteraction is done in the character's plane.
-		mDragPosition = RenreRia.GlobalCommon.TallenorGlobalDefs.GetWorldPos(mMainCamera,tTouchPos,bew.position.z);
+		mDragPosition = RenreRia.GlobalCommon.TallenorGlobalDefs.GetWorldPos(mMainCamera,tTouchPos,mCharacterRootTrans.position.z);
 		mLastTouchPosition = UICamera.currentTouch.pos;
 
 		if (ShouldTriggerInteraction(nButton))
@@ -433,11 +433,11 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		{
 			nValid = 0.3f;
 		}
-		if (Mathf.Abs(mDragPosition.x - bew.position.x)<nValid)
+		if (Mathf.Abs(mDragPosition.x - mCharacterRootTrans.position.x)<nValid)
 		{
 			return true;
 		}
-		if (bew.position.x>1 && mDragPosition.x > 1)
+		if (mCharacterRootTrans.position.x>1 && mDragPosition.x > 1)
 		{
 			return true;
 		}
@@ -831,7 +831,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 	
 	private IEnumerator CharacterAutoRandomWalk()
 	{
-		Vector3 targetPos =RandomPosition(bew.position,3);
+		Vector3 targetPos =RandomPosition(mCharacterRootTrans.position,3);
 		yield return StartCoroutine(mWalkController.WaitForMoveToTarget(targetPos));
 	}
 	
@@ -869,7 +869,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 			{
 				return FeedTouchObject.GroundTrinket;
 			}
-			else if (rayHit.collider.gameObject.transform == bew)
+			else if (rayHit.collider.gameObject.transform == mCharacterRootTrans)
 			{
 				return FeedTouchObject.Character;
 			}
@@ -904,7 +904,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 			yield break;
 		}
 		
-		Transform kissParticleSystemTrans = AddDynamicChildObject<Transform>(bew.gameObject, kissCharacterParticleSystemPrefab);
+		Transform kissParticleSystemTrans = AddDynamicChildObject<Transform>(mCharacterRootTrans.gameObject, kissCharacterParticleSystemPrefab);
 		kissParticleSystemTrans.localPosition = new Vector3(0, 0.81f, 0.23f);
 		
 		ParticleSystem characterKissParticleSystem = kissParticleSystemTrans.GetComponent<ParticleSystem>();
@@ -923,7 +923,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 			yield break;
 		}
 		
-		Transform heartAdditionalAnimTrans = AddDynamicChildObject<Transform>(bew.gameObject, heartCharacterAdditionalAnimPrefab);
+		Transform heartAdditionalAnimTrans = AddDynamicChildObject<Transform>(mCharacterRootTrans.gameObject, heartCharacterAdditionalAnimPrefab);
 		Animation[] heartAdditionalAnimations = heartAdditionalAnimTrans.GetComponentsInChildren<Animation>();
 		
 		float duration = 0;
@@ -944,7 +944,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 	public Vector3 RandomPosition(Vector3 pCenter ,float pRadius)
 	{
 		Vector2 pv = UnityEngine.Random.insideUnitCircle*pRadius;
-		Vector3 target = new Vector3(pv.x,bew.position.y,pv.y);
+		Vector3 target = new Vector3(pv.x,mCharacterRootTrans.position.y,pv.y);
 		target+=pCenter;
 		return target;
 	}
@@ -979,14 +979,14 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		
 		// The camera position is saved before the tween, so it can be sent back there afterwards.
 		Vector3 camerapos = mMainCamera.transform.position;
-		Vector3 cameratargetPos = bex.position+new Vector3( -0.39f,1.63f,4.28f);
+		Vector3 cameratargetPos = mCharacterTrans.position+new Vector3( -0.39f,1.63f,4.28f);
 		GameObject kiss = mFoodController.GenerateInteractionObject(mFeedSceneRootTrans.gameObject,GameFeedCategory.Kiss);	
-		Vector3 TargetPosition = bex.position ;
+		Vector3 TargetPosition = mCharacterTrans.position ;
 		kiss.SetActive(false);
 		kiss.transform.position =TargetPosition;
 		
 		Vector3 offsetVect = new Vector3(1,0,10);
-		setObjectLookAtTarget(kiss, bex.position - offsetVect,false,true);
+		setObjectLookAtTarget(kiss, mCharacterTrans.position - offsetVect,false,true);
 		
 		CharacterLookAtTarget(TargetPosition+offsetVect);	
 		
@@ -1024,7 +1024,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 	}
 	private IEnumerator generKissEffect(float delytime ){
 		yield return new WaitForSeconds(delytime);
-		GameObject kisseffect = RenreRia.GlobalCommon.TallenorGlobalDefs.AddChild(bex.gameObject,Resources.Load("Particle_kiss") as GameObject);	
+		GameObject kisseffect = RenreRia.GlobalCommon.TallenorGlobalDefs.AddChild(mCharacterTrans.gameObject,Resources.Load("Particle_kiss") as GameObject);	
 		kisseffect.transform.localPosition = new Vector3(-0.1f, 1.3f, 0.29f);
 		kisseffect.transform.localEulerAngles = new Vector3(-90,0,0);
 		mNeedCleanGameobject.Add(kisseffect);
@@ -1036,16 +1036,16 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		mFeedCameraViewer.enabled = false;
 		Vector3 camerapos = mMainCamera.transform.position;
 		CharacterLookAtTarget(camerapos);	
-		Vector3 cameratargetPos = bex.position+new Vector3(0f,1.4f,4.06f);
+		Vector3 cameratargetPos = mCharacterTrans.position+new Vector3(0f,1.4f,4.06f);
 		GameObject trumpet = mFoodController.GenerateInteractionObject(mFeedSceneRootTrans.gameObject,GameFeedCategory.Trumpet);
 			
-		Vector3 TargetPosition = bex.position ;
+		Vector3 TargetPosition = mCharacterTrans.position ;
 		Vector3 StartPosition = new Vector3(TargetPosition.x,mDragPosition.y,TargetPosition.z);
 
 		trumpet.transform.position = StartPosition;
 
 		Vector3 offsetVect = new Vector3(0,0,1);
-		setObjectLookAtTarget(trumpet,bex.position - offsetVect,false,true);
+		setObjectLookAtTarget(trumpet,mCharacterTrans.position - offsetVect,false,true);
 		CharacterLookAtTarget(TargetPosition + offsetVect);	
 
 		iTween.MoveTo(trumpet,iTween.Hash("position",TargetPosition,"time",0.2f));	
@@ -1059,7 +1059,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		if (mData.animRadioDanceAudioData!=null)
 		{
 			mGameMainController.StopBgMusic();
-			GameGlobalDefs.PlayAudioSource(bex.gameObject,mData.animRadioDanceAudioData.AudioResourceName,mData.animRadioDanceAudioData.AudioIsLoop);
+			GameGlobalDefs.PlayAudioSource(mCharacterTrans.gameObject,mData.animRadioDanceAudioData.AudioResourceName,mData.animRadioDanceAudioData.AudioIsLoop);
 		}
 		
 		trumpet.GetComponent<Animation>().Play();
@@ -1068,7 +1068,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		
 		if (mData.animRadioDanceAudioData!=null)
 		{
-			GameGlobalDefs.StopAudioSource(bex.gameObject,mData.animRadioDanceAudioData.AudioResourceName);
+			GameGlobalDefs.StopAudioSource(mCharacterTrans.gameObject,mData.animRadioDanceAudioData.AudioResourceName);
 			mGameMainController.ResumeBgMusic();
 		}
 		mFoodController.DestroyInteractionObject(GameFeedCategory.Trumpet);
@@ -1097,10 +1097,10 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		TallenorAdRewardController.SharedController.ActivitiesNumberCount(Flurry_useitem, pEntryScenePara);
 		Vector3 camerapos = mMainCamera.transform.position;
 		CharacterLookAtTarget(camerapos);	
-		Vector3 cameratargetPos = bex.position+new Vector3(0f,1.46f,4.39f);
+		Vector3 cameratargetPos = mCharacterTrans.position+new Vector3(0f,1.46f,4.39f);
 		GameObject headset = mFoodController.GenerateInteractionObject(mFeedSceneRootTrans.gameObject,GameFeedCategory.Headset);
 			
-		Vector3 TargetPosition = bex.position ;
+		Vector3 TargetPosition = mCharacterTrans.position ;
 		Vector3 StartPosition = new Vector3(TargetPosition.x,mDragPosition.y,TargetPosition.z);
 		
 		headset.transform.position =TargetPosition;
@@ -1108,7 +1108,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 
 		Vector3 offsetVect = new Vector3(0.2f,0,1);
 				
-		setObjectLookAtTarget(headset,bex.position - offsetVect,false,true);
+		setObjectLookAtTarget(headset,mCharacterTrans.position - offsetVect,false,true);
 		
 		CharacterLookAtTarget(TargetPosition+offsetVect);	
 
@@ -1150,16 +1150,16 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		mFeedCameraViewer.enabled = false;
 		
 		Vector3 camerapos = mMainCamera.transform.position;
-		Vector3 cameratargetPos = bex.position+new Vector3( 0f,1.62f,5.08f);
+		Vector3 cameratargetPos = mCharacterTrans.position+new Vector3( 0f,1.62f,5.08f);
 		GameObject book = mFoodController.GenerateInteractionObject(mFeedSceneRootTrans.gameObject,GameFeedCategory.Book);
 			
-		Vector3 TargetPosition = bex.position ;
+		Vector3 TargetPosition = mCharacterTrans.position ;
 		Vector3 StartPosition = new Vector3(TargetPosition.x,mDragPosition.y,TargetPosition.z);
 
 		book.transform.position = StartPosition;
 		
 		Vector3 offsetVect = new Vector3(1,0,1.5f);
-		setObjectLookAtTarget(book,bex.position - offsetVect,false,true);
+		setObjectLookAtTarget(book,mCharacterTrans.position - offsetVect,false,true);
 		CharacterLookAtTarget(TargetPosition + offsetVect);	
 
 		iTween.MoveTo(book,iTween.Hash("position",TargetPosition,"time",0.2f));
@@ -1199,16 +1199,16 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		mFeedCameraViewer.enabled = false;
 		
 		Vector3 camerapos = mMainCamera.transform.position;
-		Vector3 cameratargetPos = bex.position+new Vector3( 0.10f,1.71f,5.65f);
+		Vector3 cameratargetPos = mCharacterTrans.position+new Vector3( 0.10f,1.71f,5.65f);
 		GameObject dummy = mFoodController.GenerateInteractionObject(mFeedSceneRootTrans.gameObject,GameFeedCategory.Dummy);
 			
-		Vector3 TargetPosition = bex.position ;
+		Vector3 TargetPosition = mCharacterTrans.position ;
 		Vector3 StartPosition = new Vector3(TargetPosition.x,mDragPosition.y,TargetPosition.z);
 
 		dummy.transform.position = StartPosition;
 		
 		Vector3 offsetVect = new Vector3(1,0,0.4f);
-		setObjectLookAtTarget(dummy,bex.position - offsetVect,false,true);
+		setObjectLookAtTarget(dummy,mCharacterTrans.position - offsetVect,false,true);
 		CharacterLookAtTarget(TargetPosition + offsetVect);	
 
 		iTween.MoveTo(dummy,iTween.Hash("position",TargetPosition,"time",0.2f));
@@ -1246,7 +1246,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		pEntryScenePara["Tool"] = "paint";
 		TallenorAdRewardController.SharedController.ActivitiesNumberCount(Flurry_useitem, pEntryScenePara);
 		Vector3 camerapos = mMainCamera.transform.position;
-		Vector3 cameratargetPos = bex.position+new Vector3( 0.27f,1.52f,5.05f);
+		Vector3 cameratargetPos = mCharacterTrans.position+new Vector3( 0.27f,1.52f,5.05f);
 
 		GameObject draw = mFoodController.GenerateInteractionObject(mFeedSceneRootTrans.gameObject,GameFeedCategory.Draw);
 		
@@ -1270,15 +1270,15 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		}
 		yield return new WaitForSeconds(0.1f);
 		
-		Vector3 TargetPosition = bex.position ;
+		Vector3 TargetPosition = mCharacterTrans.position ;
 		draw.SetActive(false);
 		draw.transform.position = TargetPosition;
 
 		girl.transform.position = TargetPosition;
 		
 		Vector3 offsetVect = new Vector3(1,0,1.4f);
-		setObjectLookAtTarget(draw,bex.position - offsetVect,false,true);
-		setObjectLookAtTarget(girl,bex.position - offsetVect,false,true);
+		setObjectLookAtTarget(draw,mCharacterTrans.position - offsetVect,false,true);
+		setObjectLookAtTarget(girl,mCharacterTrans.position - offsetVect,false,true);
 		
 		CharacterLookAtTarget(TargetPosition + offsetVect);	
 		iTween.MoveTo(mMainCamera.gameObject,iTween.Hash("position",cameratargetPos,"time",1f));
@@ -1322,16 +1322,16 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		mFeedCameraViewer.enabled = false;
 		
 		Vector3 camerapos = mMainCamera.transform.position;
-		Vector3 cameratargetPos = bex.position+new Vector3( 0.45f,1.48f,5.04f);
+		Vector3 cameratargetPos = mCharacterTrans.position+new Vector3( 0.45f,1.48f,5.04f);
 		GameObject mirror = mFoodController.GenerateInteractionObject(mFeedSceneRootTrans.gameObject,GameFeedCategory.Mirror);
 			
-		Vector3 TargetPosition = bex.position ;
+		Vector3 TargetPosition = mCharacterTrans.position ;
 		Vector3 StartPosition = new Vector3(TargetPosition.x,mDragPosition.y,TargetPosition.z);
 
 		mirror.transform.position = TargetPosition;
 		
 		Vector3 offsetVect = new Vector3(1,0,0.1f);
-		setObjectLookAtTarget(mirror,bex.position - offsetVect,false,true);
+		setObjectLookAtTarget(mirror,mCharacterTrans.position - offsetVect,false,true);
 		CharacterLookAtTarget(TargetPosition + offsetVect);	
 		mirror.SetActive(false);
 		iTween.MoveTo(mMainCamera.gameObject,iTween.Hash("position",cameratargetPos,"time",1f));
@@ -1367,13 +1367,13 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		mFeedCameraViewer.enabled = false;
 		
 		Vector3 camerapos = mMainCamera.transform.position;
-		Vector3 cameratargetPos = bex.position+new Vector3(0.28f ,1.30f,4.8f);
+		Vector3 cameratargetPos = mCharacterTrans.position+new Vector3(0.28f ,1.30f,4.8f);
 		GameObject mcamera = mFoodController.GenerateInteractionObject(mFeedSceneRootTrans.gameObject,GameFeedCategory.mCamera);
 			
 		// The prop is placed 2 units from the character along the normalised (1, 0, 2) direction,
 		// about (0.89, 0, 1.79).
 		Vector3 offsetVect = new Vector3(1,0,2).normalized;
-		Vector3 TargetPosition = bex.position + offsetVect * 2;
+		Vector3 TargetPosition = mCharacterTrans.position + offsetVect * 2;
 		Vector3 StartPosition = new Vector3(TargetPosition.x,mDragPosition.y,TargetPosition.z);
 		
 		mcamera.SetActive(false);
@@ -1385,7 +1385,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 		ParticleSystem camerBlink = mcamera.transform.FindChild("party_camera/camera_blink").GetComponent<ParticleSystem>();
 		
 		camerBlink.gameObject.SetActive(false);
-		setObjectLookAtTarget(mcamera,bex.position - offsetVect,false,true);
+		setObjectLookAtTarget(mcamera,mCharacterTrans.position - offsetVect,false,true);
 		iTween.MoveTo(mcamera,iTween.Hash("position",TargetPosition,"time",0.2f));	
 		
 		yield return new WaitForSeconds(0.2f);
@@ -1476,23 +1476,23 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 				iTween.Stop(mMainCamera.gameObject);
 				mFeedCameraViewer.enabled = false;
 				
-				iTween.Stop(bew.gameObject);
+				iTween.Stop(mCharacterRootTrans.gameObject);
 				// The character is reset to the origin with zero rotation, so the authored balloon
 				// and camera animations line up with it.
-				bew.position = Vector3.zero;
-				bew.localEulerAngles = Vector3.zero;
+				mCharacterRootTrans.position = Vector3.zero;
+				mCharacterRootTrans.localEulerAngles = Vector3.zero;
 				
 				mFlyTipsObject.SetActive(true);
 				
 				
-				mFlyBalloonObject.transform.position = bex.position;
+				mFlyBalloonObject.transform.position = mCharacterTrans.position;
 				mFlyBalloonObject.SetActive(true);
 		
 				 mFlyTipsObject.SetActive(false);
 		
 				PlayCharacterAudio(new TallenorRoleIdleAnimAudioData("5.30",false));
-				mFlyCharacterParticleSystem = AddDynamicChildObject<ParticleSystem>(bew.gameObject,flyCharacterParticleSystemPrefab);
-				mFlySpeedLineObject = AddDynamicChildObject<Transform>(bex.parent.gameObject,flySpeedLinePrefab);
+				mFlyCharacterParticleSystem = AddDynamicChildObject<ParticleSystem>(mCharacterRootTrans.gameObject,flyCharacterParticleSystemPrefab);
+				mFlySpeedLineObject = AddDynamicChildObject<Transform>(mCharacterTrans.parent.gameObject,flySpeedLinePrefab);
 		
 				yield return new WaitForEndOfFrame();
 		
@@ -1558,7 +1558,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 				{	
 					if (mfullStrengthEffectTrans == null)
 					{
-						mfullStrengthEffectTrans = AddDynamicChildObject <Transform>(bew.gameObject,fullStrengthEffectPrefab);
+						mfullStrengthEffectTrans = AddDynamicChildObject <Transform>(mCharacterRootTrans.gameObject,fullStrengthEffectPrefab);
 					}
 					// Guards the full-strength audio so it plays once per full period. The flag is
 					// reset only when feeling drops below full.
@@ -1626,7 +1626,7 @@ public class GameFeedOutdoorSceneManager : GameFeedSceneManagerBase
 	{
 		mFlyingAnimationCurrentSpeed = Mathf.Clamp(mFlyingAnimationCurrentSpeed, mFlyingAnimationMinSpeed, mFlyingAnimationMaxSpeed);
 		
-		bex.GetComponent<Animation>()[mData.animCharacterInteractionFlying.AnimName].speed = mFlyingAnimationCurrentSpeed;
+		mCharacterTrans.GetComponent<Animation>()[mData.animCharacterInteractionFlying.AnimName].speed = mFlyingAnimationCurrentSpeed;
 	}
 	
 	/// <summary>

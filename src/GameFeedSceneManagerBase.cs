@@ -167,7 +167,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
             // The idle player is only looked up once a main controller has been set.
             if (mGameMainController != null)
             {
-                mCharacterAnimationPlayer = bex.GetComponent<RenreRia.GlobalCommon.TallenorRoleIdleAnimationPlayer>();
+                mCharacterAnimationPlayer = mCharacterTrans.GetComponent<RenreRia.GlobalCommon.TallenorRoleIdleAnimationPlayer>();
             }
         }
     }
@@ -342,24 +342,24 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
         if (mFeedCameraViewer == null)
         {
             mFeedCameraViewer = mMainCamera.gameObject.AddComponent<GameFeedCameraViewer>();
-            mFeedCameraViewer.focusTrans = bew;
+            mFeedCameraViewer.focusTrans = mCharacterRootTrans;
             mFeedCameraViewer.offset = new Vector3(0, 0.8f, 0);
         }
 
-        bew.gameObject.SetActive(true);
-        bex.gameObject.SetActive(true);
+        mCharacterRootTrans.gameObject.SetActive(true);
+        mCharacterTrans.gameObject.SetActive(true);
 
-        if(bew != null)
+        if(mCharacterRootTrans != null)
         {
-            bew.localPosition = Vector3.zero;
-            bew.localEulerAngles = new Vector3(0,40,0);
-            bew.localScale = Vector3.one;
+            mCharacterRootTrans.localPosition = Vector3.zero;
+            mCharacterRootTrans.localEulerAngles = new Vector3(0,40,0);
+            mCharacterRootTrans.localScale = Vector3.one;
         }
 
         mDressController.UpdateStyleItems(true, true, true);
         mDressController.StopCharacterIdleAnimation(false);
 
-        mCharacterAutoYaw = bew.GetComponent<WindowAutoYaw>();
+        mCharacterAutoYaw = mCharacterRootTrans.GetComponent<WindowAutoYaw>();
         // Auto-yaw is turned off while in this scene and turned back on in CleanContent.
         if (mCharacterAutoYaw != null) mCharacterAutoYaw.enabled = false;
 
@@ -376,21 +376,21 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
             mShadowScale = mRoleShadow.transform.localScale;
         }
 
-        mWalkController = bew.GetComponent<GameWalkController>();
+        mWalkController = mCharacterRootTrans.GetComponent<GameWalkController>();
         if (mWalkController == null)
         {
-            mWalkController = bew.gameObject.AddComponent<GameWalkController>();
+            mWalkController = mCharacterRootTrans.gameObject.AddComponent<GameWalkController>();
             mWalkController.animData = new GameCharacterWalkAnimData(mData.animCharacterWalk, mData.animCharacterRun);
         }
 
         // The capsule collider is disabled while a CharacterController is added for walking.
         // CleanContent removes the controller and turns the collider back on.
-        mCharacterCollider = bew.GetComponent<CapsuleCollider>();
+        mCharacterCollider = mCharacterRootTrans.GetComponent<CapsuleCollider>();
         if (mCharacterCollider != null)
             mCharacterCollider.enabled = false;
 
         // Step offset is set to zero, so the controller never climbs steps.
-        mCharacterController = bew.gameObject.AddComponent<CharacterController>();
+        mCharacterController = mCharacterRootTrans.gameObject.AddComponent<CharacterController>();
         mCharacterController.center = new Vector3(0f, 1f, 0f);
         mCharacterController.height = 1.8f;
         mCharacterController.stepOffset = 0f;
@@ -432,14 +432,14 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
 
         mDressController.StopCharacterIdleAnimation(true);
 
-        if (bew != null)
+        if (mCharacterRootTrans != null)
         {
-            bew.gameObject.SetActive(false);
+            mCharacterRootTrans.gameObject.SetActive(false);
         }
 
-        if (bex != null)
+        if (mCharacterTrans != null)
         {
-            bex.gameObject.SetActive(false);
+            mCharacterTrans.gameObject.SetActive(false);
         }
 
 
@@ -596,7 +596,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
                     // other drag start falls through.
                     Ray tempRay = mMainCamera.ScreenPointToRay(pDragGesture.Position);
                     RaycastHit hitInfo;
-                    if (Physics.Raycast(tempRay, out hitInfo, mMainCamera.farClipPlane, mMainCamera.cullingMask) && hitInfo.collider.gameObject == bew.gameObject)
+                    if (Physics.Raycast(tempRay, out hitInfo, mMainCamera.farClipPlane, mMainCamera.cullingMask) && hitInfo.collider.gameObject == mCharacterRootTrans.gameObject)
                     {
                         StartFeedInteraction(GameFeedCategory.Stroke, false);
                         return true;
@@ -823,7 +823,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
                     uiPopTexture.width = (int)(uiPopEffectTexture.width * 1.2f);
                     uiPopTexture.height = (int)(uiPopEffectTexture.height * 1.2f);
                 }
-                Vector3 pos = NGUIMath.WorldToLocalPoint(bew.position + new Vector3(0, 1, 0), mMainCamera, mUICamera, null);
+                Vector3 pos = NGUIMath.WorldToLocalPoint(mCharacterRootTrans.position + new Vector3(0, 1, 0), mMainCamera, mUICamera, null);
                 popObject.transform.position = new Vector3(pos.x, pos.y, 0);
                 // The pop targets form a ring. A new pop takes the next slot, and whatever pop
                 // still holds that slot is told to disappear first. This keeps at most
@@ -1033,7 +1033,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
     protected void PlayCharacterAudio(RenreRia.GlobalCommon.TallenorRoleIdleAnimAudioData pAudioData)
     {
         if (pAudioData == null) return;
-        GameGlobalDefs.PlayAudioSource(bex.gameObject, pAudioData.AudioResourceName, pAudioData.AudioIsLoop);
+        GameGlobalDefs.PlayAudioSource(mCharacterTrans.gameObject, pAudioData.AudioResourceName, pAudioData.AudioIsLoop);
     }
 
     protected void PlaySceneAudio(RenreRia.GlobalCommon.TallenorRoleIdleAnimAudioData pAudioData)
@@ -1049,7 +1049,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
 
     protected void StopCharacterAudio(string pAudioName)
     {
-        GameGlobalDefs.StopAudioSource(bex.gameObject, pAudioName);
+        GameGlobalDefs.StopAudioSource(mCharacterTrans.gameObject, pAudioName);
     }
 
     protected void StopSceneAudio(string pAudioName)
@@ -1065,7 +1065,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
     protected float CalcAnimationClipLength(RenreRia.GlobalCommon.TallenorRoleIdleAnimData pAnimData, float pAnimSpeed = 1)
     {
         if (pAnimData == null) return 0;
-        AnimationClip tempAnimationClip = bex.GetComponent<Animation>().GetClip(pAnimData.AnimName);
+        AnimationClip tempAnimationClip = mCharacterTrans.GetComponent<Animation>().GetClip(pAnimData.AnimName);
         if (tempAnimationClip == null) return 0;
 
         // Clip length is divided by speed. For example, a 2 s clip at speed 2 takes 1 s. Returns 0
@@ -1077,17 +1077,17 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
     {
         // If the clip is already playing, nothing changes, including the idle player's state and
         // the completion action.
-        if (bex.gameObject.GetComponent<Animation>().IsPlaying(pAnimData.AnimName)) yield break;
+        if (mCharacterTrans.gameObject.GetComponent<Animation>().IsPlaying(pAnimData.AnimName)) yield break;
 
         mCharacterAnimationPlayer.StopAnimation();
         mCharacterAnimationPlayer.enabled = false;
         if (pAnimData.AnimAudioData != null)
         {
-            GameGlobalDefs.PlayAudioSource(bex.gameObject, pAnimData.AnimAudioData.AudioResourceName, pAnimData.AnimAudioData.AudioIsLoop);
+            GameGlobalDefs.PlayAudioSource(mCharacterTrans.gameObject, pAnimData.AnimAudioData.AudioResourceName, pAnimData.AnimAudioData.AudioIsLoop);
         }
         Debug.Log("------" + pAnimData.AnimName);
-        bex.GetComponent<Animation>()[pAnimData.AnimName].speed = pAnimSpeed;
-        bex.gameObject.GetComponent<Animation>().Play(pAnimData.AnimName);
+        mCharacterTrans.GetComponent<Animation>()[pAnimData.AnimName].speed = pAnimSpeed;
+        mCharacterTrans.gameObject.GetComponent<Animation>().Play(pAnimData.AnimName);
 
         float animDuration = CalcAnimationClipLength(pAnimData, pAnimSpeed);
         yield return new WaitForSeconds(animDuration);
@@ -1111,20 +1111,20 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
 
     protected void PlayInteractionAnimationLoop(RenreRia.GlobalCommon.TallenorRoleIdleAnimData pAnimData, float pAnimSpeed = 1.0f)
     {
-        if (bex.gameObject.GetComponent<Animation>().IsPlaying(pAnimData.AnimName)) return;
+        if (mCharacterTrans.gameObject.GetComponent<Animation>().IsPlaying(pAnimData.AnimName)) return;
 
         mCharacterAnimationPlayer.StopAnimation();
         mCharacterAnimationPlayer.enabled = false;
         if (pAnimData.AnimAudioData != null)
         {
-            GameGlobalDefs.PlayAudioSource(bex.gameObject, pAnimData.AnimAudioData.AudioResourceName, pAnimData.AnimAudioData.AudioIsLoop);
+            GameGlobalDefs.PlayAudioSource(mCharacterTrans.gameObject, pAnimData.AnimAudioData.AudioResourceName, pAnimData.AnimAudioData.AudioIsLoop);
         }
 
-        AnimationClip anim = bex.GetComponent<Animation>().GetClip(pAnimData.AnimName);
+        AnimationClip anim = mCharacterTrans.GetComponent<Animation>().GetClip(pAnimData.AnimName);
         // The wrap mode is set on the clip itself, so later plays of the same clip also loop.
         anim.wrapMode = WrapMode.Loop;
-        bex.GetComponent<Animation>()[pAnimData.AnimName].speed = pAnimSpeed;
-        bex.GetComponent<Animation>().CrossFade(pAnimData.AnimName);
+        mCharacterTrans.GetComponent<Animation>()[pAnimData.AnimName].speed = pAnimSpeed;
+        mCharacterTrans.GetComponent<Animation>().CrossFade(pAnimData.AnimName);
     }
 
     protected void UpdateIdleAnimation()
@@ -1158,7 +1158,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
      */
     protected void CharacterLookAtTarget(Vector3 pTargetPosition, bool pKeepY = true)
     {
-        Vector3 targetDirection = pTargetPosition - bex.position;
+        Vector3 targetDirection = pTargetPosition - mCharacterTrans.position;
         if (pKeepY) targetDirection.y = 0;
         // A target almost directly above or at the character gives a near-zero direction.
         // LookRotation cannot use that, so the character keeps its current facing.
@@ -1168,9 +1168,9 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
 
         Quaternion rotation = Quaternion.LookRotation(targetDirection);
         // Stops any rotation tween already running, so two turns do not fight.
-        iTween.Stop(bew.gameObject);
+        iTween.Stop(mCharacterRootTrans.gameObject);
         // The rotation speed is given in degrees per second, so a 180° turn takes 2 s.
-        iTween.RotateTo(bew.gameObject, iTween.Hash("rotation", rotation.eulerAngles, "speed", 90));
+        iTween.RotateTo(mCharacterRootTrans.gameObject, iTween.Hash("rotation", rotation.eulerAngles, "speed", 90));
     }
 
     /**
@@ -1230,14 +1230,14 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
         Vector3 cameraSavedPosition = mMainCamera.transform.position;
         // The camera moves to a fixed offset from the character, and the character turns toward
         // that point plus 45° of yaw, so it is seen at an angle rather than head-on.
-        Vector3 cameraTargetPosition = bew.position + new Vector3(0.58f, 1.14f, 2.6f);
+        Vector3 cameraTargetPosition = mCharacterRootTrans.position + new Vector3(0.58f, 1.14f, 2.6f);
         iTween.MoveTo(mMainCamera.gameObject, cameraTargetPosition, 1f);
 
-        Vector3 towardDirection = cameraTargetPosition - bew.position;
+        Vector3 towardDirection = cameraTargetPosition - mCharacterRootTrans.position;
         towardDirection.y = 0;
         Quaternion targetRotation = Quaternion.LookRotation(towardDirection);
         targetRotation.eulerAngles += new Vector3(0f, 45f, 0f);
-        iTween.RotateTo(bew.gameObject, targetRotation.eulerAngles, 1f);
+        iTween.RotateTo(mCharacterRootTrans.gameObject, targetRotation.eulerAngles, 1f);
 
         mBeginInteractAddStrength = true;
         // The stroke pops are spread over 5 s. They only advance while StartStroking has set
@@ -1307,13 +1307,13 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
         mWalkController.StopMove(true);
         // Movement is stopped before this check, so a repeated refusal still halts the character
         // even when the shake is already playing.
-        if (bex.gameObject.GetComponent<Animation>().IsPlaying(mData.animCharacterInteractionShakeHead.AnimName)) yield break;
+        if (mCharacterTrans.gameObject.GetComponent<Animation>().IsPlaying(mData.animCharacterInteractionShakeHead.AnimName)) yield break;
 
         mCharacterAnimationPlayer.StopAnimation();
 
         mCharacterAnimationPlayer.enabled = false;
         PlayCharacterAudio(mData.animCharacterInteractionShakeHead.AnimAudioData);
-        bex.gameObject.GetComponent<Animation>().Play(mData.animCharacterInteractionShakeHead.AnimName);
+        mCharacterTrans.gameObject.GetComponent<Animation>().Play(mData.animCharacterInteractionShakeHead.AnimName);
 
         float animDuration = CalcAnimationClipLength(mData.animCharacterInteractionShakeHead);
         yield return new WaitForSeconds(animDuration);
@@ -1403,7 +1403,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
         {
             Debug.LogWarning("========="+pCategory);
             mGameFeedPrompt.FeedPromptCategory = pCategory;
-            mGameFeedPrompt.FollowObjectTrans = bew;
+            mGameFeedPrompt.FollowObjectTrans = mCharacterRootTrans;
             // The click handler is added on every show. Hiding destroys the prompt object, which
             // drops the earlier subscriptions with it.
             mGameFeedPrompt.onFeedPromptClicked += OnFeedPromptClicked;
@@ -1775,7 +1775,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
         if (mDragTriggerTips == null) yield break;
         // The tip's end point is a fixed offset beside the character, converted into the tips
         // camera's space. The animation then runs from the pressed item to that point.
-        Vector3 screenPos = mMainCamera.WorldToScreenPoint(bew.position + new Vector3(-0.6f, 0.5f, 0));
+        Vector3 screenPos = mMainCamera.WorldToScreenPoint(mCharacterRootTrans.position + new Vector3(-0.6f, 0.5f, 0));
         screenPos.z = 0;
         Camera tipsCamera = NGUITools.FindCameraForLayer(mFlyTipsObject.layer);
         screenPos = tipsCamera.ScreenToWorldPoint(screenPos);

@@ -185,7 +185,7 @@ public class GameHospitalSceneManager : GameSceneManagerBase
                 mSharedHospitalController = this;
                 mCharacterParentTrans = mGameMainController.SceneCharaterParentTrans;
                 mSceneRotTrans = mGameMainController.SceneRootTrans;
-                mCharacterAnimationPlayer = mGaiaCharacter.GetComponent<TallenorRoleIdleAnimationPlayer>();
+                mCharacterAnimationPlayer = mCharacterTrans.GetComponent<TallenorRoleIdleAnimationPlayer>();
                 if (mCharacterAnimationPlayer != null)
                 {
                     mCharacterAnimationPlayer.enabled = false;
@@ -368,9 +368,9 @@ public class GameHospitalSceneManager : GameSceneManagerBase
     {
         base.InitContent();
         mGameMainController.PlayBgMusic(mData.BgMusicResourceName(GameBgMusicType.Activities), true);
-        mCharacterParentTrans = mGaiaCharacter.parent;
-        mPonyRoleShadow.gameObject.SetActive(true);
-        CapsuleCollider tempCapsuleCollider = mPonyRoleShadow.GetComponent<CapsuleCollider>();
+        mCharacterParentTrans = mCharacterTrans.parent;
+        mCharacterRootTrans.gameObject.SetActive(true);
+        CapsuleCollider tempCapsuleCollider = mCharacterRootTrans.GetComponent<CapsuleCollider>();
         if (tempCapsuleCollider != null)
         {
             tempCapsuleCollider.enabled = false;
@@ -382,13 +382,13 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         mCharacterParentTrans.localPosition = Vector3.up * 0.7f;
         mCharacterParentTrans.localRotation = Quaternion.identity;
         mCharacterParentTrans.localScale = Vector3.one;
-        mGaiaCharacter.localPosition = Vector3.down * 0.7f;
-        mGaiaCharacter.localRotation = Quaternion.identity;
-        mGaiaCharacter.localScale = Vector3.one;
+        mCharacterTrans.localPosition = Vector3.down * 0.7f;
+        mCharacterTrans.localRotation = Quaternion.identity;
+        mCharacterTrans.localScale = Vector3.one;
 
         // 场景初始化完成后，设置Stooge局部四元数
-        mPonyRoleShadow.GetComponent<WindowAutoYaw>().enabled = false;
-        mPonyRoleShadow.localEulerAngles = new Vector3(0, 90, 0);
+        mCharacterRootTrans.GetComponent<WindowAutoYaw>().enabled = false;
+        mCharacterRootTrans.localEulerAngles = new Vector3(0, 90, 0);
         //在场景绘制之前将人物面向修改过来
         mMainCamera.transform.localPosition = new Vector3(0f, 0.46f, 2.02f);
         mMainCamera.transform.localEulerAngles = new Vector3(0, -180, 0);
@@ -398,15 +398,15 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         mDressController.UpdateStyleItems(true, true, true);
         mDressController.StopCharacterIdleAnimation(true);
         mBackgroundRootTrans.GetComponent<Collider>().enabled = false;
-        mGaiaCharacter.gameObject.SetActive(true);
-        mCharacterShadow = mPonyRoleShadow.GetComponentInChildren<TallenorSceneObjectShadow>();
+        mCharacterTrans.gameObject.SetActive(true);
+        mCharacterShadow = mCharacterRootTrans.GetComponentInChildren<TallenorSceneObjectShadow>();
         if (mCharacterShadow != null)
         {
             mCharacterShadow.gameObject.SetActive(false);
         }
 
         mAnimFlowRoles = new TallenorAnimationFlowRole[] {
-                                                        new TallenorAnimationFlowRole(mGaiaCharacter.gameObject,mData.CharacterRootBoneName)
+                                                        new TallenorAnimationFlowRole(mCharacterTrans.gameObject,mData.CharacterRootBoneName)
                                                         };
 
         // 准备对应的播放声音资源
@@ -472,10 +472,10 @@ public class GameHospitalSceneManager : GameSceneManagerBase
             GameObject.Destroy(mCharacterAnimationController);
         }
 
-        if (mPonyRoleShadow != null)
+        if (mCharacterRootTrans != null)
         {
-            mPonyRoleShadow.GetComponent<WindowAutoYaw>().enabled = true;
-            CapsuleCollider tempCapsuleCollider = mPonyRoleShadow.GetComponent<CapsuleCollider>();
+            mCharacterRootTrans.GetComponent<WindowAutoYaw>().enabled = true;
+            CapsuleCollider tempCapsuleCollider = mCharacterRootTrans.GetComponent<CapsuleCollider>();
             if (tempCapsuleCollider != null)
             {
                 tempCapsuleCollider.enabled = true;
@@ -486,16 +486,16 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         {
             mBackgroundRootTrans.GetComponent<Collider>().enabled = true;
         }
-        if (mPonyRoleShadow != null)
+        if (mCharacterRootTrans != null)
         {
-            mPonyRoleShadow.gameObject.SetActive(false);
+            mCharacterRootTrans.gameObject.SetActive(false);
         }
-        if (mGaiaCharacter != null)
+        if (mCharacterTrans != null)
         {
-            mGaiaCharacter.gameObject.SetActive(false);
-            mGaiaCharacter.localPosition = Vector3.down * 0.7f;
-            mGaiaCharacter.localRotation = Quaternion.identity;
-            mGaiaCharacter.localScale = Vector3.one;
+            mCharacterTrans.gameObject.SetActive(false);
+            mCharacterTrans.localPosition = Vector3.down * 0.7f;
+            mCharacterTrans.localRotation = Quaternion.identity;
+            mCharacterTrans.localScale = Vector3.one;
         }
         if (mCharacterParentTrans != null)
         {
@@ -729,7 +729,7 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         NGUIDebug.Clear();
         mPlayStatus = PlayStatus.None;
         // 恢复人物身上的的编辑状态的换装效果
-        mDressController.SetDressCharacter(mGaiaCharacter, mData.CharacterRootBoneName);
+        mDressController.SetDressCharacter(mCharacterTrans, mData.CharacterRootBoneName);
         base.PlayEnd();
     }
 
@@ -931,11 +931,11 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         yield return new WaitForSeconds(1.5f);
 
         CreateCompleteEffectObjs();
-        iTween.RotateTo(mPonyRoleShadow.gameObject, iTween.Hash("rotation", Vector3.zero, "local", true, "time", 1.3f));
+        iTween.RotateTo(mCharacterRootTrans.gameObject, iTween.Hash("rotation", Vector3.zero, "local", true, "time", 1.3f));
         mCharacterAnimationController.PlayCharacterAnimListToList(GameCharacterAnimType.Hospital_MessionAllComplete, GameCharacterAnimType.Shower_AllComplete);
         yield return new WaitForSeconds(4.5f);
 
-        GameObject strengthObj = GameObject.Instantiate(mAllCompleteStrengthPrefab, mPonyRoleShadow.position, Quaternion.identity) as GameObject;
+        GameObject strengthObj = GameObject.Instantiate(mAllCompleteStrengthPrefab, mCharacterRootTrans.position, Quaternion.identity) as GameObject;
         PlayEffectAudio(GameAudioClipType.AllCompleteAudio, false, true);
 
         yield return new WaitForSeconds(2.5f);
@@ -1170,10 +1170,10 @@ public class GameHospitalSceneManager : GameSceneManagerBase
         // A copy named "Stooge" plays all the clinic animations, and the real character is hidden.
         // This leaves the real character's dress state untouched; PlayEnd reapplies the dress to
         // the real character.
-        mTempPonyRole = GameObject.Instantiate(mGaiaCharacter.gameObject, mGaiaCharacter.position, mGaiaCharacter.rotation) as GameObject;
+        mTempPonyRole = GameObject.Instantiate(mCharacterTrans.gameObject, mCharacterTrans.position, mCharacterTrans.rotation) as GameObject;
         mTempPonyRole.name = "Stooge";
         mTempPonyRole.transform.parent = mCharacterParentTrans;
-        mGaiaCharacter.gameObject.SetActive(false);
+        mCharacterTrans.gameObject.SetActive(false);
         mFinishedParitlce = GameObject.Find("FinishedParticle_Hospital").GetComponent<ParticleSystem>();
 
         mCharacterAnimationController = mTempPonyRole.GetComponent<GameAnimPlayerController>();
@@ -1407,11 +1407,11 @@ public class GameHospitalSceneManager : GameSceneManagerBase
 
     private void StopAnimFlowAudio()
     {
-        if (mGaiaCharacter == null)
+        if (mCharacterTrans == null)
         {
             return;
         }
-        AudioSource avatarAudioSource = mGaiaCharacter.GetComponent<AudioSource>();
+        AudioSource avatarAudioSource = mCharacterTrans.GetComponent<AudioSource>();
         if (avatarAudioSource == null)
         {
             return;
@@ -1428,11 +1428,11 @@ public class GameHospitalSceneManager : GameSceneManagerBase
 
     private void PauseAnimFlowAudio(bool pIsPause = true)
     {
-        if (mGaiaCharacter == null)
+        if (mCharacterTrans == null)
         {
             return;
         }
-        AudioSource avatarAudioSource = mGaiaCharacter.GetComponent<AudioSource>();
+        AudioSource avatarAudioSource = mCharacterTrans.GetComponent<AudioSource>();
         if (avatarAudioSource == null)
         {
             return;

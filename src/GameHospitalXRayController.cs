@@ -387,7 +387,7 @@ public class GameHospitalXRayController : MonoBehaviour {
 		
 		yield return new WaitForEndOfFrame();
 		
-		mHospitalController.StartSpliceBoneProgress();
+		mHospitalController.StartSpliceBoneProgress( true );
 		
 		yield return new WaitForEndOfFrame();
 		

@@ -137,7 +137,7 @@ public class GameMapSceneManager : GameSceneManagerBase
 			}
 		}	
 		// This offset is put back to zero in CleanContent.
-		bew.localPosition = Vector3.right * 10f;
+		mCharacterRootTrans.localPosition = Vector3.right * 10f;
 		this.mInvitationController.InitInvitationData();
 		this.mCameraMoveXParentTrans = new GameObject("CameraMoveXParent").transform;
 		this.mCameraMoveXParentTrans.parent = this.mSceneRootTrans;
@@ -151,9 +151,9 @@ public class GameMapSceneManager : GameSceneManagerBase
 		{
 			this.mBackgroundRootTrans.GetComponent<Collider>().enabled = true;
 		}
-		if (bew)
+		if (mCharacterRootTrans)
 		{
-			bew.localPosition = Vector3.zero;
+			mCharacterRootTrans.localPosition = Vector3.zero;
 		}
 		// The camera must leave the move pivots before they are destroyed below, because
 		// destroying a parent also destroys its children.

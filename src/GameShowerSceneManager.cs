@@ -235,8 +235,8 @@ public class GameShowerSceneManager : GameSceneManagerBase {
 		
 		mCharacterParentTrans = mCharacterTrans.parent;
 		
-		mCharacterEntryTrans.gameObject.SetActive(true);
-		CapsuleCollider mEntryCollider = mCharacterEntryTrans.GetComponent<CapsuleCollider>();
+		mCharacterRootTrans.gameObject.SetActive(true);
+		CapsuleCollider mEntryCollider = mCharacterRootTrans.GetComponent<CapsuleCollider>();
 		if(mEntryCollider != null) {
 			mEntryCollider.enabled = false;
 		}
@@ -247,8 +247,8 @@ public class GameShowerSceneManager : GameSceneManagerBase {
 		mCharacterTrans.localPosition = Vector3.down * 0.7f;
 		mCharacterTrans.localRotation = Quaternion.identity;
 		mCharacterTrans.localScale = Vector3.one;
-		mCharacterEntryTrans.GetComponent<WindowAutoYaw>().enabled = false;
-		mCharacterEntryTrans.localEulerAngles = Vector3.zero;
+		mCharacterRootTrans.GetComponent<WindowAutoYaw>().enabled = false;
+		mCharacterRootTrans.localEulerAngles = Vector3.zero;
 		
 		// The camera is re-parented under a new pivot at its old parent, so the view turns around
 		// the pony by rotating the pivot alone. PlayEnd restores the parent and destroys the
@@ -270,7 +270,7 @@ public class GameShowerSceneManager : GameSceneManagerBase {
 		mBackgroundRootTrans.GetComponent<Collider>().enabled = false;
 		
 		mCharacterTrans.gameObject.SetActive(true);
-		mCharacterShadow = mCharacterEntryTrans.GetComponentInChildren<TallenorSceneObjectShadow>();
+		mCharacterShadow = mCharacterRootTrans.GetComponentInChildren<TallenorSceneObjectShadow>();
 		if(mCharacterShadow != null)  {
 			mCharacterShadow.gameObject.SetActive(false);
 		}
@@ -310,9 +310,9 @@ public class GameShowerSceneManager : GameSceneManagerBase {
 			Destroy(mCharacterAnimationController);
 		}
 		
-		if(mCharacterEntryTrans != null) {
-			mCharacterEntryTrans.GetComponent<WindowAutoYaw>().enabled = true;
-			CapsuleCollider mEntryCollider = mCharacterEntryTrans.GetComponent<CapsuleCollider>();
+		if(mCharacterRootTrans != null) {
+			mCharacterRootTrans.GetComponent<WindowAutoYaw>().enabled = true;
+			CapsuleCollider mEntryCollider = mCharacterRootTrans.GetComponent<CapsuleCollider>();
 			if(mEntryCollider != null) {
 				mEntryCollider.enabled = true;
 			}
@@ -320,8 +320,8 @@ public class GameShowerSceneManager : GameSceneManagerBase {
 		if(mBackgroundRootTrans != null) {
 			mBackgroundRootTrans.GetComponent<Collider>().enabled = true;
 		}
-		if(mCharacterEntryTrans != null) {
-			mCharacterEntryTrans.gameObject.SetActive(false);
+		if(mCharacterRootTrans != null) {
+			mCharacterRootTrans.gameObject.SetActive(false);
 		}
 		
 		if(mCharacterTrans != null) {

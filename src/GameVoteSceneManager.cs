@@ -52,7 +52,7 @@ public class GameVoteSceneManager : GameSceneManagerBase {
         set {
             base.MainController = value;
             if (mGameMainController != null) {
-                mCharacterIdleAnimPlayer = mCharacter.GetComponent<TallenorRoleIdleAnimationPlayer>();
+                mCharacterIdleAnimPlayer = mCharacterTrans.GetComponent<TallenorRoleIdleAnimationPlayer>();
                 if (mCharacterIdleAnimPlayer != null) {
                     mCharacterIdleAnimPlayer.enabled = false;
                 }
@@ -87,16 +87,16 @@ public class GameVoteSceneManager : GameSceneManagerBase {
     protected override void InitContent() {
         base.InitContent();
 
-        if (mCharacter != null) {
-            mCharacter.localEulerAngles = new Vector3(5, 15, 0);
+        if (mCharacterTrans != null) {
+            mCharacterTrans.localEulerAngles = new Vector3(5, 15, 0);
             // The true position is saved before the character is dropped 10 units out of sight,
             // and CleanContent puts it back.
-            mRolePosRecord = mCharacter.localPosition;
-            mCharacter.localPosition -= (Vector3.up * 10);
+            mRolePosRecord = mCharacterTrans.localPosition;
+            mCharacterTrans.localPosition -= (Vector3.up * 10);
         }
 
-        mFacade.gameObject.SetActive(true);
-        mCharacter.gameObject.SetActive(true);
+        mCharacterRootTrans.gameObject.SetActive(true);
+        mCharacterTrans.gameObject.SetActive(true);
 
         mDressController.UpdateStyleItems(true, true, true);
         mDressController.StopCharacterIdleAnimation(false);
@@ -105,16 +105,16 @@ public class GameVoteSceneManager : GameSceneManagerBase {
 
         mCharacterIdleAnimPlayer.enabled = false;
 
-        if (mFacade != null) {
-            mFacade.transform.position = new Vector3(0, 0, 0);
-            mFacade.transform.localScale = Vector3.one * 0.35f;
+        if (mCharacterRootTrans != null) {
+            mCharacterRootTrans.transform.position = new Vector3(0, 0, 0);
+            mCharacterRootTrans.transform.localScale = Vector3.one * 0.35f;
         }
 
         if (mMainCamera != null) {
             mMainCameraRotation = mMainCamera.transform.rotation;
         }
 
-        mCapsuleCollider = mFacade.GetComponent<CapsuleCollider>();
+        mCapsuleCollider = mCharacterRootTrans.GetComponent<CapsuleCollider>();
 
         if(mCapsuleCollider != null){
             mCapsuleColliderRadius = mCapsuleCollider.radius;
@@ -185,13 +185,13 @@ public class GameVoteSceneManager : GameSceneManagerBase {
         }
 
         //clean mCurrSceneData
-        if (mCharacter != null) {
-            iTween.Stop(mCharacter.gameObject);
-            mCharacter.localPosition = mRolePosRecord;
+        if (mCharacterTrans != null) {
+            iTween.Stop(mCharacterTrans.gameObject);
+            mCharacterTrans.localPosition = mRolePosRecord;
         }
 
-        if (mFacade != null) {
-            mFacade.gameObject.SetActive(false);
+        if (mCharacterRootTrans != null) {
+            mCharacterRootTrans.gameObject.SetActive(false);
         }
 
         if(mCapsuleCollider != null){
@@ -416,7 +416,7 @@ public class GameVoteSceneManager : GameSceneManagerBase {
 
         // CharacterRandomDress retargets the dress controller to each AI doll in turn, so it is
         // pointed back at the player's character at the end.
-        mDressController.SetDressCharacter(mCharacter, mData.CharacterRootBoneName);
+        mDressController.SetDressCharacter(mCharacterTrans, mData.CharacterRootBoneName);
     }
 
     #endregion
@@ -591,8 +591,8 @@ public class GameVoteSceneManager : GameSceneManagerBase {
         yield return StartCoroutine(CharacterRandomDress(mAnimControls));
 
         //进场
-        mCharacter.gameObject.SetActive(true);
-        mCharacter.position = mData.mAwardEnterPos;
+        mCharacterTrans.gameObject.SetActive(true);
+        mCharacterTrans.position = mData.mAwardEnterPos;
 
         //留下2个选择位置
         List<Vector3> postemp = new List<Vector3>(mData.mAwardPos);
@@ -600,21 +600,21 @@ public class GameVoteSceneManager : GameSceneManagerBase {
         // the rest for the two AI dolls in order, so mAwardPos needs at least three entries.
         int randomPosindex = 1;
 
-        mVoteSelect = TallenorGlobalDefs.AddChild(mCharacter.gameObject, Resources.Load("vote_selection") as GameObject);
+        mVoteSelect = TallenorGlobalDefs.AddChild(mCharacterTrans.gameObject, Resources.Load("vote_selection") as GameObject);
         mVoteSelect.transform.localScale = new Vector3(10, 10, 10);
         mVoteSelect.transform.localPosition = new Vector3(0, 0.04f, 0);
         mVoteSelect.transform.localEulerAngles = new Vector3(-90, 0, 0);
 
-        iTween.MoveTo(mCharacter.gameObject, iTween.Hash("position", postemp[randomPosindex], "time", 3.0f, "easeType", iTween.EaseType.linear));
+        iTween.MoveTo(mCharacterTrans.gameObject, iTween.Hash("position", postemp[randomPosindex], "time", 3.0f, "easeType", iTween.EaseType.linear));
 
         PlayInteractionAnimation(mCharacterIdleAnimPlayer, mData.animCharacterWalk, WrapMode.Loop);
 
-        setObjectLookAtTarget(mCharacter.gameObject, postemp[randomPosindex]);
+        setObjectLookAtTarget(mCharacterTrans.gameObject, postemp[randomPosindex]);
 
         yield return new WaitForSeconds(3f);
 
         mCharacterIdleAnimPlayer.enabled = true;
-        setObjectLookAtTarget(mCharacter.gameObject, mMainCamera.transform.position);
+        setObjectLookAtTarget(mCharacterTrans.gameObject, mMainCamera.transform.position);
 
         iTween.MoveTo(mMainCamera.gameObject, iTween.Hash("position", new Vector3(0, 0.46f, 1.82f), "time", 3.0f));
 
@@ -643,7 +643,7 @@ public class GameVoteSceneManager : GameSceneManagerBase {
         // The player is added last so that the index chosen by RandomGetAwardPony and the score
         // slots line up with this order.
         List<GameObject> allPony = new List<GameObject>(mAiRoleGameobjects);
-        allPony.Add(mCharacter.gameObject);
+        allPony.Add(mCharacterTrans.gameObject);
 
         //将获奖者,位置做个记录,
         int randomIndex = RandomGetAwardPony(allPony);
@@ -664,7 +664,7 @@ public class GameVoteSceneManager : GameSceneManagerBase {
             var temparray = mMainCamera.WorldToScreenPoint(allPony[i].transform.position);
             // The player's score slot is labelled with the player's role name and flagged; AI
             // slots get random names.
-            if (allPony[i].Equals(mCharacter.gameObject)) {
+            if (allPony[i].Equals(mCharacterTrans.gameObject)) {
                 mUIManager.SetScorePos(i, temparray, true, mData.getCurRoleName() );
             }
             else {
@@ -679,7 +679,7 @@ public class GameVoteSceneManager : GameSceneManagerBase {
         }
         yield return mUIManager.StartCoroutine(mUIManager.RandomScore(randomIndex));
         TallenorAdRewardController.SharedController.ActivitiesNumberCountNotWithPara(Flurry_getscore);
-        PlayCameraEffect("camera0",mCharacter.position);
+        PlayCameraEffect("camera0",mCharacterTrans.position);
         if (mMainController.MusicIsOn) {
             GameGlobalDefs.StopAudioSource(this.gameObject, mData.mAddScoreAudioData.AudioResourceName);
             yield return new WaitForEndOfFrame();
@@ -700,7 +700,7 @@ public class GameVoteSceneManager : GameSceneManagerBase {
         mUIManager.HideScore();
 
         //是否是玩家获 奖
-        if (!mAwardPony.Equals(mCharacter.gameObject)) {
+        if (!mAwardPony.Equals(mCharacterTrans.gameObject)) {
             yield return new WaitForSeconds(2.0f);
             addVoteOverTip(VoteOverTipController.WordType.lose);
         }
@@ -830,7 +830,7 @@ public class GameVoteSceneManager : GameSceneManagerBase {
 
         // Lengths are always read from the player's character Animation, even for AI dolls, so the
         // clips must exist there too. A missing clip gives 0, and then the wait is skipped.
-        var animClip = mCharacter.GetComponent<Animation>().GetClip(pAnimData.AnimName);
+        var animClip = mCharacterTrans.GetComponent<Animation>().GetClip(pAnimData.AnimName);
         if (animClip == null) {
             return 0f;
         }
@@ -877,8 +877,8 @@ public class GameVoteSceneManager : GameSceneManagerBase {
 
         //获胜时相互对视
         var offsetVect = new Vector3(0.0f, 0.0f, 0.4f);
-        setObjectLookAtTarget(mAwardPony, mCharacter.position + offsetVect);
-        setObjectLookAtTarget(award, mCharacter.position - offsetVect, false);
+        setObjectLookAtTarget(mAwardPony, mCharacterTrans.position + offsetVect);
+        setObjectLookAtTarget(award, mCharacterTrans.position - offsetVect, false);
 
 
         awardAnimator.CrossFade("cup1");

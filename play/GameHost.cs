@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Play
+{
+	/// <summary>
+	/// The host's part of the Unity player: builds the boot scene's objects from boot_scene.json and runs the player loop
+	/// until the title scene plays; then feeds input (taps, drags, swipes, pinches, the back key) as a device would.
+	/// </summary>
+	public static class GameHost
+	{
+		public static string BootSceneFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "boot_scene.json");
+
+		/// <summary>A fresh launch: empty scene, PlayerPrefs read again, the boot scene's objects, Awake and Start.</summary>
+		public static GameMainController Boot()
+		{
+			PlayerLoop.Reset();
+			var scene = PrefabLoader.Load(BootSceneFile, "boot_scene");
+			for (int i = 0; i < scene.transform.childCount; i++)
+			{
+				var source = scene.transform.GetChild(i).gameObject;
+				var root = (GameObject)UnityEngine.Object.Instantiate(source);
+				root.name = source.name;
+			}
+			return GameMainController.SharedController;
+		}
+
+		/// <summary>Boots and runs frames until the title scene plays (at most maxFrames).</summary>
+		public static GameMainController BootToTitle(int maxFrames = 1200)
+		{
+			Boot();
+			RunUntilScenePlays(GameSceneId.Main, maxFrames);
+			return GameMainController.SharedController;
+		}
+
+		public static GameSceneManagerBase CurrentScene
+		{
+			get { return UnityEngine.Object.FindObjectsOfType<GameSceneManagerBase>().Length == 0 ? null : FindCurrent(); }
+		}
+		static GameSceneManagerBase FindCurrent()
+		{
+			var id = GameMainController.SharedController.CurrentSceneId;
+			foreach (var m in UnityEngine.Object.FindObjectsOfType<GameSceneManagerBase>()) if (m.SceneId == id) return m;
+			return null;
+		}
+
+		/// <summary>Runs frames until the given scene is current and its switch has finished (the scene plays).</summary>
+		public static bool RunUntilScenePlays(GameSceneId id, int maxFrames = 1200)
+		{
+			return PlayerLoop.RunUntil(() => GameMainController.SharedController != null && GameMainController.SharedController.SceneSwitchTransitionFinished
+				&& GameMainController.SharedController.CurrentSceneId == id && CurrentScene != null, maxFrames);
+		}
+
+		// ---- input ----
+		public static GameObject Find(string name)
+		{
+			var go = GameObject.Find(name);
+			if (go == null) throw new ArgumentException("no active object named " + name);
+			return go;
+		}
+
+		static bool IsUi(GameObject go) { return UICamera.FindFor(go) != null; }
+
+		static Vector2 ScreenPoint(GameObject go)
+		{
+			if (IsUi(go)) return UICamera.ScreenPositionOf(go);
+			var p = Camera.main.WorldToScreenPoint(go.transform.position);
+			return new Vector2(p.x, p.y);
+		}
+
+		/// <summary>A tap: NGUI's press and click for a UI object, a touch at its screen position for a scene object.</summary>
+		public static void Click(GameObject go)
+		{
+			if (IsUi(go)) { UICamera.Click(go); PlayerLoop.Frame(); return; }
+			Touch(ScreenPoint(go), ScreenPoint(go), 1);
+		}
+
+		/// <summary>Presses on the first object, moves to the second over a few frames and lets go.</summary>
+		public static void Drag(GameObject from, GameObject to)
+		{
+			Vector2 a = ScreenPoint(from), b = ScreenPoint(to);
+			if (IsUi(from))
+			{
+				UICamera.BeginDrag(from);
+				PlayerLoop.Frame();
+				const int steps = 6;
+				for (int i = 0; i < steps; i++) { UICamera.MoveDrag((b - a) / steps); PlayerLoop.Frame(); }
+				UICamera.EndDrag(to);
+				PlayerLoop.Frame();
+				return;
+			}
+			Touch(a, b, 8);
+		}
+
+		public static void Swipe(string direction)
+		{
+			var c = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			var d = direction == "left" ? Vector2.left : direction == "right" ? Vector2.right : direction == "up" ? Vector2.up : Vector2.down;
+			Touch(c, c + d * (Screen.height / 3f), 3);
+		}
+
+		public static void Pinch(bool outward)
+		{
+			var c = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			float from = outward ? 60f : 240f, to = outward ? 240f : 60f;
+			const int steps = 6;
+			for (int i = 0; i <= steps; i++)
+			{
+				float gap = Mathf.Lerp(from, to, i / (float)steps);
+				var phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
+				Input.SetTouches(new Touch { fingerId = 0, position = c - new Vector2(gap / 2f, 0f), phase = phase },
+					new Touch { fingerId = 1, position = c + new Vector2(gap / 2f, 0f), phase = phase });
+				PlayerLoop.Frame();
+			}
+			Input.SetTouches();
+			PlayerLoop.Frame();
+		}
+
+		/// <summary>One finger (the mouse) down at a, moved to b over the given frames, then up.</summary>
+		static void Touch(Vector2 a, Vector2 b, int frames)
+		{
+			Input.mousePosition = a;
+			Input.SetMouseButton(0, true);
+			PlayerLoop.Frame();
+			for (int i = 1; i <= frames; i++)
+			{
+				Input.mousePosition = Vector2.Lerp(a, b, i / (float)frames);
+				PlayerLoop.Frame();
+			}
+			Input.SetMouseButton(0, false);
+			PlayerLoop.Frame();
+		}
+
+		/// <summary>The device's back key (Escape on Android) for one frame.</summary>
+		public static void Back()
+		{
+			Input.PressKey(KeyCode.Escape);
+			PlayerLoop.Frame();
+			Input.ReleaseKey(KeyCode.Escape);
+			PlayerLoop.Frame();
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using System;
+using UnityEngine;
+
+namespace Play
+{
+	/// <summary>
+	/// The start: boots the game as the Unity player would, then takes commands on standard input:
+	/// frames N | click NAME | drag NAME TO NAME | swipe left|right|up|down | pinch in|out | back | pause | resume | quit.
+	/// </summary>
+	public static class Program
+	{
+		public static int Main()
+		{
+			GameHost.BootToTitle();
+			PrintScene();
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0 || words[0].StartsWith("#")) continue;
+				Console.WriteLine("> " + line.Trim());
+				try
+				{
+					if (!Run(words)) break;
+				}
+				catch (ArgumentException e) { Console.WriteLine("? " + e.Message); }
+				PrintScene();
+			}
+			PlayerLoop.Quit();
+			return 0;
+		}
+
+		static bool Run(string[] w)
+		{
+			switch (w[0])
+			{
+				case "frames": PlayerLoop.RunFrames(w.Length > 1 ? int.Parse(w[1]) : 1); break;
+				case "click": GameHost.Click(GameHost.Find(Rest(w, 1))); break;
+				case "drag":
+					var to = Array.IndexOf(w, "TO");
+					if (to < 2) throw new ArgumentException("drag NAME TO NAME");
+					GameHost.Drag(GameHost.Find(string.Join(" ", w, 1, to - 1)), GameHost.Find(Rest(w, to + 1)));
+					break;
+				case "swipe": GameHost.Swipe(w.Length > 1 ? w[1] : "left"); break;
+				case "pinch": GameHost.Pinch(w.Length > 1 && w[1] == "out"); break;
+				case "back": GameHost.Back(); break;
+				case "pause": PlayerLoop.Pause(true); PlayerLoop.Frame(); break;
+				case "resume": PlayerLoop.Pause(false); PlayerLoop.Frame(); break;
+				case "quit": return false;
+				default: throw new ArgumentException("unknown command " + w[0]);
+			}
+			return !PlayerLoop.HasQuit;
+		}
+
+		static string Rest(string[] w, int from) { return string.Join(" ", w, from, w.Length - from); }
+
+		static void PrintScene()
+		{
+			var c = GameMainController.SharedController;
+			Console.WriteLine("[scene " + (c == null ? "none" : c.CurrentSceneId + (c.SceneSwitchTransitionFinished ? "" : " (switching)")) + "]");
+		}
+	}
+}

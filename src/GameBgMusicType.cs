@@ -1,0 +1,2 @@
+// The background music tracks, one a group of scenes.
+public enum GameBgMusicType { Activities, Contest, Cover, Map, Race }

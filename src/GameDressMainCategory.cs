@@ -1,0 +1,2 @@
+// The steps of the dress-up flow.
+public enum GameDressMainCategory { Dressup }

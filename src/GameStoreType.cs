@@ -1,0 +1,2 @@
+// Which store a purchase is made from, for the purchase report.
+public enum GameStoreType { MainStore, ItemsMinistore, ActivityMinistore }
