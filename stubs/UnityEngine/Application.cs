@@ -75,7 +75,7 @@ namespace UnityEngine
 			if (WriteLogToConsole)
 			{
 				var prefix = type == LogType.Log ? "" : type == LogType.Warning ? "Warning: " : type == LogType.Exception ? "Exception: " : "Error: ";
-				Console.WriteLine(prefix + message);
+				Console.WriteLine(prefix + message + (type == LogType.Exception ? "\n" + stack : ""));
 			}
 			var h = logMessageReceived;
 			if (h != null) h(message, stack, type);

@@ -9,6 +9,10 @@ namespace UnityEngine
 {
 	public class WWW : IDisposable
 	{
+		/// <summary>Set by the host (env GAME_WEB_ROOT): a folder or a loopback server that stands for every remote host the
+		/// game names. Unset, the device is offline: only file:// and loopback addresses answer.</summary>
+		public static string WebRoot = Environment.GetEnvironmentVariable("GAME_WEB_ROOT");
+
 		volatile bool mDone;
 		byte[] mBytes = new byte[0];
 		string mError;
@@ -26,6 +30,12 @@ namespace UnityEngine
 			try
 			{
 				var uri = new Uri(url);
+				if (!uri.IsFile && !uri.IsLoopback)
+				{
+					if (string.IsNullOrEmpty(WebRoot)) throw new WebException("Could not resolve host: " + uri.Host);
+					var root = WebRoot.TrimEnd('/');
+					uri = new Uri(root.Contains("://") ? root + uri.PathAndQuery : "file://" + Path.GetFullPath(root) + uri.AbsolutePath);
+				}
 				if (uri.IsFile) mBytes = File.ReadAllBytes(uri.LocalPath);
 				else using (var client = new WebClient()) mBytes = client.DownloadData(uri);
 			}

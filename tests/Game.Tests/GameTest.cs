@@ -1,0 +1,34 @@
+using Play;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// A test that boots the game the way the start does (GameHost over boot_scene.json) to its title scene, on a fresh
+	/// stand-in player with its PlayerPrefs in a temp folder; ads and billing stand-ins start unready and unpaid.
+	/// </summary>
+	public abstract class GameTest : PlayerTest
+	{
+		protected GameMainController Controller;
+
+		protected GameTest()
+		{
+			TabTale.Plugins.PSDK.PsdkStandIn.Reset();
+			UnibillStandIn.Reset();
+			Localization.Clear();
+			Controller = GameHost.BootToTitle();
+		}
+
+		/// <summary>Launches the game again over the same PlayerPrefs file, as a second start of the app.</summary>
+		protected GameMainController Relaunch()
+		{
+			PlayerLoop.Quit();
+			Controller = GameHost.BootToTitle();
+			return Controller;
+		}
+
+		protected static void Click(string name) { GameHost.Click(GameHost.Find(name)); }
+
+		protected static bool GoesTo(GameSceneId id, int maxFrames = 1500) { return GameHost.RunUntilScenePlays(id, maxFrames); }
+	}
+}
