@@ -45,11 +45,24 @@ namespace Play
 			return null;
 		}
 
-		/// <summary>Runs frames until the given scene is current and its switch has finished (the scene plays).</summary>
+		static readonly System.Reflection.FieldInfo sSceneStatus = typeof(RenreRia.SceneManagement.TallenorSceneManagerBase)
+			.GetField("mSceneStatus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+		/// <summary>Whether the current scene's manager is in its play phase (as the screen shows it, taking input).</summary>
+		public static bool ScenePlays
+		{
+			get
+			{
+				var scene = CurrentScene;
+				return scene != null && GameMainController.SharedController.SceneSwitchTransitionFinished
+					&& (RenreRia.SceneManagement.TallenorSceneManagerBase.SceneStatus)sSceneStatus.GetValue(scene) == RenreRia.SceneManagement.TallenorSceneManagerBase.SceneStatus.ScenePlay;
+			}
+		}
+
+		/// <summary>Runs frames until the given scene is current and plays.</summary>
 		public static bool RunUntilScenePlays(GameSceneId id, int maxFrames = 1200)
 		{
-			return PlayerLoop.RunUntil(() => GameMainController.SharedController != null && GameMainController.SharedController.SceneSwitchTransitionFinished
-				&& GameMainController.SharedController.CurrentSceneId == id && CurrentScene != null, maxFrames);
+			return PlayerLoop.RunUntil(() => GameMainController.SharedController != null && GameMainController.SharedController.CurrentSceneId == id && ScenePlays, maxFrames);
 		}
 
 		// ---- input ----

@@ -57,7 +57,7 @@ namespace Play
 		static void PrintScene()
 		{
 			var c = GameMainController.SharedController;
-			Console.WriteLine("[scene " + (c == null ? "none" : c.CurrentSceneId + (c.SceneSwitchTransitionFinished ? "" : " (switching)")) + "]");
+			Console.WriteLine("[scene " + (c == null ? "none" : c.CurrentSceneId + (GameHost.ScenePlays ? "" : " (not playing)")) + "]");
 		}
 	}
 }
