@@ -16,6 +16,7 @@ namespace Play
 		public static GameMainController Boot()
 		{
 			PlayerLoop.Reset();
+			ForgetSingletons();
 			var scene = PrefabLoader.Load(BootSceneFile, "boot_scene");
 			for (int i = 0; i < scene.transform.childCount; i++)
 			{
@@ -24,6 +25,17 @@ namespace Play
 				root.name = source.name;
 			}
 			return GameMainController.SharedController;
+		}
+
+		/// <summary>A new process starts with no shared instances: the game's and the framework's singletons are dropped.</summary>
+		static void ForgetSingletons()
+		{
+			foreach (var type in typeof(GameMainController).Assembly.GetTypes())
+			{
+				if (type.IsGenericTypeDefinition) continue;
+				foreach (var f in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+					if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == type) f.SetValue(null, null);
+			}
 		}
 
 		/// <summary>Boots and runs frames until the title scene plays (at most maxFrames).</summary>

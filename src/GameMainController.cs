@@ -707,9 +707,9 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
 		mScreenMask = mScreenRootTrans.GetComponentInChildren<CocoUIScreenMask>( );
 		
 		float pScreenRatio = (float)Screen.width / (float)Screen.height;
-		// A width-to-height ratio at or below 4:3 (1.333) counts as "wide" here. For example,
-		// 1024x768 gives 1.333 and counts as wide, while 1920x1080 gives 1.78 and does not.
-		mScreenRatioIsWide = pScreenRatio > 1.3333334f ? false : true ;
+		// A width-to-height ratio above 4:3 (1.333) counts as "wide". For example, 1920x1080 gives
+		// 1.78 and counts as wide, while 1024x768 gives 1.333 and does not.
+		mScreenRatioIsWide = pScreenRatio > 1.3333334f ? true : false ;
 
 		SceneSwitchTransitionFinished = true;
 

@@ -119,8 +119,8 @@ public class GameMainSceneManager : GameSceneManagerBase
 		base.SwitchSceneSound(pEnabled);
 		
 		mMusicButton.IsOn = pEnabled;
-		// The button's own click sound is disabled while music is on.
-		mMusicButton.GetComponent<UIPlaySound>().enabled = !pEnabled;
+		// The button's own click sound follows the music setting.
+		mMusicButton.GetComponent<UIPlaySound>().enabled = pEnabled;
 	}
 
 	protected override void PlayStart()

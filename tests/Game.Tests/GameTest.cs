@@ -19,10 +19,10 @@ namespace Game.Tests
 			Controller = GameHost.BootToTitle();
 		}
 
-		/// <summary>Launches the game again over the same PlayerPrefs file, as a second start of the app.</summary>
+		/// <summary>Launches the game again over the same PlayerPrefs file, as a second start of the app after the system
+		/// ended it in the background: only what was saved is read back.</summary>
 		protected GameMainController Relaunch()
 		{
-			PlayerLoop.Quit();
 			Controller = GameHost.BootToTitle();
 			return Controller;
 		}
