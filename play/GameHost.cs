@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 namespace Play
@@ -27,14 +29,23 @@ namespace Play
 			return GameMainController.SharedController;
 		}
 
-		/// <summary>A new process starts with no shared instances: the game's and the framework's singletons are dropped.</summary>
+		static Dictionary<FieldInfo, object> sInitialStatics;
+
+		/// <summary>A new process starts with the game's static state as it first was: its singletons unmade, its one-time
+		/// flags unset. The first launch records that state, later launches in the same process put it back.</summary>
 		static void ForgetSingletons()
 		{
+			if (sInitialStatics != null)
+			{
+				foreach (var pair in sInitialStatics) pair.Key.SetValue(null, pair.Value);
+				return;
+			}
+			sInitialStatics = new Dictionary<FieldInfo, object>();
 			foreach (var type in typeof(GameMainController).Assembly.GetTypes())
 			{
 				if (type.IsGenericTypeDefinition) continue;
-				foreach (var f in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-					if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == type) f.SetValue(null, null);
+				foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsLiteral) sInitialStatics[f] = f.GetValue(null);
 			}
 		}
 

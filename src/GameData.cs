@@ -1096,8 +1096,8 @@ public class GameData {
     {
         get
         {
-            // Always reports true regardless of mAdsIsRemoved or the saved state.
-            return true;
+            // The saved state, loaded and checked in LoadRemoveAdsState.
+            return mAdsIsRemoved;
         }
     }
 
