@@ -1233,10 +1233,6 @@ public class GameDressSceneManager : GameSceneManagerBase
                 lIconItem.onWidgetClicked += OnDressIconItemClicked;
                 lIconItem.onWidgetPressed += OnDressIconItemPressed;
                 lIconItem.ItemData = iIconItemData;
-                // Unlocked icons get a leading underscore and locked ones do not. The click
-                // handler strips one leading underscore before using the name as the style item
-                // key. Locked is read here before it is assigned further down.
-                lIconItem.name =  (lIconItem.Locked?string.Empty:"_") +  iIconItemData.itemInfo.name;
                 // The last three characters of the item name must be digits; a shorter or
                 // non-numeric name makes Substring or int.Parse throw and stops the rest of the
                 // icon grid from being built.
@@ -1257,6 +1253,10 @@ public class GameDressSceneManager : GameSceneManagerBase
                 {
                     lIconItem.Selected = mDressController.StyleItemIsSkinned(iIconItemData.itemInfo.name);
                 }
+                // Unlocked icons get a leading underscore and locked ones do not. The click
+                // handler strips one leading underscore before using the name as the style item
+                // key.
+                lIconItem.name =  (lIconItem.Locked?string.Empty:"_") +  iIconItemData.itemInfo.name;
 
                 UIPlaySound lIconItemPlaySound = lIconItem.GetComponent<UIPlaySound>();
                 if (lIconItemPlaySound != null)
@@ -1291,10 +1291,10 @@ public class GameDressSceneManager : GameSceneManagerBase
             if (pUICategoryData.IsNew)
             {
                 // Rows are rounded up: 7 items with maxPerLine 3 give (7 + 3 - 1) / 3 = 3 rows.
-                // The offset is rows * cellHeight * rows, so with cellHeight 150 it is 3 * 150 * 3
-                // = 1350, and the panel starts that far above its origin.
+                // The offset is rows * cellHeight, so with cellHeight 150 it is 3 * 150 = 450,
+                // and the panel starts that far above its origin.
                 int lNum = (lIconItemDatas.Count + lIconPanel.maxPerLine - 1) / lIconPanel.maxPerLine;
-                float lOffsetY = lNum * lIconPanel.cellHeight * lNum;
+                float lOffsetY = lNum * lIconPanel.cellHeight;
                 pUIPanel.transform.localPosition += new Vector3(0, lOffsetY, 0);
                 // The clip offset moves against the panel position by the same amount, so the
                 // visible region keeps matching the shifted content.

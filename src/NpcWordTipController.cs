@@ -62,7 +62,7 @@ public class NpcWordTipController : MonoBehaviour {
 		Destroy (this.gameObject);
 	}
 
-	void OnDestory(){
+	void OnDestroy(){
 		GameGlobalDefs.StopAudioSource (this.gameObject);
 	}
 }

@@ -53,11 +53,13 @@ namespace RenreRia.DressOrganization
 		public void AddUICategoryData(TallenorUIDressCategoryData pUICategoryData)
 		{
 			mUICategoryDatas[pUICategoryData.Name] = pUICategoryData;
+			LinkItemPacks(pUICategoryData);
 		}
 
 		public void AddMakeUICategoryData(TallenorUIDressCategoryData pUICategoryData)
 		{
 			mMakeUICategoryDatas[pUICategoryData.Name] = pUICategoryData;
+			LinkItemPacks(pUICategoryData);
 		}
 
 		public TallenorUIDressCategoryData DressUICategoryData(string pName)
@@ -231,12 +233,19 @@ namespace RenreRia.DressOrganization
 			lUICategoryDatas.AddRange(mMakeUICategoryDatas.Values);
 			foreach (TallenorUIDressCategoryData lUICategoryData in lUICategoryDatas)
 			{
-				foreach (TallenorDressCategoryItemPackData lItemPack in mCategoryItemPackDatas)
+				LinkItemPacks(lUICategoryData);
+			}
+		}
+
+		// Gives a UI category the loaded item packs of its categories (a category added after the catalogue was read, as a
+		// second launch in the same process does, gets them at once).
+		void LinkItemPacks(TallenorUIDressCategoryData pUICategoryData)
+		{
+			foreach (TallenorDressCategoryItemPackData lItemPack in mCategoryItemPackDatas)
+			{
+				if (System.Array.IndexOf(pUICategoryData.Categories, lItemPack.Category) >= 0 && !pUICategoryData.CategoryItemPackDatas.Contains(lItemPack))
 				{
-					if (System.Array.IndexOf(lUICategoryData.Categories, lItemPack.Category) >= 0)
-					{
-						lUICategoryData.CategoryItemPackDatas.Add(lItemPack);
-					}
+					pUICategoryData.CategoryItemPackDatas.Add(lItemPack);
 				}
 			}
 		}
