@@ -74,7 +74,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void UnlockedIconsComeFirstAndTheFirstNewPanelOpensOneContentHeightUp()
+		public void UnlockedIconsComeFirstAfterTheClearIcon()
 		{
 			Enter("Building_Dressup", GameSceneId.Dressup);
 			var grid = GameObject.FindWithTag("UIPanel_DressIcon").GetComponentInChildren<UIGrid>().transform;
@@ -113,15 +113,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LockedIconOffersNoVideoInThisAdFreeBuildAndWearsNothing()
+		public void LockedIconOffersTheDressesMiniStoreWhichAnswersUnpaid()
 		{
+			// The plug-in manager sets up billing once a process (a static flag); this test's launch is a new app's.
+			typeof(GamePluginManager).GetField("mInitialized", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+			Relaunch();
 			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
 			Enter("Building_Dressup", GameSceneId.Dressup);
 			var icon = GameHost.Find("dress_003_001").GetComponent<GameUIDressIconSpriteButton>();
+			// GameData.AdsIsRemoved is always true in this build, so no rewarded video is offered even with an ad ready.
 			Assert.False(icon.IsGetFreeShowed);
 			Tap("dress_003_001");
-			PlayerLoop.RunFrames(60);
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("Store_Product") != null, 300));
+			Assert.Equal(GameStoreProductId.Dresses, Object.FindObjectOfType<GameMiniStoreManager>().singleStoreProductId);
+			PlayerLoop.RunFrames(30);
+			Tap("Store_Product");
+			Assert.True(PlayerLoop.RunUntil(() => Object.FindObjectOfType<GameMiniStoreManager>() == null, 600));
 			Assert.True(icon.Locked);
+			Tap("dress_003_001");
 			Assert.False(Dress.StyleItemIsDressed("dress_003_001"));
 		}
 
@@ -153,6 +162,21 @@ namespace Game.Tests
 			Assert.NotEqual(y, ContentRoot.position.y, 3);
 			for (int i = 0; i < 5; i++) GameHost.Pinch(false);
 			Assert.Equal(1f, ContentRoot.localScale.x, 3);
+		}
+
+		[Fact]
+		public void CategoryPanelEvadesTheContentHorizontallyOnlyAndBackToItsOrigin()
+		{
+			Enter("Building_Dressup", GameSceneId.Dressup);
+			var evade = GameHost.Find("CategoryPanel").GetComponent<GameSceneContentAutoEvade>();
+			Vector3 origin = ContentRoot.position;
+			evade.evadedOffset = new Vector2(0.2f, 0.2f);
+			PlayerLoop.Frame();
+			Assert.NotEqual(origin.x, ContentRoot.position.x, 3);
+			Assert.Equal(origin.y, ContentRoot.position.y, 3);
+			evade.evadedOffset = Vector2.zero;
+			PlayerLoop.Frame();
+			Assert.Equal(origin.x, ContentRoot.position.x, 5);
 		}
 
 		[Fact]
