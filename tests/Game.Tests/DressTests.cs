@@ -20,7 +20,7 @@ namespace Game.Tests
 			PlayerLoop.RunFrames(5);
 			Click("Main_Start");
 			Assert.True(GoesTo(GameSceneId.Map));
-			PlayerLoop.RunFrames(600);
+			PlayerLoop.RunFrames(600); // the map takes a building tap only after its opening, as the start's "frames 600" does
 			Click(building);
 			Assert.True(GoesTo(id));
 			WaitForIcons();
@@ -187,6 +187,9 @@ namespace Game.Tests
 			Assert.True(GameData.SharedData.mIsFlowToVote);
 			Assert.NotNull(Object.FindObjectOfType<NpcWordTipController>());
 			Assert.NotNull(GameObject.Find("title"));
+			GameHost.Back();
+			PlayerLoop.RunFrames(30);
+			Assert.Equal(GameSceneId.Dressup, Controller.CurrentSceneId);
 			PlayerLoop.RunSeconds(5);
 			Assert.Null(Object.FindObjectOfType<NpcWordTipController>());
 			Click("UI - Sprite Button - Home");
