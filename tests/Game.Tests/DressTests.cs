@@ -115,13 +115,9 @@ namespace Game.Tests
 		[Fact]
 		public void LockedIconOffersTheDressesMiniStoreWhichAnswersUnpaid()
 		{
-			// The plug-in manager sets up billing once a process (a static flag); this test's launch is a new app's.
-			typeof(GamePluginManager).GetField("mInitialized", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
-			Relaunch();
-			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
 			Enter("Building_Dressup", GameSceneId.Dressup);
 			var icon = GameHost.Find("dress_003_001").GetComponent<GameUIDressIconSpriteButton>();
-			// GameData.AdsIsRemoved is always true in this build, so no rewarded video is offered even with an ad ready.
+			// No ad is ready, so no rewarded video is offered.
 			Assert.False(icon.IsGetFreeShowed);
 			Tap("dress_003_001");
 			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("Store_Product") != null, 300));
@@ -132,6 +128,14 @@ namespace Game.Tests
 			Assert.True(icon.Locked);
 			Tap("dress_003_001");
 			Assert.False(Dress.StyleItemIsDressed("dress_003_001"));
+		}
+
+		[Fact]
+		public void LockedIconOffersTheRewardedVideoOnlyWhenAnAdIsReady()
+		{
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
+			Enter("Building_Dressup", GameSceneId.Dressup);
+			Assert.True(GameHost.Find("dress_003_001").GetComponent<GameUIDressIconSpriteButton>().IsGetFreeShowed);
 		}
 
 		[Fact]
