@@ -510,9 +510,9 @@ public class GameAIPlayerController : MonoBehaviour {
 		{
 			float pFromValue = mDistancePointTrans.localPosition.y;
 			
-			// 164 is used as the point count. E.g. index 82 with width 400 gives 200; the result
+			// The last path index is used as the point count. E.g. index 82 of 165 points with width 400 gives 200; the result
 			// is clamped to the width and then offset by 25.
-			float pDisPercent = ((mCurTrackIndex/164f) * mPointUiBgLimitWith);
+			float pDisPercent = ((mCurTrackIndex/(mTrackDatas.mPathPoints.Length - 1f)) * mPointUiBgLimitWith);
 			
 			pDisPercent = Mathf.Clamp(pDisPercent, 0, mPointUiBgLimitWith) + 25;
 			

@@ -432,7 +432,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 
         if (mCharacterRootTrans != null)
         {
-            mCharacterRootTrans.GetComponent<Collider>().enabled = false;
+            mCharacterRootTrans.GetComponent<Collider>().enabled = true;
             mCharacterRootTrans.GetComponent<WindowAutoYaw>().enabled = true;
         }
 
@@ -1045,7 +1045,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
                     float IsLeftOrRightValue = (pDragGesture.Position.x - pDragGesture.StartPosition.x);
                     float IsUpOrDownValue = (pDragGesture.Position.y - pDragGesture.StartPosition.y);
                     float distanceOfTwoPoint = Mathf.Sqrt(Mathf.Pow(IsLeftOrRightValue, 2) + Mathf.Pow(IsUpOrDownValue, 2));
-                    if (distanceOfTwoPoint > 0)
+                    if (distanceOfTwoPoint > mMinDragDis)
                     {
                         // Whichever axis moved more decides the gesture. A tie, or a mostly
                         // downward swipe, leaves mOperationIndex unchanged.
@@ -2191,10 +2191,10 @@ public class GameRaceSceneManager : GameSceneManagerBase
         while (!IsGameOver)
         {
             float pFromValue = mDistancePointTrans.localPosition.y;
-            // The track index is scaled against a fixed 164 and clamped to the bar height. The 25
+            // The track index is scaled against the last path index and clamped to the bar height. The 25
             // is added after the clamp, so the icon ranges from 25 to mLimitHeight + 25. Example:
-            // index 82 gives 82 / 164 * 518 = 259, then 284.
-            float pDisPercent = mCurTrackIndex / 164f * mLimitHeight;
+            // index 82 of 165 points gives 82 / 164 * 518 = 259, then 284.
+            float pDisPercent = mCurTrackIndex / (mGameTrack.mPathPoints.Length - 1f) * mLimitHeight;
             pDisPercent = Mathf.Clamp(pDisPercent, 0, mLimitHeight) + 25f;
 
             // A new tween starts every 0.2 s from wherever the icon is now. Using "speed" rather

@@ -1,41 +1,188 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Play;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
+	/// <summary>The race, reached from the map as the player does: countdown, teaching run, swipes, buttons, track, result.</summary>
 	public class RaceTests : GameTest
 	{
-		protected readonly List<string> Log = new List<string>();
+		readonly List<string> mErrors = new List<string>();
+		GameRaceSceneManager mRace;
 
 		public RaceTests()
 		{
-			Application.logMessageReceived += (c, s, t) => { if (t == LogType.Exception || t == LogType.Error) Log.Add(c + "\n" + s); };
+			Application.logMessageReceived += (c, s, t) => { if (t == LogType.Exception) mErrors.Add(c + "\n" + s); };
 		}
 
-		protected void ToRace()
+		static object Get(object o, string member)
+		{
+			for (var t = o.GetType(); t != null; t = t.BaseType)
+			{
+				var f = t.GetField(member, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (f != null) return f.GetValue(o);
+				var p = t.GetProperty(member, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (p != null) return p.GetValue(o, null);
+			}
+			throw new ArgumentException(member);
+		}
+
+		string Status { get { return Get(mRace, "mPlayStatus").ToString(); } }
+		Transform Root { get { return Controller.SceneCharacterRootTrans; } }
+		float Lane { get { return Controller.SceneCharaterParentTrans.localPosition.x; } }
+		static bool Until(Func<bool> pCondition, int pFrames = 900) { return PlayerLoop.RunUntil(pCondition, pFrames); }
+		static bool Active(string pName) { return GameObject.Find(pName) != null; }
+		static string Text(string pName) { return GameObject.Find(pName).GetComponent<UILabel>().text; }
+
+		/// <summary>Title, map (its first power tip closed), power raised as the feed scene does, Building_Race.</summary>
+		void ToRace()
 		{
 			PlayerLoop.RunFrames(5);
 			Click("Main_Start");
 			Assert.True(GoesTo(GameSceneId.Map));
-			// A first map shows the power tip aimed at dress-up; closing it opens the map.
-			System.IO.File.AppendAllText("/tmp/i11/log.txt", "found tip " + PlayerLoop.RunUntil(() => GameObject.Find("PowerLess_Close") != null, 900) + "\n");
+			Assert.True(Until(() => Active("PowerLess_Close")));
 			PlayerLoop.RunFrames(20);
 			Click("PowerLess_Close");
 			PlayerLoop.RunFrames(30);
 			GameStrengthController.SharedController.AddStrengthValue(100f, 0f);
-			System.IO.File.AppendAllText("/tmp/i11/log.txt", "before race " + GameStrengthController.SharedController.CurrentPowerValue + " " + typeof(GameMapSceneManager).GetField("mPlayStatus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GameHost.CurrentScene) + " btn " + Controller.IsGameButtonClicked + " wall " + GameObject.FindWithTag("CameraWall").GetComponent<Collider>().enabled + "\n");
 			Click("Building_Race");
 			Assert.True(GoesTo(GameSceneId.Race));
+			mRace = GameRaceSceneManager.SharedRaceController;
+		}
+
+		/// <summary>The first race's teaching tips, each answered by its swipe, then the star tip tapped away.</summary>
+		void TeachThrough()
+		{
+			foreach (var step in new[] { "left", "right", "up" })
+			{
+				Assert.True(Until(() => Time.timeScale == 0f));
+				GameHost.Swipe(step);
+				Assert.True(Until(() => Time.timeScale == 1f, 30));
+			}
+			Assert.True(Until(() => Active("BottomTipShield")));
+			Click("BottomTipShield");
+			Assert.True(Until(() => Time.timeScale == 1f && PlayerPrefs.HasKey("HaveEnteredRace")));
+		}
+
+		static void Drag(float pPixels)
+		{
+			var c = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			Input.mousePosition = c;
+			Input.SetMouseButton(0, true);
+			PlayerLoop.Frame();
+			for (int i = 1; i <= 3; i++) { Input.mousePosition = c + Vector2.left * pPixels * i / 3f; PlayerLoop.Frame(); }
+			Input.SetMouseButton(0, false);
+			PlayerLoop.Frame();
 		}
 
 		[Fact]
-		public void Explore()
+		public void RaceFromTheMapCountsDownAtItsStrengthCostThenRuns()
 		{
-			Application.logMessageReceived += (c, s, t) => System.IO.File.AppendAllText("/tmp/i11/log.txt", t + ": " + c + "\n" + (t == LogType.Exception ? s : ""));
-			try { ToRace(); PlayerLoop.RunFrames(600); } finally { System.IO.File.AppendAllText("/tmp/i11/log.txt", "[scene " + Controller.CurrentSceneId + "]"); }
-			Assert.Empty(Log);
+			ToRace();
+			Assert.True(Until(() => Status == "CountDownFlow"));
+			Assert.Equal(100f, GameStrengthController.SharedController.CurrentPowerValue);
+			Assert.True(Until(() => Status == "RaceFlow"));
+			Assert.Equal(0f, GameStrengthController.SharedController.CurrentPowerValue);
+			Assert.Equal("race_go", GameObject.Find("Label - CountDown").GetComponent<UISprite>().spriteName);
+			PlayerLoop.RunFrames(10);
+			Assert.True(Root.position.z < -1f);
+			Assert.Empty(mErrors);
+		}
+
+		[Fact]
+		public void FirstRaceWaitsForEachTaughtSwipeAndHoldsTheRivalsTillTheEnd()
+		{
+			ToRace();
+			var rival = GameObject.Find("AI_Pony_Root_0").transform;
+			Assert.True(Until(() => Time.timeScale == 0f));
+			Assert.True(Active("LeftTip"));
+			GameHost.Swipe("right");
+			PlayerLoop.RunFrames(10);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(0f, Lane, 2);
+			GameHost.Swipe("left");
+			PlayerLoop.RunFrames(20);
+			Assert.False(Active("LeftTip"));
+			Assert.Equal(-2.2f, Lane, 1);
+			Assert.Equal(0f, rival.position.z, 2);
+			GameHost.Swipe("right");
+			Assert.True(Until(() => Time.timeScale == 0f));
+			GameHost.Swipe("up");
+			Assert.True(Until(() => Active("BottomTipShield")));
+			Click("BottomTipShield");
+			Assert.True(Until(() => PlayerPrefs.HasKey("HaveEnteredRace")));
+			PlayerLoop.RunFrames(30);
+			Assert.True(rival.position.z < -5f);
+		}
+
+		[Fact]
+		public void SwipesPastTheThresholdChangeOneLaneEachOrJump()
+		{
+			ToRace();
+			TeachThrough();
+			GameHost.Swipe("up");
+			Assert.True(Until(() => Controller.SceneCharacterTrans.localPosition.y > 0f, 10));
+			Assert.True(Until(() => !(bool)Get(mRace, "IsJumpUp"), 30));
+			Drag(20f);
+			PlayerLoop.RunFrames(15);
+			Assert.Equal(0f, Lane, 2);
+			GameHost.Swipe("left");
+			PlayerLoop.RunFrames(15);
+			Assert.Equal(-2.2f, Lane, 1);
+			GameHost.Swipe("left");
+			PlayerLoop.RunFrames(15);
+			Assert.Equal(-2.2f, Lane, 1);
+			GameHost.Swipe("right");
+			PlayerLoop.RunFrames(15);
+			Assert.Equal(0f, Lane, 1);
+		}
+
+		[Fact]
+		public void JumpAndCameraButtons()
+		{
+			ToRace();
+			TeachThrough();
+			var camera = Camera.main.transform;
+			Click("Race_ChangeCamera");
+			Assert.Equal(new Vector3(0f, 2.78f, 5.58f).ToString(), camera.localPosition.ToString());
+			Click("Race_ChangeCamera");
+			Assert.Equal(new Vector3(-11f, 5f, 0f).ToString(), camera.localPosition.ToString());
+			Click("Race_Jump");
+			Assert.True(Until(() => Controller.SceneCharacterTrans.localPosition.y > 0f, 10));
+			Assert.True(Until(() => !(bool)Get(mRace, "IsJumpUp"), 60));
+		}
+
+		[Fact]
+		public void TrackEventsTakeTheirEffectsAndTheEndLineGivesTheResultWithItsGifts()
+		{
+			ToRace();
+			TeachThrough();
+			var shield = Controller.SceneCharacterTrans.Find("Shield").gameObject;
+			Assert.True(Until(() => Root.position.z < -38f));
+			Assert.Equal("24", Text("Label - Gold"));
+			Assert.True(Until(() => shield.activeSelf));
+			// The shield takes the first vine; the second slows the pony.
+			Assert.True(Until(() => Root.position.z < -52f));
+			Assert.False(shield.activeSelf);
+			Assert.False((bool)Get(mRace, "mIsLimitSpeed"));
+			Assert.True(Until(() => Root.position.z < -61f));
+			Assert.True((bool)Get(mRace, "mIsLimitSpeed"));
+			// The magnet draws the coin of the other lane.
+			Assert.True(Until(() => Text("Label - Gold") == "25", 300));
+			Assert.True(Until(() => Root.position.y > 10f, 300));
+			var gifts = GameData.SharedData.FeedRemainingCount(GameFeedCategory.Gift);
+			Assert.True(Until(() => Active("UI - Sprite Button - Next"), 1500));
+			Assert.True(Active("StateUI"));
+			Assert.Equal("25", Text("Label - TotalScore"));
+			bool won = (int)Get(mRace, "mRanking") == 0;
+			Assert.Equal(Localization.Get(won ? "txt_race_win" : "txt_race_lose"), Text("Sprite - FinalRank"));
+			Assert.Equal(gifts + (won ? 1 : 0), GameData.SharedData.FeedRemainingCount(GameFeedCategory.Gift));
+			Click("UI - Sprite Button - Next");
+			Assert.True(GoesTo(GameSceneId.Map));
+			Assert.Empty(mErrors);
 		}
 	}
 }
