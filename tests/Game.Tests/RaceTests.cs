@@ -43,14 +43,20 @@ namespace Game.Tests
 			PlayerLoop.RunFrames(5);
 			Click("Main_Start");
 			Assert.True(GoesTo(GameSceneId.Map));
-			Assert.True(Until(() => Active("PowerLess_Close")));
-			PlayerLoop.RunFrames(20);
-			Click("PowerLess_Close");
-			PlayerLoop.RunFrames(30);
+			CloseMapTip();
 			GameStrengthController.SharedController.AddStrengthValue(100f, 0f);
 			Click("Building_Race");
 			Assert.True(GoesTo(GameSceneId.Race));
 			mRace = GameRaceSceneManager.SharedRaceController;
+		}
+
+		/// <summary>The map's power tip (dress-up on a first map, shower or hospital after a race), closed.</summary>
+		static void CloseMapTip()
+		{
+			Assert.True(Until(() => Active("PowerLess_Close")));
+			PlayerLoop.RunFrames(20);
+			Click("PowerLess_Close");
+			PlayerLoop.RunFrames(30);
 		}
 
 		/// <summary>The first race's teaching tips, each answered by its swipe, then the star tip tapped away.</summary>
@@ -182,6 +188,91 @@ namespace Game.Tests
 			Assert.Equal(gifts + (won ? 1 : 0), GameData.SharedData.FeedRemainingCount(GameFeedCategory.Gift));
 			Click("UI - Sprite Button - Next");
 			Assert.True(GoesTo(GameSceneId.Map));
+			Assert.Empty(mErrors);
+		}
+		[Fact]
+		public void RivalsRunAndTheRankAndProgressFollowTheTrack()
+		{
+			ToRace();
+			TeachThrough();
+			var rival = GameObject.Find("AI_Pony_Root_0").transform;
+			var bar = GameObject.Find("Sprite_pony").transform;
+			Assert.True(Until(() => (int)Get(mRace, "mCurTrackIndex") >= 4));
+			PlayerLoop.RunFrames(20);
+			Assert.True(rival.position.z < -10f);
+			Assert.True(GameObject.Find("Sprite_other_0").transform.localPosition.y > 25f);
+			// Four of the track's ten stretches fill the bar to about 4/10 of its 518.
+			Assert.InRange(bar.localPosition.y, 150f, 260f);
+			PlayerLoop.RunFrames(4);
+			int ahead = (GameObject.Find("AI_Character_0").transform.position.z < Root.position.z ? 1 : 0) + (GameObject.Find("AI_Character_1").transform.position.z < Root.position.z ? 1 : 0);
+			Assert.Equal("race_rank_" + (ahead + 1), GameObject.Find("Label - Rank").GetComponent<UISprite>().spriteName);
+		}
+
+		[Fact]
+		public void PauseContinueAndBackToTheMap()
+		{
+			ToRace();
+			TeachThrough();
+			Click("Race_Pause");
+			PlayerLoop.RunFrames(20);
+			Assert.True(Active("SystemUI"));
+			Assert.Equal(0f, Time.timeScale);
+			Click("Race_Continue");
+			Assert.True(Until(() => !Active("SystemUI"), 30));
+			Assert.True(Until(() => Time.timeScale == 1f, 200));
+			// The app coming back from the background pauses the race; the back key closes the panel again.
+			PlayerLoop.Pause(true);
+			PlayerLoop.Pause(false);
+			PlayerLoop.RunFrames(20);
+			Assert.True(Active("SystemUI"));
+			GameHost.Back();
+			Assert.True(Until(() => !Active("SystemUI"), 30));
+			Assert.True(Until(() => Time.timeScale == 1f, 200));
+			Click("Race_Pause");
+			PlayerLoop.RunFrames(20);
+			Click("Race_Back");
+			Assert.True(GoesTo(GameSceneId.Map));
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(Root.GetComponent<Collider>().enabled);
+			Assert.Empty(mErrors);
+		}
+
+		[Fact]
+		public void TheResultRestartNeedsEverythingOwnedSinceAdsAreRemoved()
+		{
+			ToRace();
+			TeachThrough();
+			Assert.True(Until(() => Active("UI - Sprite Button - Reset"), 1800));
+			PlayerLoop.RunFrames(30);
+			Assert.Equal("btn_rv", GameObject.Find("UI - Sprite Button - Reset/Icon").GetComponent<UISprite>().spriteName);
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
+			Click("UI - Sprite Button - Reset");
+			PlayerLoop.RunFrames(30);
+			Assert.Same(mRace, GameRaceSceneManager.SharedRaceController);
+			Assert.Equal(GameSceneId.Race, Controller.CurrentSceneId);
+
+			// Bought through the store's purchase path, everything owned lets the next result restart the race.
+			Click("UI - Sprite Button - Next");
+			Assert.True(GoesTo(GameSceneId.Map));
+			CloseMapTip();
+			GameStrengthController.SharedController.AddStrengthValue(100f, 0f);
+			Click("Building_Race");
+			Assert.True(GoesTo(GameSceneId.Race));
+			mRace = GameRaceSceneManager.SharedRaceController;
+			var bundle = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
+			UnibillStandIn.SetPurchased(bundle, 1);
+			Controller.StartCoroutine(GamePluginManager.ShareManager.StoreKitPurchaseProduct(bundle));
+			Assert.True(Until(() => GameData.SharedData.IsAllContentsObtained(), 300));
+			Assert.True(Until(() => Active("UI - Sprite Button - Reset"), 1800));
+			PlayerLoop.RunFrames(30);
+			Assert.Equal("btn_playback", GameObject.Find("UI - Sprite Button - Reset/Icon").GetComponent<UISprite>().spriteName);
+			Click("UI - Sprite Button - Reset");
+			Assert.True(Until(() => GameRaceSceneManager.SharedRaceController != null && GameRaceSceneManager.SharedRaceController != mRace, 300));
+			mRace = GameRaceSceneManager.SharedRaceController;
+			// A race after the teaching one starts straight away; a tap in its first 0.7 s sprints.
+			Assert.True(Until(() => Status == "RaceFlow", 1500));
+			Click("Race_Faster");
+			Assert.True((bool)Get(mRace, "IsOpenFastestEffect"));
 			Assert.Empty(mErrors);
 		}
 	}
