@@ -45,11 +45,9 @@ public class VoteOverTipController : MonoBehaviour {
 			foreach (UIPlaySound go in mSounds) {
 				go.enabled = false;
 			}
-            // The open event and the grow-in animation happen only in this branch, which runs when
-            // music is off.
+		}
             TallenorAdRewardController.SharedController.ActivitiesNumberCountNotWithPara(Flurry_OpenPop);
             StartCoroutine (showAppearAnim ());
-		}
 	}
 
 	private void InitUI(){
