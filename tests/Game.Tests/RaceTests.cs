@@ -176,6 +176,9 @@ namespace Game.Tests
 			Assert.False((bool)Get(mRace, "mIsLimitSpeed"));
 			Assert.True(Until(() => Root.position.z < -61f));
 			Assert.True((bool)Get(mRace, "mIsLimitSpeed"));
+			// The jump pad lifts the pony over the track.
+			Assert.True(Until(() => Root.position.y > 2f, 300));
+			Assert.InRange(Root.position.z, -75f, -69f);
 			// The magnet draws the coin of the other lane.
 			Assert.True(Until(() => Text("Label - Gold") == "25", 300));
 			Assert.True(Until(() => Root.position.y > 10f, 300));
