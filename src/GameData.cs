@@ -892,8 +892,8 @@ public class GameData {
         vData1 = PlayerPrefs.GetInt("isCanShowParkTime");
         mIsCanShowParkTime = vData1 == 0 ? false : true;
 
-        // Only acts when a time was saved. The park-time setter stores a time-of-day string, which
-        // parses as that time on today's date.
+        // Only acts when a time was saved. The park-time setter stores the date and time of the
+        // lock's start.
         if (getFinalSaveTime() != string.Empty)
         {
             // Convert.ToDateTime throws FormatException if the stored string cannot be parsed. The
@@ -929,7 +929,7 @@ public class GameData {
                 // Writes the same key that saveInvitationData fills with a date, so the key holds
                 // either a time or a date depending on which ran last.
                 string vDailyPresent = mDailyPresentLastDayKey.GetHashCode().ToString();
-                PlayerPrefs.SetString(vDailyPresent, System.DateTime.Now.ToShortTimeString());
+                PlayerPrefs.SetString(vDailyPresent, System.DateTime.Now.ToString());
             }
         }
     }
@@ -968,8 +968,8 @@ public class GameData {
         System.DateTime vPresentDay;
         // An unparsable value hides the invitation instead of showing it.
         if (!System.DateTime.TryParse(vPresentDayStr, out vPresentDay)) { return false; }
-        // Only whole days count. A time-only string parses to today and gives 0, so it hides the
-        // invitation until tomorrow.
+        // Only whole days count, so a park-time stamp from today hides the invitation until
+        // tomorrow.
         if ((System.DateTime.Today - vPresentDay).Days > 0) { return true; }
 
         return false;

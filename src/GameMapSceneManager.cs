@@ -307,6 +307,7 @@ public class GameMapSceneManager : GameSceneManagerBase
 		this.mCametaMoveYParentTrans.localPosition = Vector3.zero;
 		this.mCametaMoveYParentTrans.rotation = this.mMainCamera.transform.rotation;
 		this.mMainCamera.transform.parent = this.mCametaMoveYParentTrans;
+		ShowBuildingNames();
 
 		// The presence of the PlayerPrefs key is the "already shown" flag, so this academy popup
 		// appears once per install.

@@ -35,6 +35,7 @@ public class GameStoreSceneManager : MonoBehaviour
 	public GameObject storeProductPurchaseObjectPrefab;
 	GameStoreProductPurchase mGameStoreProductPurchase;
 	bool mStoreDebugMode;
+	bool mProductProcessed;
 
 	bool mMainStoreIsProcessing;
 	GameObject mMainStoreObject;
@@ -141,10 +142,9 @@ public class GameStoreSceneManager : MonoBehaviour
 
 		if (onMainStoreFinished != null)
 		{
-			// The caller is told BuySuccessful whenever the current scene can now be entered,
-			// overriding Closed or EnterStore, so a purchase made through Restore or the debug
-			// unlock is reported too.
-			if (GameData.SharedData.IsSceneAllowEnter(GameMainController.SharedController.CurrentSceneId))
+			// After a purchase, restore or debug unlock, the caller is told BuySuccessful when the
+			// current scene can now be entered, overriding Closed or EnterStore.
+			if (mProductProcessed && GameData.SharedData.IsSceneAllowEnter(GameMainController.SharedController.CurrentSceneId))
 			{
 				mFinishedState = MainStoreFinishedState.BuySuccessful;
 			}
@@ -355,6 +355,7 @@ public class GameStoreSceneManager : MonoBehaviour
 	{
 		// Cleared first so a new purchase or restore may start once input is re-enabled below.
 		mGameStoreProductPurchase = null;
+		mProductProcessed = true;
 
 		GameMainController.SharedController.RequestCleanAssets();
 		UpdateStoreProductItemPriceLabels();

@@ -89,9 +89,8 @@ public class GameUnlockItemController : MonoBehaviour
             effectObj.transform.localScale = Vector3.one;
         }
 
-        // Searching again also finds a particle system in the prefab's children, not only on its
-        // root.
-        ParticleSystem unlockEffect = gameObject.GetComponentInChildren<ParticleSystem>();
+        // The new effect's own particle system, on its root or in its children.
+        ParticleSystem unlockEffect = effectObj.GetComponentInChildren<ParticleSystem>();
         if (unlockEffect == null)
         {
             Debug.LogWarning("GameUnlockStyleItemController->DressShowUnlockEffect: unlock effect object not be set, will not show any effect.");

@@ -16,13 +16,21 @@ namespace Game.Tests
 			TabTale.Plugins.PSDK.PsdkStandIn.Reset();
 			UnibillStandIn.Reset();
 			Localization.Clear();
+			NewProcess();
 			Controller = GameHost.BootToTitle();
+		}
+
+		/// <summary>Statics that a new app process starts without: the plug-in manager's one-time init (billing, ads).</summary>
+		static void NewProcess()
+		{
+			typeof(GamePluginManager).GetField("mInitialized", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 		}
 
 		/// <summary>Launches the game again over the same PlayerPrefs file, as a second start of the app.</summary>
 		protected GameMainController Relaunch()
 		{
 			PlayerLoop.Quit();
+			NewProcess();
 			Controller = GameHost.BootToTitle();
 			return Controller;
 		}
