@@ -20,9 +20,10 @@ namespace Game.Tests
 			Controller = GameHost.BootToTitle();
 		}
 
-		/// <summary>Statics that a new app process starts without: the plug-in manager's one-time init (billing, ads).</summary>
+		/// <summary>Statics that a new app process starts without: the plug-in manager's one-time init (billing, ads), the game's data.</summary>
 		static void NewProcess()
 		{
+			typeof(GameData).GetField("mSharedInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 			typeof(GamePluginManager).GetField("mInitialized", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 		}
 

@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using Play;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Role selection, the main store, the mini store and the rewarded-video unlock.</summary>
+	public class StoreTests : GameTest
+	{
+		static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+		static string Bundle(GameStoreProductId id) { return GamePluginManager.ShareManager.StoreProductBundleIdentifier(id); }
+
+		static string PriceOf(string button) { return GameObject.Find(button + "/Price").GetComponent<UILabel>().text; }
+
+		void EnterRoleSelection()
+		{
+			MapTests.EnterMap(Controller);
+			Click("Map_RoleSelection");
+			Assert.True(GoesTo(GameSceneId.RoleSelection));
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("Select_Pony_Root_3") != null, 300));
+			PlayerLoop.RunFrames(20);
+		}
+
+		[Fact]
+		public void ChoosingAnOwnedPonySelectsItAndReturnsToTheMap()
+		{
+			EnterRoleSelection();
+			Assert.Equal(0, GameData.SharedData.CurSelectRoleIndex);
+			Click("Role_2");
+			Assert.True(GoesTo(GameSceneId.Map));
+			Assert.Equal(2, GameData.SharedData.CurSelectRoleIndex);
+			Assert.False(GameObject.Find("Scene_Character_Root") != null && GameObject.Find("Scene_Character_Root").activeInHierarchy);
+		}
+
+		[Fact]
+		public void APonyNotOwnedOpensThePoniesMiniStore_APurchaseEndsUnpaidAndUnlocksNothing()
+		{
+			var roles = (Dictionary<int, bool>)typeof(GameData).GetField("mRoleLimitation", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GameData.SharedData);
+			roles[1] = false;
+			EnterRoleSelection();
+			Assert.True(GameObject.Find("Role_1/Lock") != null);
+			Assert.Null(GameObject.Find("Role_2/Lock"));
+			Click("Role_1");
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("MiniStore_Product") != null, 120));
+			Assert.Equal(GameStoreProductId.AllPonies, Find<GameMiniStoreManager>().singleStoreProductId);
+			Assert.Equal("$2.99", PriceOf("MiniStore_Product"));
+			PlayerLoop.RunFrames(20);
+			Click("MiniStore_Product");
+			Assert.True(PlayerLoop.RunUntil(() => Find<GameMiniStoreManager>() == null, 300));
+			Assert.False(GameData.SharedData.isRoleObtained(1));
+			Assert.Equal(0, GameData.SharedData.CurSelectRoleIndex);
+			Assert.Equal(GameSceneId.RoleSelection, Controller.CurrentSceneId);
+			// the scene takes taps again: an owned pony is chosen
+			Click("Role_3");
+			Assert.True(GoesTo(GameSceneId.Map));
+			Assert.Equal(3, GameData.SharedData.CurSelectRoleIndex);
+		}
+
+		[Fact]
+		public void TheStoreShowsPricesAndOwnedProducts_APurchaseEndsUnpaid_CloseReturnsToTheMap()
+		{
+			UnibillStandIn.SetPurchased(Bundle(GameStoreProductId.RemoveAds), 1);
+			Relaunch();
+			MapTests.EnterMap(Controller);
+			PlayerLoop.RunFrames(30);
+			Click("Common_Store");
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("Store_Close") != null, 120));
+			PlayerLoop.RunFrames(20);
+			Assert.Equal("$4.99", PriceOf("Store_Unlock_All"));
+			Assert.Equal("txt_store_product_unlocked", PriceOf("Store_SceneLimitation_Feed"));
+			Assert.Equal("", PriceOf("Store_RemoveAds"));
+			Assert.Equal("txt_store_no_ads", GameObject.Find("Store_RemoveAds/Title").GetComponent<UILocalize>().key);
+
+			Click("Store_Unlock_All");
+			PlayerLoop.RunFrames(30);
+			Assert.Equal("$4.99", PriceOf("Store_Unlock_All"));
+			Assert.False(GameData.SharedData.StoreProductDatas.Find(d => d.BundleId == Bundle(GameStoreProductId.Unlock_All)).IsContentsObtained);
+			Assert.True(GameData.SharedData.StoreProductDatas.Find(d => d.BundleId == Bundle(GameStoreProductId.RemoveAds)).IsContentsObtained);
+			Assert.NotNull(GameObject.Find("Store_Close"));
+
+			Click("Store_Close");
+			Assert.True(PlayerLoop.RunUntil(() => Find<GameStoreSceneManager>() == null, 120));
+			Assert.Equal(GameSceneId.Map, Controller.CurrentSceneId);
+		}
+
+		[Fact]
+		public void ARewardedVideoIsNeverPlayed_AdsCountAsRemoved_EvenWithAnAdReady()
+		{
+			var item = new GameObject("Item").AddComponent<GameUnlockItemController>();
+			var effect = new GameObject("Effect");
+			effect.AddComponent<ParticleSystem>();
+			item.unlockEffectObjectPrefab = effect;
+			var results = new List<bool>();
+			item.StartCoroutine(item.ShowRewardAdsUnlockItem(r => results.Add(r)));
+			PlayerLoop.RunFrames(5);
+
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
+			var music = Controller.MusicIsOn;
+			item.StartCoroutine(item.ShowRewardAdsUnlockItem(r => results.Add(r)));
+			PlayerLoop.RunFrames(5);
+			Assert.Equal(new[] { false, false }, results);
+			Assert.Equal(music, Controller.MusicIsOn);
+			Assert.Null(item.GetComponentInChildren<ParticleSystem>());
+			Assert.True(GameData.SharedData.AdsIsRemoved);
+		}
+	}
+}
