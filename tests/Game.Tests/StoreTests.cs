@@ -105,5 +105,43 @@ namespace Game.Tests
 			Assert.Null(item.GetComponentInChildren<ParticleSystem>());
 			Assert.True(GameData.SharedData.AdsIsRemoved);
 		}
+	
+		[Fact]
+		public void TheOutdoorLockCountsDownTheParkTime_UnlockOpensItsMiniStore_MapLeaves()
+		{
+			GameData.SharedData.ReleaseSceneAllowEnter(new[] { GameSceneId.FeedOutdoor }, false);
+			GameData.SharedData.IsCanShowParkTime = true;
+			Assert.False(GameData.SharedData.IsSceneAllowEnter(GameSceneId.FeedOutdoor));
+			MapTests.EnterMap(Controller);
+			// the scene base's CheckCreateSceneLockMask, for the outdoor scene
+			var mask = ((GameObject)Object.Instantiate(Resources.Load("common_scene_lock_mask"))).GetComponent<GameSceneLockMask>();
+			mask.OwenerSceneId = GameSceneId.FeedOutdoor;
+			var finished = new List<GameButtonId>();
+			mask.onSceneLockMaskProcessFinished += id => finished.Add(id);
+
+			// it opens the park's mini store by itself; closing it brings the lock back
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("MiniStore_Product") != null, 120));
+			Assert.Equal(GameStoreProductId.SceneLimitation_Feed, Find<GameMiniStoreManager>().singleStoreProductId);
+			PlayerLoop.RunFrames(20);
+			Click("MiniStore_Close");
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SceneLock_LeftTime/Time") != null, 120));
+			var label = GameObject.Find("SceneLock_LeftTime/Time").GetComponent<UILabel>();
+			Assert.StartsWith("05:59:", label.text);
+			PlayerLoop.RunSeconds(2.5f);
+			Assert.Matches("^05:59:5[0-9]$", label.text);
+
+			Click("SceneLock_UnLock");
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("MiniStore_Product") != null, 120));
+			PlayerLoop.RunFrames(20);
+			Click("MiniStore_Product");
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("SceneLock_Map") != null, 300));
+			Assert.False(GameData.SharedData.IsSceneAllowEnter(GameSceneId.FeedOutdoor));
+			Assert.Empty(finished);
+
+			Click("SceneLock_Map");
+			Assert.True(PlayerLoop.RunUntil(() => finished.Count == 1, 60));
+			Assert.Equal(GameButtonId.Common_Map, finished[0]);
+			Assert.False(Controller.ScreenPopupIsShowing);
+		}
 	}
 }
