@@ -135,6 +135,8 @@ namespace Game.Tests
 			Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), name.GetComponent<UITexture>().color);
 			PlayerLoop.RunFrames(40);
 			Assert.Equal(Vector3.one, name.transform.localScale);
+			// the 3D invitation counts the park time down
+			Assert.StartsWith("05:5", GameObject.Find("Label_Invitation_Time").GetComponent<UILabel>().text);
 			Assert.Equal(Color.white, GameObject.Find("Building_Race").GetComponent<GameMainMapBuildingData>().sceneUnLockedColor);
 		}
 
@@ -211,6 +213,27 @@ namespace Game.Tests
 			PlayerLoop.RunFrames(20);
 			Click("Race_Continue");
 			Assert.True(Reaches(Controller, GameSceneId.FeedOutdoor));
+		}
+	
+		[Fact]
+		public void TheInvitationsXClosesIt_AndTheMapTakesInputAgain()
+		{
+			GameData.SharedData.ReleaseSceneAllowEnter(new[] { GameSceneId.FeedOutdoor }, false);
+			EnterMap(Controller);
+			Click("Map_RoleSelection");
+			Assert.True(GoesTo(GameSceneId.RoleSelection));
+			GameHost.Back();
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("Race_Back") != null, 600));
+			PlayerLoop.RunFrames(20);
+			Click("Race_Back");
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("Race_Back") == null, 60));
+			Assert.True(MapTakesInput);
+			Assert.True(GameData.SharedData.mSecondSelectScene);
+			// On a device the X's own touch also reaches the gestures, and the map drops that tap
+			// (IsGameButtonClicked); the host gives a UI click to NGUI only, so a tap on open ground stands for it.
+			Click("map@ballute");
+			Click("Building_Hospital");
+			Assert.True(Reaches(Controller, GameSceneId.Hospital));
 		}
 	}
 }
