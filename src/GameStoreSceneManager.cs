@@ -35,7 +35,7 @@ public class GameStoreSceneManager : MonoBehaviour
 	public GameObject storeProductPurchaseObjectPrefab;
 	GameStoreProductPurchase mGameStoreProductPurchase;
 	bool mStoreDebugMode;
-	bool mProductProcessed;
+	int mObtainedAtOpen;
 
 	bool mMainStoreIsProcessing;
 	GameObject mMainStoreObject;
@@ -54,6 +54,7 @@ public class GameStoreSceneManager : MonoBehaviour
 		mMainController = GameMainController.SharedController;
 		mMainStoreIsProcessing = false;
 		mFinishedState = MainStoreFinishedState.None;
+		mObtainedAtOpen = GameData.SharedData.StoreProductDatas.FindAll(d => d.IsContentsObtained).Count;
 		StartCoroutine(ShowMainStore());
 	}
 
@@ -142,9 +143,10 @@ public class GameStoreSceneManager : MonoBehaviour
 
 		if (onMainStoreFinished != null)
 		{
-			// After a purchase, restore or debug unlock, the caller is told BuySuccessful when the
-			// current scene can now be entered, overriding Closed or EnterStore.
-			if (mProductProcessed && GameData.SharedData.IsSceneAllowEnter(GameMainController.SharedController.CurrentSceneId))
+			// When a purchase, restore or debug unlock obtained a product during this visit, the
+			// caller is told BuySuccessful if the current scene can be entered, overriding Closed or
+			// EnterStore.
+			if (GameData.SharedData.StoreProductDatas.FindAll(d => d.IsContentsObtained).Count > mObtainedAtOpen && GameData.SharedData.IsSceneAllowEnter(GameMainController.SharedController.CurrentSceneId))
 			{
 				mFinishedState = MainStoreFinishedState.BuySuccessful;
 			}
@@ -355,7 +357,6 @@ public class GameStoreSceneManager : MonoBehaviour
 	{
 		// Cleared first so a new purchase or restore may start once input is re-enabled below.
 		mGameStoreProductPurchase = null;
-		mProductProcessed = true;
 
 		GameMainController.SharedController.RequestCleanAssets();
 		UpdateStoreProductItemPriceLabels();

@@ -80,8 +80,11 @@ namespace Game.Tests
 			Assert.True(GameData.SharedData.StoreProductDatas.Find(d => d.BundleId == Bundle(GameStoreProductId.RemoveAds)).IsContentsObtained);
 			Assert.NotNull(GameObject.Find("Store_Close"));
 
+			var states = new List<GameStoreSceneManager.MainStoreFinishedState>();
+			Find<GameStoreSceneManager>().onMainStoreFinished += s => states.Add(s);
 			Click("Store_Close");
 			Assert.True(PlayerLoop.RunUntil(() => Find<GameStoreSceneManager>() == null, 120));
+			Assert.Equal(GameStoreSceneManager.MainStoreFinishedState.Closed, Assert.Single(states));
 			Assert.Equal(GameSceneId.Map, Controller.CurrentSceneId);
 		}
 
