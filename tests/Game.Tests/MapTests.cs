@@ -235,5 +235,14 @@ namespace Game.Tests
 			Click("Building_Hospital");
 			Assert.True(Reaches(Controller, GameSceneId.Hospital));
 		}
+	
+		[Fact]
+		public void TheGiftBoxShowsWhileGiftsRemainAndStartsAnimatingASecondAfterTheEntry()
+		{
+			Assert.True(GameData.SharedData.FeedRemainingCount(GameFeedCategory.Gift) > 0);
+			EnterMap(Controller);
+			var gift = GameObject.Find("map@gift").GetComponent<GameMapGiftController>();
+			Assert.True(PlayerLoop.RunUntil(() => gift.NeedPlayAnimation, 60));
+		}
 	}
 }
