@@ -35,6 +35,7 @@ public class GameStoreSceneManager : MonoBehaviour
 	public GameObject storeProductPurchaseObjectPrefab;
 	GameStoreProductPurchase mGameStoreProductPurchase;
 	bool mStoreDebugMode;
+	int mObtainedAtOpen;
 
 	bool mMainStoreIsProcessing;
 	GameObject mMainStoreObject;
@@ -53,6 +54,7 @@ public class GameStoreSceneManager : MonoBehaviour
 		mMainController = GameMainController.SharedController;
 		mMainStoreIsProcessing = false;
 		mFinishedState = MainStoreFinishedState.None;
+		mObtainedAtOpen = GameData.SharedData.StoreProductDatas.FindAll(d => d.IsContentsObtained).Count;
 		StartCoroutine(ShowMainStore());
 	}
 
@@ -141,10 +143,10 @@ public class GameStoreSceneManager : MonoBehaviour
 
 		if (onMainStoreFinished != null)
 		{
-			// The caller is told BuySuccessful whenever the current scene can now be entered,
-			// overriding Closed or EnterStore, so a purchase made through Restore or the debug
-			// unlock is reported too.
-			if (GameData.SharedData.IsSceneAllowEnter(GameMainController.SharedController.CurrentSceneId))
+			// When a purchase, restore or debug unlock obtained a product during this visit, the
+			// caller is told BuySuccessful if the current scene can be entered, overriding Closed or
+			// EnterStore.
+			if (GameData.SharedData.StoreProductDatas.FindAll(d => d.IsContentsObtained).Count > mObtainedAtOpen && GameData.SharedData.IsSceneAllowEnter(GameMainController.SharedController.CurrentSceneId))
 			{
 				mFinishedState = MainStoreFinishedState.BuySuccessful;
 			}

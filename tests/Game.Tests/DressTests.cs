@@ -17,10 +17,7 @@ namespace Game.Tests
 		// From the title to the map, a tap on the building, then until the scene's icons are shown.
 		static void Enter(string building, GameSceneId id)
 		{
-			PlayerLoop.RunFrames(5);
-			Click("Main_Start");
-			Assert.True(GoesTo(GameSceneId.Map));
-			PlayerLoop.RunFrames(600); // the map takes a building tap only after its opening, as the start's "frames 600" does
+			MapTests.EnterMap(GameMainController.SharedController);
 			Click(building);
 			Assert.True(GoesTo(id));
 			WaitForIcons();
@@ -120,10 +117,10 @@ namespace Game.Tests
 			// No ad is ready, so no rewarded video is offered.
 			Assert.False(icon.IsGetFreeShowed);
 			Tap("dress_003_001");
-			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("Store_Product") != null, 300));
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("MiniStore_Product") != null, 300));
 			Assert.Equal(GameStoreProductId.Dresses, Object.FindObjectOfType<GameMiniStoreManager>().singleStoreProductId);
 			PlayerLoop.RunFrames(30);
-			Tap("Store_Product");
+			Tap("MiniStore_Product");
 			Assert.True(PlayerLoop.RunUntil(() => Object.FindObjectOfType<GameMiniStoreManager>() == null, 600));
 			Assert.True(icon.Locked);
 			Tap("dress_003_001");
