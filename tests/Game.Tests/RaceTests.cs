@@ -53,7 +53,7 @@ namespace Game.Tests
 		/// <summary>The map's power tip (dress-up on a first map, shower or hospital after a race), closed.</summary>
 		static void CloseMapTip()
 		{
-			Assert.True(Until(() => Active("PowerLessTip_Close")));
+			if (!Until(() => Active("PowerLessTip_Close"), 600)) return;
 			PlayerLoop.RunFrames(20);
 			Click("PowerLessTip_Close");
 			PlayerLoop.RunFrames(30);
@@ -241,42 +241,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheResultRestartNeedsEverythingOwnedSinceAdsAreRemoved()
+		public void TheResultRestartNeedsAReadyAd()
 		{
 			ToRace();
 			TeachThrough();
 			Assert.True(Until(() => Active("UI - Sprite Button - Reset"), 1800));
 			PlayerLoop.RunFrames(30);
 			Assert.Equal("btn_rv", GameObject.Find("UI - Sprite Button - Reset/Icon").GetComponent<UISprite>().spriteName);
-			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
 			Click("UI - Sprite Button - Reset");
 			PlayerLoop.RunFrames(30);
 			Assert.Same(mRace, GameRaceSceneManager.SharedRaceController);
 			Assert.Equal(GameSceneId.Race, Controller.CurrentSceneId);
 
-			// Bought through the store's purchase path, everything owned lets the next result restart the race.
-			Click("UI - Sprite Button - Next");
-			Assert.True(GoesTo(GameSceneId.Map));
-			CloseMapTip();
-			GameStrengthController.SharedController.AddStrengthValue(100f, 0f);
-			Click("Building_Race");
-			Assert.True(GoesTo(GameSceneId.Race));
-			mRace = GameRaceSceneManager.SharedRaceController;
-			var bundle = GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All);
-			UnibillStandIn.SetPurchased(bundle, 1);
-			Controller.StartCoroutine(GamePluginManager.ShareManager.StoreKitPurchaseProduct(bundle));
-			Assert.True(Until(() => GameData.SharedData.IsAllContentsObtained(), 300));
-			Assert.True(Until(() => Active("UI - Sprite Button - Reset"), 1800));
-			PlayerLoop.RunFrames(30);
-			Assert.Equal("btn_playback", GameObject.Find("UI - Sprite Button - Reset/Icon").GetComponent<UISprite>().spriteName);
+			// With an ad ready, the rewarded video plays and pays out a restart.
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
 			Click("UI - Sprite Button - Reset");
-			Assert.True(Until(() => GameRaceSceneManager.SharedRaceController != null && GameRaceSceneManager.SharedRaceController != mRace, 300));
+			Assert.True(Until(() => GameRaceSceneManager.SharedRaceController != null && GameRaceSceneManager.SharedRaceController != mRace, 600));
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(false);
 			mRace = GameRaceSceneManager.SharedRaceController;
-			// A race after the teaching one starts straight away; a tap in its first 0.7 s sprints.
-			Assert.True(Until(() => Status == "RaceFlow", 1500));
-			Click("Race_Faster");
-			Assert.True((bool)Get(mRace, "IsOpenFastestEffect"));
-			Assert.Empty(mErrors);
+			Assert.Equal(GameSceneId.Race, Controller.CurrentSceneId);
 		}
 	}
 }

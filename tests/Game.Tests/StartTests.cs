@@ -48,9 +48,7 @@ namespace Game.Tests
 		[Fact]
 		public void BackKeyOnTheMapReturnsToTheTitleAndOnTheTitleQuits()
 		{
-			Click("Main_Start");
-			Assert.True(GoesTo(GameSceneId.Map));
-			PlayerLoop.RunSeconds(30f);
+			MapTests.EnterMap(Controller);
 			GameHost.Back();
 			Assert.True(GoesTo(GameSceneId.Main));
 			GameHost.Back();

@@ -89,7 +89,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ARewardedVideoIsNeverPlayed_AdsCountAsRemoved_EvenWithAnAdReady()
+		public void ARewardedVideoUnlocksOnlyWhenAnAdIsReady()
 		{
 			var item = new GameObject("Item").AddComponent<GameUnlockItemController>();
 			var effect = new GameObject("Effect");
@@ -100,13 +100,10 @@ namespace Game.Tests
 			PlayerLoop.RunFrames(5);
 
 			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
-			var music = Controller.MusicIsOn;
 			item.StartCoroutine(item.ShowRewardAdsUnlockItem(r => results.Add(r)));
-			PlayerLoop.RunFrames(5);
-			Assert.Equal(new[] { false, false }, results);
-			Assert.Equal(music, Controller.MusicIsOn);
-			Assert.Null(item.GetComponentInChildren<ParticleSystem>());
-			Assert.True(GameData.SharedData.AdsIsRemoved);
+			PlayerLoop.RunUntil(() => results.Count == 2, 300);
+			Assert.Equal(new[] { false, true }, results);
+			Assert.NotNull(item.GetComponentInChildren<ParticleSystem>());
 		}
 	
 		[Fact]

@@ -26,13 +26,7 @@ namespace Game.Tests
 		/// <summary>Title, then the map with its first power tip closed.</summary>
 		void ToMap()
 		{
-			PlayerLoop.RunFrames(5);
-			Click("Main_Start");
-			Assert.True(GoesTo(GameSceneId.Map));
-			Assert.True(Until(() => Active("PowerLess_Close")));
-			PlayerLoop.RunFrames(20);
-			Click("PowerLess_Close");
-			PlayerLoop.RunFrames(30);
+			MapTests.EnterMap(Controller);
 		}
 
 		/// <summary>Building_Vote as after a visit to dress-up, which sets the flow's flag when it shows its contest button.</summary>
