@@ -157,6 +157,7 @@ public class UICamera : MonoBehaviour
 		t.delta = delta;
 		t.totalDelta += delta;
 		lastTouchPosition = t.pos;
+		Input.mousePosition = t.pos;
 		t.current = t.last = hoveredObject = ObjectAt(t.pos, go);
 		Notify(t.dragged, "OnDrag", delta);
 	}
@@ -182,6 +183,7 @@ public class UICamera : MonoBehaviour
 		currentTouchID = 0;
 		currentScheme = ControlScheme.Touch;
 		lastTouchPosition = pos;
+		Input.mousePosition = pos;   // Unity moves the mouse position with the first touch
 		hoveredObject = go;
 		touchCount = 1;
 	}
