@@ -20,15 +20,51 @@ namespace Game.Tests
 			Shower = GameShowerSceneManager.SharedShowerController;
 		}
 
-		static void Drag(string tool, string target) { GameHost.Drag(GameHost.Find(tool), GameHost.Find(target)); PlayerLoop.RunFrames(40); }
+		static Vector2 OnScreen(Vector3 world) { var p = Camera.main.WorldToScreenPoint(world); return new Vector2(p.x, p.y); }
+
+		// Presses the tool, moves it onto the point, rubs there for the given seconds and lets go.
+		static void Rub(string tool, Vector3 world, float seconds = 1f)
+		{
+			var go = GameHost.Find(tool);
+			Vector2 from = UICamera.ScreenPositionOf(go), to = OnScreen(world);
+			UICamera.BeginDrag(go);
+			PlayerLoop.Frame();
+			for (int i = 0; i < 6; i++) { UICamera.MoveDrag((to - from) / 6); PlayerLoop.Frame(); }
+			for (int k = 0; k * PlayerLoop.FrameSeconds < seconds; k++) { UICamera.MoveDrag(k % 2 == 0 ? Vector2.right : Vector2.left); PlayerLoop.Frame(); }
+			UICamera.EndDrag();
+			PlayerLoop.RunSeconds(1f);
+		}
+
+		static readonly Vector3 Body = new Vector3(0f, 0f, 0f);
+
+		void CombAllLeaves() { for (int i = 0; i < 7; i++) if (GameObject.Find("Leaf_" + i) != null) { GameHost.Drag(GameHost.Find("Tool_Comb"), GameHost.Find("Leaf_" + i)); PlayerLoop.RunSeconds(1f); } }
 
 		[Fact]
 		public void CombTakesTheLeavesOff()
 		{
 			GoToShower();
-			for (int i = 0; i < 7; i++) if (GameObject.Find("Leaf_" + i) != null) Drag("Tool_Comb", "Leaf_" + i);
-			System.Console.WriteLine("leaf " + Shower.leafMessionCompleteNum);
+			CombAllLeaves();
 			Assert.Equal(7, Shower.leafMessionCompleteNum);
+		}
+
+		[Fact]
+		public void EveryToolInTurnWashesThePonyAndTheGiftLeadsToTheMap()
+		{
+			GoToShower();
+			CombAllLeaves();
+			Rub("Tool_Shampoo", Body, 2f);
+			Rub("Tool_Nozzle", Body, 2f);
+			Rub("Tool_Towel", Body, 3f);
+			Rub("Tool_Blower", Body, 3f);
+			for (int i = 0; i < 5; i++) if (GameObject.Find("Hair_" + i) != null) { GameHost.Drag(GameHost.Find("Tool_Brush"), GameHost.Find("Hair_" + i)); PlayerLoop.RunSeconds(1f); }
+			Rub("Tool_Powder", Body, 3f);
+			Rub("Tool_Perfume", Body, 3f);
+			Assert.Equal(8, Shower.showerAllMessionCompleteNum);
+			foreach (var tick in new[] { "Comb", "Shampoo", "Nozzle", "Towel", "Blower", "Brush", "Powder", "Perfume" })
+				Assert.True(GameHost.Find("CureList").transform.Find("List/Finish_" + tick).gameObject.activeSelf, tick);
+			Assert.Equal("100%", GameHost.Find("CureList/Slider/Label").GetComponent<UILabel>().text);
+			Assert.True(PlayerLoop.RunUntil(() => Object.FindObjectOfType<GameFeedGiftEffect>() != null, 300));
+			Assert.True(GoesTo(GameSceneId.Map));
 		}
 	}
 }
