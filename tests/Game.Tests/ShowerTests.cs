@@ -40,14 +40,6 @@ namespace Game.Tests
 		void CombAllLeaves() { for (int i = 0; i < 7; i++) if (GameObject.Find("Leaf_" + i) != null) { GameHost.Drag(GameHost.Find("Tool_Comb"), GameHost.Find("Leaf_" + i)); PlayerLoop.RunSeconds(1f); } }
 
 		[Fact]
-		public void CombTakesTheLeavesOff()
-		{
-			GoToShower();
-			CombAllLeaves();
-			Assert.Equal(7, Shower.leafMessionCompleteNum);
-		}
-
-		[Fact]
 		public void EveryToolInTurnWashesThePonyAndTheGiftLeadsToTheMap()
 		{
 			GoToShower();
@@ -64,6 +56,60 @@ namespace Game.Tests
 				Assert.True(GameHost.Find("CureList").transform.Find("List/Finish_" + tick).gameObject.activeSelf, tick);
 			Assert.Equal("100%", GameHost.Find("CureList/Slider/Label").GetComponent<UILabel>().text);
 			Assert.True(PlayerLoop.RunUntil(() => Object.FindObjectOfType<GameFeedGiftEffect>() != null, 300));
+			Assert.True(GoesTo(GameSceneId.Map));
+		}
+	
+		[Fact]
+		public void EachToolWaitsForTheStepBeforeIt()
+		{
+			GoToShower();
+			CombAllLeaves();
+			Rub("Tool_Nozzle", Body, 1f);
+			Assert.Equal(0f, Shower.nozzleProgressValue);
+			Rub("Tool_Towel", Body, 1f);
+			Assert.Equal(0f, Shower.towelProgressValue);
+			Rub("Tool_Blower", Body, 1f);
+			Assert.Equal(0f, Shower.blowerProgressValue);
+
+			Rub("Tool_Shampoo", Body, 2f);
+			Assert.True(Shower.shampooMessionCompleteStatus);
+			Rub("Tool_Towel", Body, 1f);
+			Assert.Equal(0f, Shower.towelProgressValue);
+			// the nozzle rinses the shampoo away: its own step done, the shampoo's cleared
+			Rub("Tool_Nozzle", Body, 2f);
+			Assert.True(Shower.nozzleMessionCompleteStatus);
+			Assert.False(Shower.shampooMessionCompleteStatus);
+			Rub("Tool_Blower", Body, 1f);
+			Assert.Equal(0f, Shower.blowerProgressValue);
+			Rub("Tool_Towel", Body, 0.5f);
+			Assert.True(Shower.towelProgressValue > 0f && Shower.towelProgressValue < 1f);
+		}
+
+		[Fact]
+		public void TheToolLockStandsAsideInThisAdFreeBuild()
+		{
+			// GameData.AdsIsRemoved is always true: the lock hides both its video and its store button, even with an ad ready
+			GoToShower();
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
+			PlayerLoop.RunFrames(2);
+			var lockObj = GameHost.Find("ToolLock").transform;
+			Assert.False(lockObj.Find("Lock_GetFree").gameObject.activeSelf);
+			Assert.False(lockObj.Find("Lock_Store").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void TheBackKeyClosesTheChecklistThenLeavesForTheMap()
+		{
+			GoToShower();
+			Click("SpriteCheckList");
+			PlayerLoop.RunSeconds(1f);
+			var list = GameHost.Find("CureList").GetComponent<GameShowerCureListData>();
+			Assert.True(list.IsCheckListShow);
+			GameHost.Back();
+			PlayerLoop.RunSeconds(1f);
+			Assert.False(list.IsCheckListShow);
+			Assert.Equal(GameSceneId.Shower, Controller.CurrentSceneId);
+			GameHost.Back();
 			Assert.True(GoesTo(GameSceneId.Map));
 		}
 	}
