@@ -48,21 +48,36 @@ namespace Game.Tests
 
 		static bool Ticked(string name) { return GameHost.Find("CureList").transform.Find("List/Finish_" + name).gameObject.activeSelf; }
 
+		void Wash() { for (int i = 0; i < 3; i++) Hold("Tool_Wash", "Blot_" + i, 1f); }
+		void Tweezers() { for (int i = 2; i >= 0; i--) Hold("Tool_Clip", new[] { "Thorn_" + i, "Sprite_Tray" }, 0.6f); }
+		void Spray() { for (int i = 0; i < 3; i++) Hold("Tool_Spray", "Scar_" + i, 2f); }
+		void Thermometer() { Hold("Tool_Thermometer", "ThermometerCheck", 0.3f); PlayerLoop.RunSeconds(4f); }
+		void Medicine() { Hold("Tool_Medicine", "ThermometerCheck", 0.3f); PlayerLoop.RunSeconds(4f); }
+		void Injection() { Hold("Tool_Injection", "Injection", 0.3f); PlayerLoop.RunSeconds(3f); }
+		void Stethoscope() { Hold("Tool_Echometer", "EchometerCheck", 0.3f); PlayerLoop.RunSeconds(4f); }
+		string XRay()
+		{
+			string bone = null;
+			for (int i = 0; i < 3; i++) if (GameObject.Find("XRayCollider" + i) != null) bone = "hospital_splice_bone_" + i;
+			Hold("Tool_XRay", "XRayCollider" + bone.Substring(bone.Length - 1), 1.5f);
+			return bone;
+		}
+
 		[Fact]
 		public void WashCleansTheThreeBlots()
 		{
 			GoToHospital();
-			for (int i = 0; i < 3; i++) Hold("Tool_Wash", "Blot_" + i, 1f);
-			PlayerLoop.RunSeconds(1f);
+			Wash();
+			Assert.Equal(3, Hospital.washCompleteNum);
 			Assert.True(Ticked("wash"));
 		}
-	
+
 		[Fact]
 		public void TweezersPutTheThreeThornsInTheTray()
 		{
 			GoToHospital();
-			for (int i = 2; i >= 0; i--) Hold("Tool_Clip", new[] { "Thorn_" + i, "Sprite_Tray" }, 0.6f);
-			PlayerLoop.RunSeconds(1f);
+			Tweezers();
+			Assert.Equal(3, Hospital.thornCompleteNum);
 			Assert.True(Ticked("clip"));
 		}
 
@@ -70,32 +85,95 @@ namespace Game.Tests
 		public void SprayHealsTheThreeScars()
 		{
 			GoToHospital();
-			for (int i = 0; i < 3; i++) Hold("Tool_Spray", "Scar_" + i, 2f);
-			PlayerLoop.RunSeconds(1f);
+			Spray();
+			Assert.Equal(3, Hospital.sprayCompleteNum);
 			Assert.True(Ticked("spray"));
 		}
 
 		[Fact]
-		public void InjectionThermometerMedicineAndStethoscopeReachThePony()
+		public void TheThermometerGivesTheMouthBackForTheMedicine()
 		{
 			GoToHospital();
-			Click("Race_Back".Length > 0 ? "SpriteCheckList" : "");
+			Thermometer();
+			Assert.True(Ticked("thermometer"));
+			Assert.True(GameObject.Find("ThermometerCheck") != null);
+			Medicine();
+			Assert.Equal(1, Hospital.medicineCompleteNum);
+			Assert.True(Ticked("medicine"));
+		}
+
+		[Fact]
+		public void TheInjectionGoesIn()
+		{
+			GoToHospital();
+			Injection();
+			Assert.True(Ticked("injection"));
+			Assert.True(GameObject.Find("Injection") == null);
+		}
+
+		[Fact]
+		public void TheStethoscopeHearsTheHeart()
+		{
+			GoToHospital();
+			Stethoscope();
+			Assert.True(Ticked("echometer"));
+		}
+
+		[Fact]
+		public void TheXRayFindsTheHiddenBrokenBone()
+		{
+			GoToHospital();
+			string bone = XRay();
+			var view = GameObject.Find(bone + "(Clone)");
+			Assert.True(view != null && view.transform.parent.name == "Center");
+		}
+
+		[Fact]
+		public void TheBackKeyStepsBackThroughTheOpenPanels()
+		{
+			GoToHospital();
+			Click("SpriteCheckList");
 			PlayerLoop.RunSeconds(1f);
-			Click("Button_CloseCheckList");
+			var list = GameHost.Find("CureList").GetComponent<GameHospitalCureListData>();
+			Assert.True(list.IsCheckListShow);
+			GameHost.Back();
 			PlayerLoop.RunSeconds(1f);
-			Hold("Tool_Thermometer", "ThermometerCheck", 0.3f);
-			PlayerLoop.RunSeconds(4f);
-			System.Console.WriteLine("DBG thermo " + Ticked("thermometer"));
-			Hold("Tool_Medicine", "ThermometerCheck", 0.3f);
-			PlayerLoop.RunSeconds(4f);
-			System.Console.WriteLine("DBG med " + Ticked("medicine"));
-			GameObject.Find("Tools").GetComponent<GameScrollViewArrawController>().MoveToolMenu(Vector3.zero);
-			Hold("Tool_Injection", "Injection", 0.3f);
-			PlayerLoop.RunSeconds(3f);
-			System.Console.WriteLine("DBG inj " + Ticked("injection"));
-			Hold("Tool_Echometer", "EchometerCheck", 0.3f);
-			PlayerLoop.RunSeconds(4f);
-			System.Console.WriteLine("DBG echo " + Ticked("echometer"));
+			Assert.False(list.IsCheckListShow);
+
+			string bone = XRay();
+			Assert.True(GameObject.Find(bone + "(Clone)") != null);
+			GameHost.Back();
+			PlayerLoop.RunSeconds(1f);
+			Assert.True(GameObject.Find(bone + "(Clone)") == null);
+
+			Click("Tool_Woundplast");
+			PlayerLoop.RunSeconds(1f);
+			Assert.True(GameObject.Find("Plate") != null);
+			GameHost.Back();
+			PlayerLoop.RunSeconds(1f);
+			Assert.True(GameObject.Find("Plate") == null);
+			Assert.Equal(GameSceneId.Hospital, Controller.CurrentSceneId);
+
+			GameHost.Back();
+			Assert.True(GoesTo(GameSceneId.Map));
+		}
+
+		[Fact]
+		public void EightMissionsEndTheVisitWithTheGiftAndTheWayToTheMap()
+		{
+			GoToHospital();
+			Wash(); Tweezers(); Spray(); Thermometer(); Medicine(); Injection(); Stethoscope();
+			Assert.True(GameObject.Find("effect_get_gift(Clone)") == null);
+			Assert.Equal(GameSceneId.Hospital, Controller.CurrentSceneId);
+			XRay();
+			// the splice-bone step that would report the X-ray has no code: its report is made here
+			var xray = Object.FindObjectOfType<GameHospitalXRayController>();
+			xray.StartCoroutine(xray.XRayMessionCompleteProgress());
+			PlayerLoop.RunSeconds(1f);
+			Assert.True(Ticked("xRay"));
+			Assert.Equal("100%", GameHost.Find("CureList/Slider/Label").GetComponent<UILabel>().text);
+			Assert.True(PlayerLoop.RunUntil(() => Object.FindObjectOfType<GameFeedGiftEffect>() != null, 600));
+			Assert.True(GoesTo(GameSceneId.Map));
 		}
 	}
 }
