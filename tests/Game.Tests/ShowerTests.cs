@@ -22,20 +22,33 @@ namespace Game.Tests
 
 		static Vector2 OnScreen(Vector3 world) { var p = Camera.main.WorldToScreenPoint(world); return new Vector2(p.x, p.y); }
 
-		// Presses the tool, moves it onto the point, rubs there for the given seconds and lets go.
-		static void Rub(string tool, Vector3 world, float seconds = 1f)
+		// Presses the tool, moves it over each screen point in turn, rubbing there for the given seconds, and lets go.
+		static void Rub(string tool, Vector2[] points, float seconds)
 		{
 			var go = GameHost.Find(tool);
-			Vector2 from = UICamera.ScreenPositionOf(go), to = OnScreen(world);
+			Vector2 at = UICamera.ScreenPositionOf(go);
 			UICamera.BeginDrag(go);
 			PlayerLoop.Frame();
-			for (int i = 0; i < 6; i++) { UICamera.MoveDrag((to - from) / 6); PlayerLoop.Frame(); }
-			for (int k = 0; k * PlayerLoop.FrameSeconds < seconds; k++) { UICamera.MoveDrag(k % 2 == 0 ? Vector2.right : Vector2.left); PlayerLoop.Frame(); }
+			foreach (var to in points)
+			{
+				for (int i = 0; i < 6; i++) { UICamera.MoveDrag((to - at) / 6); PlayerLoop.Frame(); }
+				at = to;
+				for (int k = 0; k * PlayerLoop.FrameSeconds < seconds; k++) { var d = k % 2 == 0 ? Vector2.right : Vector2.left; UICamera.MoveDrag(d); at += d; PlayerLoop.Frame(); }
+			}
 			UICamera.EndDrag();
 			PlayerLoop.RunSeconds(1f);
 		}
+		// Rubbing on the pony where the bubbles are, then on its middle.
+		static void Rub(string tool, float seconds)
+		{
+			var points = new System.Collections.Generic.List<Vector2>();
+			foreach (Transform bubble in GameHost.Find("Bubbles").transform) points.Add(UICamera.ScreenPositionOf(bubble.gameObject));
+			points.Add(OnScreen(Body));
+			Rub(tool, points.ToArray(), seconds);
+		}
+		static void RubMiddle(string tool, float seconds) { Rub(tool, new[] { OnScreen(Body) }, seconds); }
 
-		static readonly Vector3 Body = new Vector3(0f, 0f, 0f);
+		static readonly Vector3 Body = new Vector3(0f, 0.6f, 0f);
 
 		void CombAllLeaves() { for (int i = 0; i < 7; i++) if (GameObject.Find("Leaf_" + i) != null) { GameHost.Drag(GameHost.Find("Tool_Comb"), GameHost.Find("Leaf_" + i)); PlayerLoop.RunSeconds(1f); } }
 
@@ -44,13 +57,13 @@ namespace Game.Tests
 		{
 			GoToShower();
 			CombAllLeaves();
-			Rub("Tool_Shampoo", Body, 2f);
-			Rub("Tool_Nozzle", Body, 2f);
-			Rub("Tool_Towel", Body, 3f);
-			Rub("Tool_Blower", Body, 3f);
+			Rub("Tool_Shampoo", 2f);
+			Rub("Tool_Nozzle", 2f);
+			RubMiddle("Tool_Towel", 3f);
+			RubMiddle("Tool_Blower", 3f);
 			for (int i = 0; i < 5; i++) if (GameObject.Find("Hair_" + i) != null) { GameHost.Drag(GameHost.Find("Tool_Brush"), GameHost.Find("Hair_" + i)); PlayerLoop.RunSeconds(1f); }
-			Rub("Tool_Powder", Body, 3f);
-			Rub("Tool_Perfume", Body, 3f);
+			RubMiddle("Tool_Powder", 3f);
+			RubMiddle("Tool_Perfume", 3f);
 			Assert.Equal(8, Shower.showerAllMessionCompleteNum);
 			foreach (var tick in new[] { "Comb", "Shampoo", "Nozzle", "Towel", "Blower", "Brush", "Powder", "Perfume" })
 				Assert.True(GameHost.Find("CureList").transform.Find("List/Finish_" + tick).gameObject.activeSelf, tick);
@@ -64,24 +77,24 @@ namespace Game.Tests
 		{
 			GoToShower();
 			CombAllLeaves();
-			Rub("Tool_Nozzle", Body, 1f);
+			Rub("Tool_Nozzle", 1f);
 			Assert.Equal(0f, Shower.nozzleProgressValue);
-			Rub("Tool_Towel", Body, 1f);
+			RubMiddle("Tool_Towel", 1f);
 			Assert.Equal(0f, Shower.towelProgressValue);
-			Rub("Tool_Blower", Body, 1f);
+			RubMiddle("Tool_Blower", 1f);
 			Assert.Equal(0f, Shower.blowerProgressValue);
 
-			Rub("Tool_Shampoo", Body, 2f);
+			Rub("Tool_Shampoo", 2f);
 			Assert.True(Shower.shampooMessionCompleteStatus);
-			Rub("Tool_Towel", Body, 1f);
+			RubMiddle("Tool_Towel", 1f);
 			Assert.Equal(0f, Shower.towelProgressValue);
 			// the nozzle rinses the shampoo away: its own step done, the shampoo's cleared
-			Rub("Tool_Nozzle", Body, 2f);
+			Rub("Tool_Nozzle", 2f);
 			Assert.True(Shower.nozzleMessionCompleteStatus);
 			Assert.False(Shower.shampooMessionCompleteStatus);
-			Rub("Tool_Blower", Body, 1f);
+			RubMiddle("Tool_Blower", 1f);
 			Assert.Equal(0f, Shower.blowerProgressValue);
-			Rub("Tool_Towel", Body, 0.5f);
+			RubMiddle("Tool_Towel", 0.5f);
 			Assert.True(Shower.towelProgressValue > 0f && Shower.towelProgressValue < 1f);
 		}
 
@@ -111,6 +124,34 @@ namespace Game.Tests
 			Assert.Equal(GameSceneId.Shower, Controller.CurrentSceneId);
 			GameHost.Back();
 			Assert.True(GoesTo(GameSceneId.Map));
+		}
+	
+		[Fact]
+		public void TheShampooWorksOnlyOnRisenBubblesAndTheNozzleOnlyOnceTheyAreRinsedAway()
+		{
+			GoToShower();
+			CombAllLeaves();
+			RubMiddle("Tool_Shampoo", 1f);
+			Assert.Equal(0f, Shower.shampooProgressValue);
+			Rub("Tool_Shampoo", 1.5f);
+			Assert.True(Shower.shampooMessionCompleteStatus);
+			Assert.True(Shower.OpenBubbleCount() > 0);
+			RubMiddle("Tool_Nozzle", 1f);
+			Assert.Equal(0f, Shower.nozzleProgressValue);
+			Rub("Tool_Nozzle", 1.5f);
+			Assert.True(Shower.nozzleMessionCompleteStatus);
+			Assert.Equal(0, Shower.OpenBubbleCount());
+		}
+
+		[Fact]
+		public void AFloatingBubblePopsWhenTapped()
+		{
+			GoToShower();
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("shower_bubble(Clone)") != null, 120));
+			var bubble = GameHost.Find("shower_bubble(Clone)");
+			GameHost.Click(bubble);
+			PlayerLoop.RunFrames(2);
+			Assert.True(bubble == null);
 		}
 	}
 }
