@@ -60,6 +60,7 @@ namespace Game.Tests
 			Rub("Tool_Shampoo", 2f);
 			Rub("Tool_Nozzle", 2f);
 			RubMiddle("Tool_Towel", 3f);
+			Assert.Equal(-770f, GameHost.Find("Tools").transform.localPosition.y, 0);   // the first page done, the menu shows the second
 			RubMiddle("Tool_Blower", 3f);
 			for (int i = 0; i < 5; i++) if (GameObject.Find("Hair_" + i) != null) { GameHost.Drag(GameHost.Find("Tool_Brush"), GameHost.Find("Hair_" + i)); PlayerLoop.RunSeconds(1f); }
 			RubMiddle("Tool_Powder", 3f);
