@@ -120,12 +120,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheXRayFindsTheHiddenBrokenBone()
+		public void TheXRayFindsTheHiddenBrokenBoneToSplice()
 		{
 			GoToHospital();
 			string bone = XRay();
 			var view = GameObject.Find(bone + "(Clone)");
 			Assert.True(view != null && view.transform.parent.name == "Center");
+			Click("Fracture");
+			PlayerLoop.RunSeconds(1.5f);
+			Assert.Equal(1, Hospital.spliceBoneCompleteNum);
+			Assert.True(Ticked("xRay"));
+			Assert.True(GameObject.Find(bone + "(Clone)") == null);
 		}
 
 		[Fact]
@@ -166,11 +171,8 @@ namespace Game.Tests
 			Assert.True(GameObject.Find("effect_get_gift(Clone)") == null);
 			Assert.Equal(GameSceneId.Hospital, Controller.CurrentSceneId);
 			XRay();
-			// the splice-bone step that would report the X-ray has no code: its report is made here
-			var xray = Object.FindObjectOfType<GameHospitalXRayController>();
-			xray.StartCoroutine(xray.XRayMessionCompleteProgress());
+			Click("Fracture");
 			PlayerLoop.RunSeconds(1f);
-			Assert.True(Ticked("xRay"));
 			Assert.Equal("100%", GameHost.Find("CureList/Slider/Label").GetComponent<UILabel>().text);
 			Assert.True(PlayerLoop.RunUntil(() => Object.FindObjectOfType<GameFeedGiftEffect>() != null, 600));
 			Assert.True(GoesTo(GameSceneId.Map));
