@@ -177,5 +177,23 @@ namespace Game.Tests
 			Assert.True(PlayerLoop.RunUntil(() => Object.FindObjectOfType<GameFeedGiftEffect>() != null, 600));
 			Assert.True(GoesTo(GameSceneId.Map));
 		}
+	
+		[Fact]
+		public void AToolLetGoShortOfItsWorkGoesBackAndCountsNothing()
+		{
+			GoToHospital();
+			Hold("Tool_Wash", "Blot_0", 0.15f);
+			var blot = GameHost.Find("Blot_0").GetComponent<GameHospitalSickDatas>().targetEffectSprite;
+			Assert.True(blot.alpha < 1f && blot.alpha >= 0.2f);
+			Assert.Equal(0, Hospital.washCompleteNum);
+
+			var injection = GameHost.Find("Tool_Injection");
+			Hold("Tool_Injection", "Blot_1", 0.3f);
+			Assert.Equal(Vector3.zero, injection.transform.localPosition);
+			Assert.True(injection.GetComponent<Collider>().enabled);
+			Assert.False(Ticked("injection"));
+			Injection();
+			Assert.True(Ticked("injection"));
+		}
 	}
 }
