@@ -10,10 +10,7 @@ namespace Game.Tests
 
 		void GoToHospital()
 		{
-			PlayerLoop.RunFrames(5);
-			Click("Main_Start");
-			Assert.True(GoesTo(GameSceneId.Map));
-			PlayerLoop.RunFrames(600);
+			MapTests.EnterMap(GameMainController.SharedController);
 			Click("Building_Hospital");
 			Assert.True(GoesTo(GameSceneId.Hospital));
 			PlayerLoop.RunFrames(30);

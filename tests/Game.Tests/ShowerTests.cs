@@ -10,10 +10,7 @@ namespace Game.Tests
 
 		void GoToShower()
 		{
-			PlayerLoop.RunFrames(5);
-			Click("Main_Start");
-			Assert.True(GoesTo(GameSceneId.Map));
-			PlayerLoop.RunFrames(600);
+			MapTests.EnterMap(GameMainController.SharedController);
 			Click("Building_Shower");
 			Assert.True(GoesTo(GameSceneId.Shower));
 			PlayerLoop.RunFrames(30);
@@ -100,14 +97,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheToolLockStandsAsideInThisAdFreeBuild()
+		public void TheToolLockOffersTheVideoOnlyWhenAnAdIsReadyElseTheStore()
 		{
-			// GameData.AdsIsRemoved is always true: the lock hides both its video and its store button, even with an ad ready
 			GoToShower();
-			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
 			PlayerLoop.RunFrames(2);
 			var lockObj = GameHost.Find("ToolLock").transform;
 			Assert.False(lockObj.Find("Lock_GetFree").gameObject.activeSelf);
+			Assert.True(lockObj.Find("Lock_Store").gameObject.activeSelf);
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
+			PlayerLoop.RunFrames(2);
+			Assert.True(lockObj.Find("Lock_GetFree").gameObject.activeSelf);
 			Assert.False(lockObj.Find("Lock_Store").gameObject.activeSelf);
 		}
 
