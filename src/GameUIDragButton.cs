@@ -75,13 +75,11 @@ public class GameUIDragButton : MonoBehaviour
             mButtonData = value;
             GameUIDragButtonStyleData styleData = mButtonData.UIStyleData;
 
-            // Uses the field, not IconSprite, so iconSprite must already be assigned or found
-            // before the data is set.
-            this.iconSprite.spriteName = styleData.itemSpriteName;
+            this.IconSprite.spriteName = styleData.itemSpriteName;
 
             if (this.pixelSnap)
             {
-                this.iconSprite.MakePixelPerfect();
+                this.IconSprite.MakePixelPerfect();
             }
         }
     }
