@@ -193,12 +193,25 @@ public class UICamera : MonoBehaviour
 		touchCount = 0;
 	}
 
+	// A finger held on the screen (the host's touch, not a UI press) hovers what lies under it, as NGUI tracks each frame.
+	static int sHoverFrame = -1;
+	void Update()
+	{
+		if (!Input.GetMouseButton(0) || currentTouch.pressed != null) return;
+		var hit = ObjectAt(Input.mousePosition, null, cachedCamera, eventReceiverMask);
+		if (hit != null || sHoverFrame != Time.frameCount) hoveredObject = hit;
+		sHoverFrame = Time.frameCount;
+	}
+
 	// The nearest enabled collider under a screen point seen by the touch's camera, other than the dragged object.
 	static GameObject ObjectAt(Vector2 screenPos, GameObject ignore)
 	{
-		var cam = currentCamera;
+		return ObjectAt(screenPos, ignore, currentCamera, current != null ? (int)current.eventReceiverMask : -1);
+	}
+	static GameObject ObjectAt(Vector2 screenPos, GameObject ignore, Camera cam, int receiverMask)
+	{
 		if (cam == null) return null;
-		int mask = cam.cullingMask & (current != null ? (int)current.eventReceiverMask : -1);
+		int mask = cam.cullingMask & receiverMask;
 		var ray = cam.ScreenPointToRay(new Vector3(screenPos.x, screenPos.y, 0f));
 		foreach (var hit in Physics.RaycastAll(ray, Mathf.Infinity, mask).OrderBy(h => h.distance))
 		{

@@ -21,6 +21,36 @@ namespace Game.Tests
 			Assert.True(GoesTo(id));
 		}
 
+		/// <summary>Indoors the pony first fetches a gift box: taps it once it has landed and waits until the gift is given.</summary>
+		void EnterIndoorAndOpenTheGift()
+		{
+			Enter(GameSceneId.FeedIndoor);
+			var food = GameFoodController.SharedController;
+			Assert.True(PlayerLoop.RunUntil(() => food.GetInteractionObject(GameFeedCategory.Gift) != null, 300));
+			PlayerLoop.RunSeconds(3);
+			GameHost.Click(food.GetInteractionObject(GameFeedCategory.Gift));
+			Assert.True(PlayerLoop.RunUntil(() => food.GetInteractionObject(GameFeedCategory.Gift) == null && Object.FindObjectOfType<GameFeedGiftEffect>() == null, 600));
+			PlayerLoop.RunSeconds(1);
+		}
+
+		/// <summary>A finger drawn over the scene from a to b (screen points) over the given frames.</summary>
+		static void SwipeOver(Vector2 a, Vector2 b, int frames = 20)
+		{
+			Input.mousePosition = a;
+			Input.SetMouseButton(0, true);
+			PlayerLoop.Frame();
+			for (int i = 1; i <= frames; i++) { Input.mousePosition = Vector2.Lerp(a, b, i / (float)frames); PlayerLoop.Frame(); }
+			Input.SetMouseButton(0, false);
+			PlayerLoop.Frame();
+		}
+
+		/// <summary>Draws a finger along the row where strength bubbles land (a tenth of the screen up).</summary>
+		static void CollectBubbles()
+		{
+			SwipeOver(new Vector2(Screen.width * 0.1f, Screen.height * 0.1f), new Vector2(Screen.width * 0.85f, Screen.height * 0.1f));
+			PlayerLoop.RunSeconds(2);
+		}
+
 		GameStrengthController Strength { get { return GameStrengthController.SharedController; } }
 
 		[Fact]
@@ -28,6 +58,32 @@ namespace Game.Tests
 		{
 			Enter(GameSceneId.FeedIndoor);
 			Assert.IsType<GameFeedIndoorSceneManager>(GameHost.CurrentScene);
+		}
+	
+		[Fact]
+		public void FoodDraggedOntoThePonyIsWalkedToAndEaten()
+		{
+			EnterIndoorAndOpenTheGift();
+			var pony = GameHost.Find("Scene_Character_Root").transform;
+			GameHost.Drag(GameHost.Find("grass"), GameHost.Find("Pony"));
+			var hay = GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Grass);
+			Assert.NotNull(hay);
+			Assert.True(PlayerLoop.RunUntil(() => Vector3.Distance(pony.position, hay.transform.position) < 0.8f, 300));
+			Assert.True(PlayerLoop.RunUntil(() => hay == null, 600));
+		}
+
+		[Fact]
+		public void StrengthBubblesFromEatingFillThePowerBarWhenDraggedOver()
+		{
+			EnterIndoorAndOpenTheGift();
+			GameHost.Drag(GameHost.Find("grass"), GameHost.Find("Pony"));
+			PlayerLoop.RunSeconds(12);
+			Assert.Equal(5, Object.FindObjectsOfType<GameFeedPopEffect>().Length);
+			Assert.True(Strength.CurrentPowerValue < 35f);
+			CollectBubbles();
+			Assert.Empty(Object.FindObjectsOfType<GameFeedPopEffect>());
+			Assert.Equal(35f, Strength.CurrentPowerValue);
+			Assert.Equal("35/100", GameHost.Find("PowerSlider").GetComponentInChildren<UILabel>().text);
 		}
 	}
 }
