@@ -668,9 +668,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
             foodCollider.enabled = false;
         }
 
-        // The drop x is taken from the pet's x, clamped to [-1, 1], and not from the finger. For
-        // example, a pet at x = 1.8 gets food at x = 1.
-        mDragPosition.x = Mathf.Clamp(mCharacterRootTrans.position.x, -1f, 1f);
+        mDragPosition.x = Mathf.Clamp(mDragPosition.x, -1f, 1f);
         // This keeps the drop start at or above the floor.
         mDragPosition.y = Mathf.Max(0f, mDragPosition.y);
 

@@ -461,7 +461,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
         UpdateInteractionType(FeedInteractType.None);
 
         base.CleanContent();
-        // The saved power and mood are cleared only after the base content cleanup has run.
+        // The visit's strength state is reset only after the base content cleanup has run.
         mStrengthController.ClearPowerAndFeedling();
     }
 

@@ -81,10 +81,10 @@ public class GameStrengthController : MonoBehaviour
 		if (pFeelingValue != 0f) SetFeelingValue(mFeelingValue + pFeelingValue);
 	}
 
+	// Called when a feed scene is left: ends that visit's state. Power and feeling stay, as the map's race gate (95 power),
+	// the indoor entry (no gift above 99) and the race and balloon flight, which spend them, all expect.
 	public void ClearPowerAndFeedling()
 	{
-		SetPowerValue(0f);
-		SetFeelingValue(0f);
 		InteractSleepFirstTime = true;
 	}
 

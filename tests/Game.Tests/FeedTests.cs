@@ -85,5 +85,17 @@ namespace Game.Tests
 			Assert.Equal(35f, Strength.CurrentPowerValue);
 			Assert.Equal("35/100", GameHost.Find("PowerSlider").GetComponentInChildren<UILabel>().text);
 		}
+	
+		[Fact]
+		public void PowerEarnedIndoorsIsKeptOnTheWayBackToTheMap()
+		{
+			EnterIndoorAndOpenTheGift();
+			GameHost.Drag(GameHost.Find("grass"), GameHost.Find("Pony"));
+			PlayerLoop.RunSeconds(12);
+			CollectBubbles();
+			Click("Common_Map");
+			Assert.True(GoesTo(GameSceneId.Map));
+			Assert.Equal(35f, Strength.CurrentPowerValue);
+		}
 	}
 }
