@@ -97,5 +97,44 @@ namespace Game.Tests
 			Assert.True(GoesTo(GameSceneId.Map));
 			Assert.Equal(35f, Strength.CurrentPowerValue);
 		}
+	
+		static GameFeedDragFrameButton Item(string name) { return GameHost.Find(name).GetComponent<GameFeedDragFrameButton>(); }
+		static bool Shown(GameFeedDragFrameButton item, string child) { return item.transform.Find(child).gameObject.activeSelf; }
+
+		[Fact]
+		public void TheItemPanelLaysTheIndoorFoodsOnTwoPagesWithTheirCounts()
+		{
+			Enter(GameSceneId.FeedIndoor);
+			var page1 = GameHost.Find("Grid_Page1").GetComponentsInChildren<GameFeedDragFrameButton>();
+			var page2 = GameHost.Find("Grid_Page2").GetComponentsInChildren<GameFeedDragFrameButton>();
+			Assert.Equal(new[] { "grass", "water", "carrot", "Cake" }, System.Array.ConvertAll(page1, b => b.name));
+			Assert.Equal(6, page2.Length);
+			Assert.Equal("99+", Item("carrot").transform.Find("Label - Count").GetComponent<UILabel>().text);
+			Assert.True(Shown(Item("carrot"), "Label - Count"));
+			Assert.False(Shown(Item("carrot"), "Sprite - Lock"));
+
+			Click("Arrow_Down");
+			PlayerLoop.RunSeconds(2);
+			Assert.Equal(new Vector3(0, 200, 0), GameHost.Find("FeedCategory").transform.localPosition);
+			Click("Arrow_Up");
+			PlayerLoop.RunSeconds(2);
+			Assert.Equal(Vector3.zero, GameHost.Find("FeedCategory").transform.localPosition);
+		}
+
+		[Fact]
+		public void AnEmptyItemShowsTheLockEvenWithAnAdReadySinceThisBuildCountsAdsRemoved()
+		{
+			Enter(GameSceneId.FeedIndoor);
+			var carrot = Item("carrot");
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
+			carrot.RemainingCount = 0;
+			Assert.True(Shown(carrot, "Sprite - Lock"));
+			Assert.False(Shown(carrot, "Sprite - GetFree"));
+			Assert.False(carrot.IsGetFreeShowing);
+
+			carrot.RemainingCount = 3;
+			Assert.Equal("3", carrot.transform.Find("Label - Count").GetComponent<UILabel>().text);
+			Assert.False(Shown(carrot, "Sprite - Lock"));
+		}
 	}
 }
