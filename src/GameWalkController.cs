@@ -165,8 +165,6 @@ public class GameWalkController : MonoBehaviour
 
             case MoveStatus.Moving:
 
-                // Moves by direction and speed rather than with the CharacterController, so the
-                // character steps along a straight line.
                 Vector3 moveOffset = mMoveDirection * Time.deltaTime * mMoveSpeed;
 
                 float len = mCurMoveRemainLength - moveOffset.magnitude;
@@ -174,7 +172,7 @@ public class GameWalkController : MonoBehaviour
                 // target.
                 if (len > 0)
                 {
-                    mCharacterRootTrans.position += moveOffset;
+                    mCharacterController.Move(moveOffset);
                     mCurMoveRemainLength = len;
 
                 }

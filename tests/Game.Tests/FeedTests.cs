@@ -44,6 +44,13 @@ namespace Game.Tests
 			PlayerLoop.Frame();
 		}
 
+		/// <summary>A tap on the scene at a world point.</summary>
+		static void TapAt(Vector3 world)
+		{
+			var p = Camera.main.WorldToScreenPoint(world);
+			SwipeOver(new Vector2(p.x, p.y), new Vector2(p.x, p.y), 1);
+		}
+
 		/// <summary>Draws a finger along the row where strength bubbles land (a tenth of the screen up).</summary>
 		static void CollectBubbles()
 		{
@@ -135,6 +142,40 @@ namespace Game.Tests
 			carrot.RemainingCount = 3;
 			Assert.Equal("3", carrot.transform.Find("Label - Count").GetComponent<UILabel>().text);
 			Assert.False(Shown(carrot, "Sprite - Lock"));
+		}
+	
+		[Fact]
+		public void TappingTheFloorWalksThePonyThere()
+		{
+			EnterIndoorAndOpenTheGift();
+			var pony = GameHost.Find("Scene_Character_Root").transform;
+			var target = new Vector3(0.5f, 0f, 0.5f);
+			TapAt(target);
+			Assert.True(PlayerLoop.RunUntil(() => Vector3.Distance(pony.position, target) < 0.05f, 300));
+		}
+
+		[Fact]
+		public void FurnitureInTheWayStopsTheWalk()
+		{
+			EnterIndoorAndOpenTheGift();
+			var pony = GameHost.Find("Scene_Character_Root").transform;
+			var cupboard = GameHost.Find("Cupboard").transform;
+			Assert.True(pony.position.x > cupboard.position.x + 1f);
+			TapAt(new Vector3(-2.5f, 0f, cupboard.position.z));
+			PlayerLoop.RunSeconds(6);
+			Assert.True(pony.position.x > cupboard.position.x, "the pony went through the cupboard to " + pony.position);
+		}
+
+		[Fact]
+		public void TappingFurnitureOpensItAndTappingAgainClosesIt()
+		{
+			EnterIndoorAndOpenTheGift();
+			var cupboard = GameHost.Find("Cupboard");
+			var anim = cupboard.GetComponent<Animation>();
+			GameHost.Click(cupboard);
+			Assert.True(cupboard.GetComponent<GameIndoorSceneItemData>().IsOpening);
+			GameHost.Click(cupboard);
+			Assert.False(cupboard.GetComponent<GameIndoorSceneItemData>().IsOpening);
 		}
 	}
 }
