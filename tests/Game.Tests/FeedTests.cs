@@ -177,5 +177,28 @@ namespace Game.Tests
 			GameHost.Click(cupboard);
 			Assert.False(cupboard.GetComponent<GameIndoorSceneItemData>().IsOpening);
 		}
+	
+		[Fact]
+		public void TappingTheOutdoorBuildingOpensTheParkAndAToyDraggedOntoThePonyRaisesFeeling()
+		{
+			Enter(GameSceneId.FeedOutdoor);
+			PlayerLoop.RunSeconds(1);
+			GameHost.Drag(GameHost.Find("trumpet"), GameHost.Find("Pony"));
+			Assert.NotNull(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Trumpet));
+			PlayerLoop.RunSeconds(10);
+			CollectBubbles();
+			Assert.Equal(20f, Strength.CurrentFeelingValue);
+			Assert.Equal("20/100", GameHost.Find("FeelingSlider").GetComponentInChildren<UILabel>().text);
+		}
+	
+		[Fact]
+		public void TheFlyButtonTakesTheIndoorSceneToTheParkAndBack()
+		{
+			EnterIndoorAndOpenTheGift();
+			Click("Scene_Fly");
+			Assert.True(GoesTo(GameSceneId.FeedOutdoor));
+			Click("Scene_Fly");
+			Assert.True(GoesTo(GameSceneId.FeedIndoor));
+		}
 	}
 }
