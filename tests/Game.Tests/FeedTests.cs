@@ -58,6 +58,12 @@ namespace Game.Tests
 			PlayerLoop.RunSeconds(2);
 		}
 
+		/// <summary>The feed scenes' own key for testers: Q adds ten power and ten feeling.</summary>
+		static void PressQ(int times)
+		{
+			for (int i = 0; i < times; i++) { Input.PressKey(KeyCode.Q); PlayerLoop.Frame(); Input.ReleaseKey(KeyCode.Q); PlayerLoop.Frame(); }
+		}
+
 		GameStrengthController Strength { get { return GameStrengthController.SharedController; } }
 
 		[Fact]
@@ -199,6 +205,21 @@ namespace Game.Tests
 			Assert.True(GoesTo(GameSceneId.FeedOutdoor));
 			Click("Scene_Fly");
 			Assert.True(GoesTo(GameSceneId.FeedIndoor));
+		}
+	
+		[Fact]
+		public void FullFeelingInTheParkFliesTheBalloonGivesAGiftAndReturnsToTheMap()
+		{
+			Application.WriteLogToConsole = true;
+			Enter(GameSceneId.FeedOutdoor);
+			int gifts = Controller.GameGetPonyPartyGiftNum;
+			PressQ(10);
+			Assert.True(Strength.IsCharacterFeelingFull);
+			PlayerLoop.RunFrames(3);
+			Assert.True(GameHost.Find("party@gift").activeInHierarchy);
+			Assert.True(GoesTo(GameSceneId.Map, 1500));
+			Assert.Equal(0f, Strength.CurrentFeelingValue);
+			Assert.Equal(gifts + 1, Controller.GameGetPonyPartyGiftNum);
 		}
 	}
 }
