@@ -221,5 +221,24 @@ namespace Game.Tests
 			Assert.Equal(0f, Strength.CurrentFeelingValue);
 			Assert.Equal(gifts + 1, Controller.GameGetPonyPartyGiftNum);
 		}
+	
+		[Fact]
+		public void StrokingThePonyRaisesHeartsOverTheStrokeArea()
+		{
+			EnterIndoorAndOpenTheGift();
+			var pony = GameHost.Find("Scene_Character_Root").transform;
+			Vector3 a = Camera.main.WorldToScreenPoint(pony.position + Vector3.up), b = Camera.main.WorldToScreenPoint(pony.position + new Vector3(-0.3f, 1.2f, 0f));
+			Input.mousePosition = a;
+			Input.SetMouseButton(0, true);
+			for (int i = 1; i <= 90; i++) { Input.mousePosition = Vector2.Lerp(a, b, (i % 30) / 30f); PlayerLoop.Frame(); }
+			var stroke = GameHost.CurrentScene.GetComponent<GameFeedStrokeController>();
+			Assert.NotNull(stroke);
+			Assert.True(GameHost.Find("StrokeArea").activeSelf);
+			Assert.NotEmpty(stroke.GetComponentsInChildren<ParticleSystem>());
+			Input.SetMouseButton(0, false);
+			PlayerLoop.RunSeconds(3);
+			Assert.Null(GameHost.CurrentScene.GetComponent<GameFeedStrokeController>());
+			Assert.Null(GameObject.Find("StrokeArea"));
+		}
 	}
 }
