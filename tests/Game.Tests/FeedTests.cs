@@ -240,5 +240,20 @@ namespace Game.Tests
 			Assert.Null(GameHost.CurrentScene.GetComponent<GameFeedStrokeController>());
 			Assert.Null(GameObject.Find("StrokeArea"));
 		}
+	
+		[Fact]
+		public void TheIdleSuggestionBubblePagesThePanelToItsItem()
+		{
+			EnterIndoorAndOpenTheGift();
+			GameFeedPrompt prompt = null;
+			Assert.True(PlayerLoop.RunUntil(() => (prompt = Object.FindObjectOfType<GameFeedPrompt>()) != null && prompt.FeedPromptCategory != GameFeedCategory.Sleep, 4000));
+			var item = GameData.SharedData.FeedUICategoryData(prompt.FeedPromptCategory).Name;
+			bool onPage2 = GameHost.Find(item).transform.parent.name == "Grid_Page2";
+			if (!onPage2) { Click("Arrow_Down"); PlayerLoop.RunSeconds(2); }
+			Click(prompt.name);
+			PlayerLoop.RunSeconds(2);
+			Assert.Equal(onPage2 ? new Vector3(0, 200, 0) : Vector3.zero, GameHost.Find("FeedCategory").transform.localPosition);
+			Assert.Null(Object.FindObjectOfType<GameFeedPrompt>());
+		}
 	}
 }
