@@ -255,5 +255,16 @@ namespace Game.Tests
 			Assert.Equal(onPage2 ? new Vector3(0, 200, 0) : Vector3.zero, GameHost.Find("FeedCategory").transform.localPosition);
 			Assert.Null(Object.FindObjectOfType<GameFeedPrompt>());
 		}
+	
+		[Fact]
+		public void TheCameraTurnsAfterThePonyWithinItsYawRange()
+		{
+			EnterIndoorAndOpenTheGift();
+			var camera = Camera.main.transform;
+			Assert.InRange(camera.eulerAngles.y, 169.9f, 170.1f);
+			TapAt(new Vector3(0f, 0f, -0.65f));
+			PlayerLoop.RunSeconds(5);
+			Assert.InRange(camera.eulerAngles.y, 179f, 181f);
+		}
 	}
 }
