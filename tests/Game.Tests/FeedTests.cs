@@ -266,5 +266,18 @@ namespace Game.Tests
 			PlayerLoop.RunSeconds(5);
 			Assert.InRange(camera.eulerAngles.y, 179f, 181f);
 		}
+	
+		[Fact]
+		public void FullPowerLightsTheBarAndPlaysTheFullStrengthEffectOnThePony()
+		{
+			EnterIndoorAndOpenTheGift();
+			PressQ(10);
+			Assert.True(Strength.IsCharacterPowerFull);
+			Assert.True(GameHost.Find("PowerSlider").transform.Find("LightEffect").gameObject.activeSelf);
+			var effect = GameHost.Find("Scene_Character_Root").GetComponentInChildren<GameFeedFullStrengthEffect>();
+			Assert.NotNull(effect);
+			PlayerLoop.RunSeconds(1.5f);
+			Assert.Equal(Vector3.one * 2f, effect.wind01.localScale);
+		}
 	}
 }
