@@ -279,5 +279,18 @@ namespace Game.Tests
 			PlayerLoop.RunSeconds(1.5f);
 			Assert.Equal(Vector3.one * 2f, effect.wind01.localScale);
 		}
+	
+		[Fact]
+		public void TheBackKeyLeavesEitherFeedSceneForTheMap()
+		{
+			Enter(GameSceneId.FeedOutdoor);
+			GameHost.Back();
+			Assert.True(GoesTo(GameSceneId.Map));
+			Assert.True(PlayerLoop.RunUntil(() => sMapStatus.GetValue(GameHost.CurrentScene).ToString() == "Play", 1200));
+			Click("Building_FeedIndoor");
+			Assert.True(GoesTo(GameSceneId.FeedIndoor));
+			GameHost.Back();
+			Assert.True(GoesTo(GameSceneId.Map));
+		}
 	}
 }
