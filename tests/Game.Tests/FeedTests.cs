@@ -27,10 +27,19 @@ namespace Game.Tests
 			Enter(GameSceneId.FeedIndoor);
 			var food = GameFoodController.SharedController;
 			Assert.True(PlayerLoop.RunUntil(() => food.GetInteractionObject(GameFeedCategory.Gift) != null, 300));
-			PlayerLoop.RunSeconds(3);
+			WaitForThePonyAtTheGift();
 			GameHost.Click(food.GetInteractionObject(GameFeedCategory.Gift));
-			Assert.True(PlayerLoop.RunUntil(() => food.GetInteractionObject(GameFeedCategory.Gift) == null && Object.FindObjectOfType<GameFeedGiftEffect>() == null, 600));
+			Assert.True(PlayerLoop.RunUntil(() => food.GetInteractionObject(GameFeedCategory.Gift) == null && Object.FindObjectOfType<GameFeedGiftEffect>() == null, 200));
 			PlayerLoop.RunSeconds(1);
+		}
+
+		/// <summary>Waits until the pony has walked up to the gift box and reached for it.</summary>
+		static void WaitForThePonyAtTheGift()
+		{
+			var pony = GameHost.Find("Scene_Character_Root").transform;
+			var box = GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Gift).transform;
+			Assert.True(PlayerLoop.RunUntil(() => Vector3.Distance(pony.position, box.position - new Vector3(0f, 0f, 0.65f)) < 0.05f, 300));
+			PlayerLoop.RunSeconds(1.2f);
 		}
 
 		/// <summary>A finger drawn over the scene from a to b (screen points) over the given frames.</summary>
@@ -210,7 +219,6 @@ namespace Game.Tests
 		[Fact]
 		public void FullFeelingInTheParkFliesTheBalloonGivesAGiftAndReturnsToTheMap()
 		{
-			Application.WriteLogToConsole = true;
 			Enter(GameSceneId.FeedOutdoor);
 			int gifts = Controller.GameGetPonyPartyGiftNum;
 			PressQ(10);
@@ -291,6 +299,23 @@ namespace Game.Tests
 			Assert.True(GoesTo(GameSceneId.FeedIndoor));
 			GameHost.Back();
 			Assert.True(GoesTo(GameSceneId.Map));
+		}
+	
+		[Fact]
+		public void TheIndoorGiftBoxOpensOnATapAndGivesAFood()
+		{
+			Enter(GameSceneId.FeedIndoor);
+			var food = GameFoodController.SharedController;
+			Assert.True(PlayerLoop.RunUntil(() => food.GetInteractionObject(GameFeedCategory.Gift) != null, 300));
+			WaitForThePonyAtTheGift();
+			Assert.Null(Object.FindObjectOfType<GameFeedGiftEffect>());
+			GameHost.Click(food.GetInteractionObject(GameFeedCategory.Gift));
+			GameFeedGiftEffect gift = null;
+			Assert.True(PlayerLoop.RunUntil(() => (gift = Object.FindObjectOfType<GameFeedGiftEffect>()) != null, 10));
+			Assert.Contains(gift.GiftCategory, new[] { GameFeedCategory.Carrot, GameFeedCategory.Grape, GameFeedCategory.Icecream, GameFeedCategory.Lemon, GameFeedCategory.Lolly });
+			Assert.Equal(GameHost.Find(GameData.SharedData.FeedUICategoryData(gift.GiftCategory).Name).transform, gift.UiCategoryButtonTrans);
+			Assert.InRange(gift.WillAddFoodCount, 1, 2);
+			Assert.True(PlayerLoop.RunUntil(() => food.GetInteractionObject(GameFeedCategory.Gift) == null && Object.FindObjectOfType<GameFeedGiftEffect>() == null, 600));
 		}
 	}
 }
