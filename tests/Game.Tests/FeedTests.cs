@@ -317,5 +317,26 @@ namespace Game.Tests
 			Assert.InRange(gift.WillAddFoodCount, 1, 2);
 			Assert.True(PlayerLoop.RunUntil(() => food.GetInteractionObject(GameFeedCategory.Gift) == null && Object.FindObjectOfType<GameFeedGiftEffect>() == null, 600));
 		}
+	
+		[Fact]
+		public void DraggedFoodDropsWhereTheFingerLeftIt()
+		{
+			EnterIndoorAndOpenTheGift();
+			var pony = GameHost.Find("Scene_Character_Root").transform;
+			TapAt(new Vector3(0f, 0f, -0.65f));
+			PlayerLoop.RunSeconds(3);
+			float foodZ = GameObject.FindWithTag("FeedIndoor_FoodTarget").transform.position.z;
+			float ponyX = pony.position.x;
+			Vector3 finger = Camera.main.WorldToScreenPoint(new Vector3(ponyX - 0.2f, 0.5f, foodZ));
+			UICamera.BeginDrag(GameHost.Find("grass"));
+			PlayerLoop.Frame();
+			UICamera.MoveDrag(new Vector2(finger.x, finger.y) - UICamera.currentTouch.pos);
+			PlayerLoop.Frame();
+			UICamera.EndDrag();
+			PlayerLoop.RunSeconds(1.1f);
+			var hay = GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Grass);
+			Assert.NotNull(hay);
+			Assert.InRange(hay.transform.position.x, ponyX - 0.21f, ponyX - 0.19f);
+		}
 	}
 }
