@@ -27,14 +27,16 @@ namespace Play
 			return GameMainController.SharedController;
 		}
 
-		/// <summary>A new process starts with no shared instances: the game's and the framework's singletons are dropped.</summary>
+		/// <summary>A new process starts with no shared instances: the game's and the framework's static fields go back to
+		/// their first values (singletons dropped, "initialised" flags cleared), as their static initialisers set them.</summary>
 		static void ForgetSingletons()
 		{
 			foreach (var type in typeof(GameMainController).Assembly.GetTypes())
 			{
 				if (type.IsGenericTypeDefinition) continue;
 				foreach (var f in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-					if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == type) f.SetValue(null, null);
+					if (!f.IsInitOnly && !f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
 			}
 		}
 

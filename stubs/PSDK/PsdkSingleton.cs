@@ -5,5 +5,6 @@ namespace TabTale.Plugins.PSDK
 	{
 		static T sInstance;
 		public static T Instance { get { return sInstance ?? (sInstance = new T()); } }
+		internal static void Forget() { sInstance = null; }
 	}
 }

@@ -1,4 +1,5 @@
-// Test hooks of the PSDK stand-in (no TabTale counterpart): which ads and locations are ready, the reward, the resume event.
+// Test hooks of the PSDK stand-in (no TabTale counterpart): which ads and locations are ready, the reward, the resume event;
+// Reset is a new device: nothing ready, no handler subscribed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,6 +34,7 @@ namespace TabTale.Plugins.PSDK
 			sRewardedAdResult = true;
 			sReadyLocations.Clear();
 			sPending.Clear();
+			PsdkSingleton<PsdkEventSystem>.Forget();
 		}
 
 		// An ad closes on the frame after it was shown, as the SDK answers after the game's own call returns.

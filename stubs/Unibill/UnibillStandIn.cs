@@ -10,6 +10,7 @@ public static class UnibillStandIn
 	public static void SetPurchased(string productId, int count) { sCounts[productId] = count; }
 	public static void AnswerPurchasesPaid(bool paid) { sAnswerPaid = paid; }
 	public static void AnswerPurchasesCancelled(bool cancelled) { sFailureReason = cancelled ? Unibill.PurchaseFailureReason.UserCancelled : Unibill.PurchaseFailureReason.Unknown; }
-	public static void Reset() { sCounts.Clear(); sAnswerPaid = false; sFailureReason = Unibill.PurchaseFailureReason.Unknown; }
+	/// <summary>A new device: nothing owned, purchases unpaid, no handler subscribed.</summary>
+	public static void Reset() { sCounts.Clear(); sAnswerPaid = false; sFailureReason = Unibill.PurchaseFailureReason.Unknown; Unibiller.ForgetHandlers(); }
 	internal static int PurchaseCount(string id) { int n; return id != null && sCounts.TryGetValue(id, out n) ? n : 0; }
 }

@@ -65,6 +65,8 @@ public static class Unibiller
 		if (failed != null) failed(new Unibill.PurchaseFailedEvent(item, UnibillStandIn.sFailureReason));
 	}
 
+	internal static void ForgetHandlers() { onBillerReady = null; onTransactionsRestored = null; onPurchaseCompleteEvent = null; onPurchaseFailed = null; onPurchaseDeferred = null; }
+
 	public static void restoreTransactions()
 	{
 		Debug.Log("Unibill: restore transactions (" + sItems.Count(i => GetPurchaseCount(i) > 0) + " owned)");

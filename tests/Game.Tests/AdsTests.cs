@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using Play;
+using TabTale.Plugins.PSDK;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>What the game logs while a test runs (the PSDK stand-in writes ads and analytics there).</summary>
+	public abstract class LoggedGameTest : GameTest
+	{
+		protected readonly List<string> Log = new List<string>();
+
+		protected LoggedGameTest() { Application.logMessageReceived += Record; }
+
+		void Record(string message, string stack, LogType type) { Log.Add(message); }
+
+		protected bool Logged(string text) { return Log.Any(l => l.Contains(text)); }
+
+		public override void Dispose()
+		{
+			Application.logMessageReceived -= Record;
+			base.Dispose();
+		}
+	}
+
+	public class AdsTests : LoggedGameTest
+	{
+		static TallenorAdRewardController Ads { get { return TallenorAdRewardController.SharedController; } }
+
+		[Fact]
+		public void TitleClicksAndSceneTimesAreLoggedAsAnalytics()
+		{
+			PlayerLoop.RunFrames(5);
+			Click("Main_Start");
+			Assert.True(GoesTo(GameSceneId.Map));
+			Assert.True(Logged("PSDK analytics: LogEvent Cover_Page {Clicks=Play} targets 1"));
+			Assert.True(Logged("PSDK analytics: EndLogEvent Cover_duration_unlocked"));
+			Assert.True(Logged("PSDK analytics: LogEvent Map_duration_unlocked {} timed"));
+		}
+
+		[Fact]
+		public void RewardedVideoReportsNoRewardWhileAdsAreRemovedEvenWithAnAdReady()
+		{
+			// GameData.AdsIsRemoved answers true in this build, so no rewarded video is ever shown.
+			PsdkStandIn.SetRewardedAdReady(true);
+			bool? reward = null;
+			Controller.StartCoroutine(Ads.PlayRewardVideo(r => reward = r));
+			PlayerLoop.RunFrames(5);
+			Assert.False(reward);
+			Assert.False(Logged("PSDK: rewarded ad shown"));
+			Assert.True(Controller.MusicIsOn);
+		}
+
+		[Fact]
+		public void AdReadinessChangesReachTheScenesRefreshHandlers()
+		{
+			int refreshed = 0;
+			Ads.RefreshRvEvent += () => refreshed++;
+			PsdkStandIn.SetRewardedAdReady(true);
+			PsdkStandIn.SetRewardedAdReady(false);
+			Assert.Equal(2, refreshed);
+		}
+
+		[Fact]
+		public void SessionStartStaysAwayOnResumeWhileAdsAreRemoved()
+		{
+			PsdkStandIn.SetLocationReady("sessionStart", true);
+			Assert.True(Ads.IsSessionStartLocationSucceed);
+			PsdkStandIn.RaiseResume(AppLifeCycleResumeState.ALCRS_NEW_SESSION);
+			PlayerLoop.RunFrames(5);
+			Assert.True(Logged("PSDK: app is ready"));
+			Assert.False(Logged("PSDK: location shown sessionStart"));
+		}
+
+		// The first launch of a version keeps scene transition ads away for 120 whole one-second waits.
+		static void PassTheFirstLaunchGrace()
+		{
+			var frame = PlayerLoop.FrameSeconds;
+			PlayerLoop.FrameSeconds = 0.25f;
+			try { PlayerLoop.RunSeconds(130f); }
+			finally { PlayerLoop.FrameSeconds = frame; }
+		}
+
+		[Fact]
+		public void SceneTransitionAdWaitsOutTheFirstLaunchGraceThenShowsAndEnds()
+		{
+			PsdkStandIn.SetLocationReady("sceneTransitions", true);
+			Assert.False(Ads.ShowSceneTransitionLocation());
+			PassTheFirstLaunchGrace();
+			Ads.isSceneTransitionLocationEnd = false;
+			Assert.True(Ads.ShowSceneTransitionLocation());
+			PlayerLoop.RunFrames(2);
+			Assert.True(Ads.isSceneTransitionLocationEnd);
+		}
+
+		[Fact]
+		public void SceneTransitionAdThatIsNotReadyIsNotShown()
+		{
+			PassTheFirstLaunchGrace();
+			Assert.False(Ads.ShowSceneTransitionLocation());
+			Assert.True(Logged("sceneTransitions not ready!!"));
+		}
+	}
+}
