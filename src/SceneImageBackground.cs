@@ -24,7 +24,7 @@ class SceneImageBackground
 		// An empty texture means nothing was used yet, so returning keeps UnuseAsset/UnuseTexture
 		// from being called without a matching Use.
 		if ( mUiBackground.mainTexture == null ) {
-			
+			mIsCleaned = true;
 			return;
 		}
 		

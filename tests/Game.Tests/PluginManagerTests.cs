@@ -50,13 +50,24 @@ namespace Game.Tests
 		public void APaidPurchaseUnlocksTheProductAndIsReported()
 		{
 			UnibillStandIn.AnswerPurchasesPaid(true);
-			var product = GameData.SharedData.StoreProductDatas.First(p => p.BundleId.EndsWith("_party"));
+			var product = GameData.SharedData.StoreProductDatas.First(p => p.BundleId.EndsWith("_fullversion"));
+			Assert.False(product.IsContentsObtained);
 			var purchase = new GameObject("Purchase").AddComponent<GameStoreProductPurchase>();
 			purchase.StartCoroutine(purchase.ProcessPreviewPurchase(product));
 			PlayerLoop.RunFrames(60);
 			Assert.True(product.IsContentsObtained);
-			Assert.True(Logged("PSDK analytics: ReportPurchase com.cocoplay.ponyfashionacademy_party 1.99 USD"));
+			Assert.True(Logged("PSDK analytics: ReportPurchase com.cocoplay.ponyfashionacademy_fullversion 4.99 USD"));
 			Assert.True(Logged("txt_prompt_info_store_purchase_succeed"));
+		}
+
+		[Fact]
+		public void WhatTheBillingSaysIsOwnedIsRestoredOnLaunch()
+		{
+			Assert.False(GameData.SharedData.StoreProductDatas.First(p => p.BundleId.EndsWith("_fullversion")).IsContentsObtained);
+			UnibillStandIn.SetPurchased("com.cocoplay.ponyfashionacademy_fullversion", 1);
+			Relaunch();
+			PlayerLoop.RunFrames(5);
+			Assert.True(GameData.SharedData.StoreProductDatas.First(p => p.BundleId.EndsWith("_fullversion")).IsContentsObtained);
 		}
 
 		[Fact]
