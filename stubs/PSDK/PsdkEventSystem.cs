@@ -31,5 +31,7 @@ namespace TabTale.Plugins.PSDK
 		internal void RaiseShown(string location) { var h = onShownEvent; if (h != null) h(location, 1); }
 		internal void RaiseClosed(string location) { var h = onClosedEvent; if (h != null) h(location, 1); }
 		internal void RaiseResume(AppLifeCycleResumeState state) { var h = onResumeEvent; if (h != null) h(state); }
+		internal void RaisePauseGameMusic(bool pause) { var h = pauseGameMusicEvent; if (h != null) h(pause); }
+		internal void RaiseBlockTouches(bool block) { var h = onBlockTouches; if (h != null) h(block); }
 	}
 }

@@ -1,4 +1,5 @@
-// Test hooks of the PSDK stand-in (no TabTale counterpart): which ads and locations are ready, the reward, the resume event;
+// Test hooks of the PSDK stand-in (no TabTale counterpart): which ads and locations are ready, the reward, the resume,
+// music-pause and touch-block events;
 // Reset is a new device: nothing ready, no handler subscribed.
 using System;
 using System.Collections.Generic;
@@ -27,6 +28,9 @@ namespace TabTale.Plugins.PSDK
 			else PsdkSingleton<PsdkEventSystem>.Instance.RaiseLocationFailed(location, "not ready");
 		}
 		public static void RaiseResume(AppLifeCycleResumeState state) { PsdkSingleton<PsdkEventSystem>.Instance.RaiseResume(state); }
+		/// <summary>What the SDK asks of the game while its own screen (an ad) is up: music paused, touches blocked.</summary>
+		public static void RaisePauseGameMusic(bool pause) { PsdkSingleton<PsdkEventSystem>.Instance.RaisePauseGameMusic(pause); }
+		public static void RaiseBlockTouches(bool block) { PsdkSingleton<PsdkEventSystem>.Instance.RaiseBlockTouches(block); }
 		public static void Reset()
 		{
 			sRewardedAdReady = false;

@@ -64,6 +64,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WhileTheSdkScreenIsUpMusicPausesAndTouchesAreBlocked()
+		{
+			PlayerLoop.RunFrames(5);
+			PsdkStandIn.RaisePauseGameMusic(true);
+			PsdkStandIn.RaiseBlockTouches(true);
+			Assert.False(Controller.MusicIsOn);
+			Click("Main_Start");
+			PlayerLoop.RunFrames(5);
+			Assert.Equal(GameSceneId.Main, Controller.CurrentSceneId);
+			PsdkStandIn.RaiseBlockTouches(false);
+			PsdkStandIn.RaisePauseGameMusic(false);
+			Assert.True(Controller.MusicIsOn);
+			Click("Main_Start");
+			Assert.True(GoesTo(GameSceneId.Map));
+		}
+
+		[Fact]
 		public void SessionStartStaysAwayOnResumeWhileAdsAreRemoved()
 		{
 			PsdkStandIn.SetLocationReady("sessionStart", true);

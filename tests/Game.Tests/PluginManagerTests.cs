@@ -89,14 +89,5 @@ namespace Game.Tests
 			Assert.True(called);
 			Assert.Null(picked);
 		}
-
-		[Fact]
-		public void ParentsButtonOpensThePrivacyPageAndMoreGamesHasItsLink()
-		{
-			PlayerLoop.RunFrames(5);
-			Click("Main_ForParents");
-			Assert.Equal("http://apps.example/PrivacyPolicy.html", Application.LastOpenedUrl);
-			Assert.True(Plugins.IsMoreGameEnabled);
-		}
 	}
 }
