@@ -65,7 +65,8 @@ namespace TabTale.Plugins.PSDK
 
 	class PsdkLocationManager : IPsdkLocationManagerService
 	{
-		public void ReportLocation(string location) { Debug.Log("PSDK: location reported " + location); }
+		// The game reports a location each time it asks whether it is ready (every frame while it waits): logged once.
+		public void ReportLocation(string location) { if (PsdkStandIn.sReportedLocations.Add(location)) Debug.Log("PSDK: location reported " + location); }
 		public bool IsLocationReady(string location) { return location != null && PsdkStandIn.sReadyLocations.Contains(location); }
 		public long Show(string location)
 		{

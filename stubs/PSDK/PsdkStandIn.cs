@@ -13,6 +13,7 @@ namespace TabTale.Plugins.PSDK
 		internal static bool sRewardedAdPlaying;
 		internal static bool sRewardedAdResult = true;
 		internal static readonly HashSet<string> sReadyLocations = new HashSet<string>();
+		internal static readonly HashSet<string> sReportedLocations = new HashSet<string>();
 
 		public static void SetRewardedAdReady(bool ready)
 		{
@@ -37,6 +38,7 @@ namespace TabTale.Plugins.PSDK
 			sRewardedAdPlaying = false;
 			sRewardedAdResult = true;
 			sReadyLocations.Clear();
+			sReportedLocations.Clear();
 			sPending.Clear();
 			PsdkSingleton<PsdkEventSystem>.Forget();
 		}
