@@ -10,7 +10,6 @@ public static class UnibillStandIn
 	public static void SetPurchased(string productId, int count) { sCounts[productId] = count; }
 	public static void AnswerPurchasesPaid(bool paid) { sAnswerPaid = paid; }
 	public static void AnswerPurchasesCancelled(bool cancelled) { sFailureReason = cancelled ? Unibill.PurchaseFailureReason.UserCancelled : Unibill.PurchaseFailureReason.Unknown; }
-	/// <summary>A new device: nothing owned, purchases unpaid, no handler subscribed.</summary>
-	public static void Reset() { sCounts.Clear(); sAnswerPaid = false; sFailureReason = Unibill.PurchaseFailureReason.Unknown; Unibiller.ForgetHandlers(); }
+	public static void Reset() { sCounts.Clear(); sAnswerPaid = false; sFailureReason = Unibill.PurchaseFailureReason.Unknown; Unibiller.ClearHandlers(); }
 	internal static int PurchaseCount(string id) { int n; return id != null && sCounts.TryGetValue(id, out n) ? n : 0; }
 }

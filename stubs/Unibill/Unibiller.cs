@@ -14,6 +14,9 @@ public static class Unibiller
 	public static event Action<PurchasableItem> onPurchaseDeferred;
 
 	static PurchasableItem[] sItems = new PurchasableItem[0];
+
+	// A new launch in the same process (tests) starts with no listeners left by an earlier player's game.
+	internal static void ClearHandlers() { onBillerReady = null; onTransactionsRestored = null; onPurchaseCompleteEvent = null; onPurchaseFailed = null; onPurchaseDeferred = null; }
 	public static PurchasableItem[] AllPurchasableItems { get { return sItems; } }
 
 	public static void Initialise()
@@ -64,8 +67,6 @@ public static class Unibiller
 		var failed = onPurchaseFailed;
 		if (failed != null) failed(new Unibill.PurchaseFailedEvent(item, UnibillStandIn.sFailureReason));
 	}
-
-	internal static void ForgetHandlers() { onBillerReady = null; onTransactionsRestored = null; onPurchaseCompleteEvent = null; onPurchaseFailed = null; onPurchaseDeferred = null; }
 
 	public static void restoreTransactions()
 	{
