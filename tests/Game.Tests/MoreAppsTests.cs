@@ -50,6 +50,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnIndexFromTheWebThatListsNoAppKeepsTheCachedCopy()
+		{
+			var cachedIndex = Path.Combine(Application.temporaryCachePath, "ponyfashion_moreapps_.json");
+			File.WriteAllText(cachedIndex, Index);
+			File.WriteAllBytes(Path.Combine(Application.temporaryCachePath, "shelf_2.png"), Png(5, 4));
+			Directory.CreateDirectory(Path.Combine(mWeb, "unity_more_apps"));
+			File.WriteAllText(Path.Combine(mWeb, "unity_more_apps/ponyfashion_moreapps.json"), "{ \"apps\": [] }");
+			WWW.WebRoot = mWeb;
+			Relaunch();
+			Assert.True(PlayerLoop.RunUntil(() => Shelf.mainTexture != null, 200));
+			Assert.True(Logged("DownloadIndexData: index data parse failed."));
+			Assert.Equal(Index, File.ReadAllText(cachedIndex));
+		}
+
+		[Fact]
 		public void ShelfTapIsCountedAndOpensMoreAppsWhenReady()
 		{
 			PsdkStandIn.SetLocationReady("moreApps", true);
