@@ -9,6 +9,7 @@ namespace Game.Tests
 	/// <summary>The more-apps shelf: its index and icon come from the web (a folder here, through WWW.WebRoot) into the cache.</summary>
 	public class MoreAppsTests : LoggedGameTest
 	{
+		readonly string mWebRoot = WWW.WebRoot;
 		readonly string mWeb = Path.Combine(Path.GetTempPath(), "game-tests-web-" + System.Guid.NewGuid().ToString("N"));
 		const string Index = "{ \"apps\": [ { \"icon\": \"http://apps.example/icons/shelf.png\", \"version\": 2 } ] }";
 
@@ -18,7 +19,7 @@ namespace Game.Tests
 
 		public override void Dispose()
 		{
-			WWW.WebRoot = null;
+			WWW.WebRoot = mWebRoot;
 			if (Directory.Exists(mWeb)) Directory.Delete(mWeb, true);
 			base.Dispose();
 		}
@@ -41,6 +42,7 @@ namespace Game.Tests
 		[Fact]
 		public void FallsBackToTheCachedCopyWhenTheDownloadFails()
 		{
+			WWW.WebRoot = null;
 			File.WriteAllText(Path.Combine(Application.temporaryCachePath, "ponyfashion_moreapps_.json"), Index);
 			File.WriteAllBytes(Path.Combine(Application.temporaryCachePath, "shelf_2.png"), Png(5, 4));
 			Relaunch();

@@ -44,6 +44,15 @@ namespace Game.Tests
 			Assert.True(Logged("Etcetera: alert 'txt_prompt_title_info': txt_prompt_info_store_purchase_failed"));
 			Assert.False(product.IsContentsObtained);
 			Assert.False(Logged("LogEvent On_Purchase"));
+
+			UnibillStandIn.AnswerPurchasesCancelled(true);
+			finished = false;
+			purchase = new GameObject("Purchase").AddComponent<GameStoreProductPurchase>();
+			purchase.onProcessFinished = () => finished = true;
+			purchase.StartCoroutine(purchase.ProcessPreviewPurchase(product));
+			Assert.True(PlayerLoop.RunUntil(() => finished, 300));
+			Assert.True(Logged("txt_prompt_info_store_purchase_cancelled"));
+			Assert.False(product.IsContentsObtained);
 		}
 
 		[Fact]
