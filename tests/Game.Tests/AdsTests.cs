@@ -40,17 +40,42 @@ namespace Game.Tests
 			Assert.True(Logged("PSDK analytics: LogEvent Map_duration_unlocked {} timed"));
 		}
 
-		[Fact]
-		public void RewardedVideoReportsNoRewardWhileAdsAreRemovedEvenWithAnAdReady()
+		bool? PlayRewardVideo()
 		{
-			// GameData.AdsIsRemoved answers true in this build, so no rewarded video is ever shown.
+			bool? reward = null;
+			Controller.StartCoroutine(Ads.PlayRewardVideo(r => reward = r));
+			return PlayerLoop.RunUntil(() => reward.HasValue, 30) ? reward : null;
+		}
+
+		[Fact]
+		public void RewardedVideoPaysOutWhenAnAdIsReadyWithTheMusicPausedWhileItPlays()
+		{
 			PsdkStandIn.SetRewardedAdReady(true);
 			bool? reward = null;
 			Controller.StartCoroutine(Ads.PlayRewardVideo(r => reward = r));
-			PlayerLoop.RunFrames(5);
-			Assert.False(reward);
-			Assert.False(Logged("PSDK: rewarded ad shown"));
+			Assert.False(Controller.MusicIsOn);
+			Assert.True(PlayerLoop.RunUntil(() => reward.HasValue, 30));
+			Assert.True(reward);
+			Assert.True(Logged("PSDK: rewarded ad shown"));
 			Assert.True(Controller.MusicIsOn);
+		}
+
+		[Fact]
+		public void RewardedVideoReportsNoRewardWithoutAReadyAdWhenSkippedOrOnceAdsAreRemoved()
+		{
+			Assert.False(PlayRewardVideo());
+			Assert.False(Logged("PSDK: rewarded ad shown"));
+
+			PsdkStandIn.SetRewardedAdReady(true);
+			PsdkStandIn.SetRewardedAdResult(false);
+			Assert.False(PlayRewardVideo());
+			Assert.True(Logged("PSDK: rewarded ad shown"));
+
+			PsdkStandIn.SetRewardedAdResult(true);
+			GameData.SharedData.RemoveAds();
+			Log.Clear();
+			Assert.False(PlayRewardVideo());
+			Assert.False(Logged("PSDK: rewarded ad shown"));
 		}
 
 		[Fact]
@@ -81,14 +106,51 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SessionStartStaysAwayOnResumeWhileAdsAreRemoved()
+		public void SessionStartShowsOnResumeUnlessAdsAreRemoved()
 		{
 			PsdkStandIn.SetLocationReady("sessionStart", true);
 			Assert.True(Ads.IsSessionStartLocationSucceed);
 			PsdkStandIn.RaiseResume(AppLifeCycleResumeState.ALCRS_NEW_SESSION);
 			PlayerLoop.RunFrames(5);
 			Assert.True(Logged("PSDK: app is ready"));
+			Assert.True(Logged("PSDK: location shown sessionStart"));
+
+			GameData.SharedData.RemoveAds();
+			Log.Clear();
+			PsdkStandIn.RaiseResume(AppLifeCycleResumeState.ALCRS_RESUME);
+			PlayerLoop.RunFrames(5);
 			Assert.False(Logged("PSDK: location shown sessionStart"));
+		}
+
+		static void EnterDressup()
+		{
+			PlayerLoop.RunFrames(5);
+			Click("Main_Start");
+			Assert.True(GoesTo(GameSceneId.Map));
+			PlayerLoop.RunFrames(600);
+			Click("Building_Dressup");
+			Assert.True(GoesTo(GameSceneId.Dressup));
+		}
+
+		[Fact]
+		public void SceneTransitionAdShowsOnTheWayIntoAGameSceneAfterTheFirstLaunch()
+		{
+			Relaunch();
+			PsdkStandIn.SetLocationReady("sceneTransitions", true);
+			EnterDressup();
+			Assert.True(Logged("PSDK: location shown sceneTransitions"));
+			Assert.True(Logged("PSDK: location closed sceneTransitions"));
+		}
+
+		[Fact]
+		public void SceneTransitionAdStaysAwayWhileAdsAreRemoved()
+		{
+			GameData.SharedData.RemoveAds();
+			PlayerLoop.Pause(true);
+			Relaunch();
+			PsdkStandIn.SetLocationReady("sceneTransitions", true);
+			EnterDressup();
+			Assert.False(Logged("PSDK: location shown sceneTransitions"));
 		}
 
 		// The first launch of a version keeps scene transition ads away for 120 whole one-second waits.
