@@ -53,9 +53,9 @@ namespace Game.Tests
 		/// <summary>The map's power tip (dress-up on a first map, shower or hospital after a race), closed.</summary>
 		static void CloseMapTip()
 		{
-			Assert.True(Until(() => Active("PowerLess_Close")));
+			Assert.True(Until(() => Active("PowerLessTip_Close")));
 			PlayerLoop.RunFrames(20);
-			Click("PowerLess_Close");
+			Click("PowerLessTip_Close");
 			PlayerLoop.RunFrames(30);
 		}
 
