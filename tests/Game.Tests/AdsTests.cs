@@ -122,12 +122,9 @@ namespace Game.Tests
 			Assert.False(Logged("PSDK: location shown sessionStart"));
 		}
 
-		static void EnterDressup()
+		void EnterDressup()
 		{
-			PlayerLoop.RunFrames(5);
-			Click("Main_Start");
-			Assert.True(GoesTo(GameSceneId.Map));
-			PlayerLoop.RunFrames(600);
+			MapTests.EnterMap(Controller);
 			Click("Building_Dressup");
 			Assert.True(GoesTo(GameSceneId.Dressup));
 		}
