@@ -7,16 +7,10 @@ namespace Game.Tests
 	/// <summary>The indoor and outdoor feed scenes, reached from the map as the player does.</summary>
 	public class FeedTests : GameTest
 	{
-		static readonly System.Reflection.FieldInfo sMapStatus = typeof(GameMapSceneManager).GetField("mPlayStatus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-
-		/// <summary>From the title to the map (dress-up already seen), then taps the building and waits for its scene to play.</summary>
+		/// <summary>From the title to the map (its first tip closed), then taps the building and waits for its scene to play.</summary>
 		void Enter(GameSceneId id)
 		{
-			PlayerPrefs.SetInt("HaveEnteredDressScene", 0);
-			PlayerLoop.RunFrames(5);
-			Click("Main_Start");
-			Assert.True(GoesTo(GameSceneId.Map));
-			Assert.True(PlayerLoop.RunUntil(() => sMapStatus.GetValue(GameHost.CurrentScene).ToString() == "Play", 1200));
+			MapTests.EnterMap(Controller);
 			Click("Building_" + id);
 			Assert.True(GoesTo(id));
 		}
@@ -144,15 +138,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnEmptyItemShowsTheLockEvenWithAnAdReadySinceThisBuildCountsAdsRemoved()
+		public void AnEmptyItemShowsTheLockOrWithAnAdReadyTheFreeVideo()
 		{
 			Enter(GameSceneId.FeedIndoor);
 			var carrot = Item("carrot");
-			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
 			carrot.RemainingCount = 0;
 			Assert.True(Shown(carrot, "Sprite - Lock"));
 			Assert.False(Shown(carrot, "Sprite - GetFree"));
-			Assert.False(carrot.IsGetFreeShowing);
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
+			carrot.RemainingCount = 0;
+			Assert.True(Shown(carrot, "Sprite - GetFree"));
 
 			carrot.RemainingCount = 3;
 			Assert.Equal("3", carrot.transform.Find("Label - Count").GetComponent<UILabel>().text);
@@ -294,7 +289,7 @@ namespace Game.Tests
 			Enter(GameSceneId.FeedOutdoor);
 			GameHost.Back();
 			Assert.True(GoesTo(GameSceneId.Map));
-			Assert.True(PlayerLoop.RunUntil(() => sMapStatus.GetValue(GameHost.CurrentScene).ToString() == "Play", 1200));
+			Assert.True(PlayerLoop.RunUntil(() => MapTests.MapTakesInput, 1200));
 			Click("Building_FeedIndoor");
 			Assert.True(GoesTo(GameSceneId.FeedIndoor));
 			GameHost.Back();

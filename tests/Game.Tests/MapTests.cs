@@ -9,7 +9,7 @@ namespace Game.Tests
 	{
 		static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
-		static bool MapTakesInput
+		internal static bool MapTakesInput
 		{
 			get
 			{
