@@ -17,6 +17,7 @@ namespace Game.Tests
 			Application.DataFolder = DataFolder;
 			Application.WriteLogToConsole = false;
 			PlayerLoop.Reset();
+			UnityEngine.Random.InitState(20261213);
 		}
 
 		public virtual void Dispose()
