@@ -284,6 +284,17 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void FullPowerTipLeadsToTheRace()
+		{
+			EnterIndoorAndOpenTheGift();
+			PressQ(10);
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("PowerLessTip_Go") != null, 600));
+			PlayerLoop.RunFrames(20);
+			Click("PowerLessTip_Go");
+			Assert.True(GoesTo(GameSceneId.Race));
+		}
+
+		[Fact]
 		public void TheBackKeyLeavesEitherFeedSceneForTheMap()
 		{
 			Enter(GameSceneId.FeedOutdoor);
