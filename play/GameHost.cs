@@ -18,7 +18,7 @@ namespace Play
 		public static GameMainController Boot()
 		{
 			PlayerLoop.Reset();
-			ForgetSingletons();
+			RestoreStaticState();
 			var scene = PrefabLoader.Load(BootSceneFile, "boot_scene");
 			for (int i = 0; i < scene.transform.childCount; i++)
 			{
@@ -33,7 +33,7 @@ namespace Play
 
 		/// <summary>A new process starts with the game's static state as it first was: its singletons unmade, its one-time
 		/// flags unset. The first launch records that state, later launches in the same process put it back.</summary>
-		static void ForgetSingletons()
+		static void RestoreStaticState()
 		{
 			if (sInitialStatics != null)
 			{

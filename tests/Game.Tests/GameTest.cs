@@ -30,5 +30,10 @@ namespace Game.Tests
 		protected static void Click(string name) { GameHost.Click(GameHost.Find(name)); }
 
 		protected static bool GoesTo(GameSceneId id, int maxFrames = 1500) { return GameHost.RunUntilScenePlays(id, maxFrames); }
+
+		protected static bool Until(System.Func<bool> pCondition, int pFrames = 900) { return PlayerLoop.RunUntil(pCondition, pFrames); }
+		protected static bool Active(string pName) { return GameObject.Find(pName) != null; }
+		protected static string Text(string pName) { return GameObject.Find(pName).GetComponent<UILabel>().text; }
+		protected static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 	}
 }

@@ -7,7 +7,6 @@ namespace Game.Tests
 	/// <summary>The map: its buildings and their gates, camera drag and pinch, its popups and buttons.</summary>
 	public class MapTests : GameTest
 	{
-		static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
 		internal static bool MapTakesInput
 		{

@@ -33,9 +33,6 @@ namespace Game.Tests
 		string Status { get { return Get(mRace, "mPlayStatus").ToString(); } }
 		Transform Root { get { return Controller.SceneCharacterRootTrans; } }
 		float Lane { get { return Controller.SceneCharaterParentTrans.localPosition.x; } }
-		static bool Until(Func<bool> pCondition, int pFrames = 900) { return PlayerLoop.RunUntil(pCondition, pFrames); }
-		static bool Active(string pName) { return GameObject.Find(pName) != null; }
-		static string Text(string pName) { return GameObject.Find(pName).GetComponent<UILabel>().text; }
 
 		/// <summary>Title, map (its first power tip closed), power raised as the feed scene does, Building_Race.</summary>
 		void ToRace()

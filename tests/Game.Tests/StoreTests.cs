@@ -8,7 +8,6 @@ namespace Game.Tests
 	/// <summary>Role selection, the main store, the mini store and the rewarded-video unlock.</summary>
 	public class StoreTests : GameTest
 	{
-		static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
 		static string Bundle(GameStoreProductId id) { return GamePluginManager.ShareManager.StoreProductBundleIdentifier(id); }
 

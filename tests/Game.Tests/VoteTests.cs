@@ -18,9 +18,6 @@ namespace Game.Tests
 			Application.logMessageReceived += (c, s, t) => { mLog.Add(c); if (t == LogType.Exception) mErrors.Add(c + "\n" + s); };
 		}
 
-		static bool Until(Func<bool> pCondition, int pFrames = 900) { return PlayerLoop.RunUntil(pCondition, pFrames); }
-		static bool Active(string pName) { return GameObject.Find(pName) != null; }
-		static string Text(string pName) { return GameObject.Find(pName).GetComponent<UILabel>().text; }
 		static string Sprite(string pName) { return GameObject.Find(pName).GetComponent<UISprite>().spriteName; }
 
 		/// <summary>Title, then the map with its first power tip closed.</summary>
