@@ -2,20 +2,35 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// The hospital's bandage plate: a click on its button opens the plate; each bandage put on the tray reports here, and
-/// when all are done the plate closes and the bandage mission is reported complete.
+/// The hospital's bandage plate: a click on its button opens the plate of bandage styles; the style picked is put on the
+/// wounds, where each bandage covers its wound until it can be peeled off onto the tray. Each bandage put on the tray
+/// reports here, and when all are done the plate closes and the bandage mission is reported complete.
 /// </summary>
 public class GameHospitalWoundplastController : MonoBehaviour
 {
 	public GameObject plateObj;
 	public int woundplastItemCount = 3;
 	public float plateTweenTime = 0.3f;
+	public GameObject[] woundplastStyleObjs;
+	public GameHospitalWoundplastData[] woundplastDatas;
 
 	public bool mIsShowPlate { get; private set; }
 
 	void Start()
 	{
 		if (plateObj != null) plateObj.SetActive(false);
+		foreach (GameObject styleObj in woundplastStyleObjs) UIEventListener.Get(styleObj).onClick = OnPickWoundplastStyle;
+	}
+
+	// A style picked on the plate: the bandages take its picture and start covering their wounds, and the plate closes.
+	private void OnPickWoundplastStyle(GameObject pStyleObj)
+	{
+		foreach (GameHospitalWoundplastData data in woundplastDatas)
+		{
+			data.ChangeTargetSpriteName(pStyleObj.GetComponent<UISprite>().spriteName);
+			data.StartCoroutine("CoverWoundplastProgress");
+		}
+		StartCoroutine(HideWoundplastPlate());
 	}
 
 	// NGUI's click on the plate's button.

@@ -131,6 +131,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheBandagesPickedCoverTheWoundsAndArePeeledOntoTheTrayOnceHealed()
+		{
+			GoToHospital();
+			Click("Tool_Woundplast");
+			PlayerLoop.RunSeconds(1f);
+			Click("Style_1");
+			PlayerLoop.RunSeconds(1f);
+			Assert.False(Active("Plate"));
+			Assert.Equal("Hospital_woundplast_2", GameHost.Find("Woundplast_0").GetComponent<UISprite>().spriteName);
+			var bandage = GameHost.Find("Woundplast_0").transform;
+			Vector3 onWound = bandage.localPosition;
+			Hold("Woundplast_0", new[] { "Woundplast_1_bg", "Sprite_Tray" }, 0.6f);
+			Assert.Equal(onWound, bandage.localPosition);
+			Assert.Equal(0, Hospital.woundplastCompleteNum);
+
+			PlayerLoop.RunSeconds(10f);
+			for (int i = 0; i < 3; i++) Hold("Woundplast_" + i, new[] { "Woundplast_1_bg", "Sprite_Tray" }, 0.6f);
+			Assert.Equal(3, Hospital.woundplastCompleteNum);
+			Assert.True(Ticked("woundplast"));
+		}
+
+		[Fact]
 		public void TheBackKeyStepsBackThroughTheOpenPanels()
 		{
 			GoToHospital();
