@@ -191,6 +191,19 @@ namespace Game.Tests
 			Assert.Empty(mErrors);
 		}
 		[Fact]
+		public void MovingIntoTheLaneOfARivalJustAheadSlowsThePony()
+		{
+			// A race after the first: no teaching run, the rivals start level with the pony.
+			PlayerPrefs.SetInt("HaveEnteredRace", 0);
+			ToRace();
+			Assert.True(Until(() => Status == "RaceFlow"));
+			GameHost.Swipe("left");
+			Assert.True(Until(() => (bool)Get(mRace, "mIsLimitSpeed"), 60));
+			Assert.True(GameObject.Find("AI_Character_1").transform.position.z < Root.position.z);
+			Assert.True(Root.position.z > -30f);
+		}
+
+		[Fact]
 		public void RivalsRunAndTheRankAndProgressFollowTheTrack()
 		{
 			ToRace();
@@ -256,6 +269,21 @@ namespace Game.Tests
 			Assert.True(Until(() => GameRaceSceneManager.SharedRaceController != null && GameRaceSceneManager.SharedRaceController != mRace, 600));
 			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(false);
 			mRace = GameRaceSceneManager.SharedRaceController;
+			Assert.Equal(GameSceneId.Race, Controller.CurrentSceneId);
+		}
+
+		[Fact]
+		public void WithEverythingOwnedTheResultRestartsWithoutAnAd()
+		{
+			UnibillStandIn.SetPurchased(GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.Unlock_All), 1);
+			Relaunch();
+			ToRace();
+			TeachThrough();
+			Assert.True(Until(() => Active("UI - Sprite Button - Reset"), 1800));
+			PlayerLoop.RunFrames(30);
+			Assert.Equal("btn_playback", GameObject.Find("UI - Sprite Button - Reset/Icon").GetComponent<UISprite>().spriteName);
+			Click("UI - Sprite Button - Reset");
+			Assert.True(Until(() => GameRaceSceneManager.SharedRaceController != null && GameRaceSceneManager.SharedRaceController != mRace, 600));
 			Assert.Equal(GameSceneId.Race, Controller.CurrentSceneId);
 		}
 	}

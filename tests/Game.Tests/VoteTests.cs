@@ -120,11 +120,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheWinnerHasTheTopScoreAndTheFirstContestIsAlwaysWon()
+		public void TheWinnerHasTheTopScoreAndTheWinsNeverRunToThree()
 		{
 			ToMap();
 			var results = new List<bool>();
-			while (results.Count < 2)
+			while (results.Count < 4)
 			{
 				MapToVote();
 				JuryAsks();
@@ -143,9 +143,13 @@ namespace Game.Tests
 				results.Add(won);
 				Click(results.Count % 2 == 0 ? "Close" : "Home");
 				Assert.True(GoesTo(GameSceneId.Map));
+				// The rating popup, after the second contest.
+				if (Until(() => Active("Retaus_Later"), 90)) { PlayerLoop.RunFrames(20); Click("Retaus_Later"); }
 			}
-			// The first contest on a device is always won; later ones follow the game's result history.
-			Assert.True(results[0]);
+			// The first contest on a device is always won, and so is the next (two losses stand in the empty history);
+			// a third win in a row is never given.
+			Assert.True(results[0] && results[1]);
+			Assert.Contains(false, results.Skip(2));
 			Assert.Empty(mErrors);
 		}
 
