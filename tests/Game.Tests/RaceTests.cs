@@ -191,7 +191,7 @@ namespace Game.Tests
 			Assert.Empty(mErrors);
 		}
 		[Fact]
-		public void MovingIntoTheLaneOfARivalJustAheadSlowsThePony()
+		public void MovingIntoTheLaneOfARivalJustAheadSlowsThePonyAndRaceFasterSpeedsItUp()
 		{
 			// A race after the first: no teaching run, the rivals start level with the pony.
 			PlayerPrefs.SetInt("HaveEnteredRace", 0);
@@ -201,6 +201,10 @@ namespace Game.Tests
 			Assert.True(Until(() => (bool)Get(mRace, "mIsLimitSpeed"), 60));
 			Assert.True(GameObject.Find("AI_Character_1").transform.position.z < Root.position.z);
 			Assert.True(Root.position.z > -30f);
+			// Race_Faster lifts the stopped pony's target speed, at 0.6 of its 5 while slowed, up to the top speed.
+			Assert.Equal(0f, (float)Get(mRace, "mPonyTempSpeed"));
+			Click("Race_Faster");
+			Assert.Equal(1.8f, (float)Get(mRace, "mPonyTempSpeed"));
 		}
 
 		[Fact]
