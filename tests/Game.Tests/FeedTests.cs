@@ -155,6 +155,38 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void DraggingAnEmptyItemOpensTheMiniStoreThatAnswersUnpaidOrWithAnAdReadyPlaysTheVideoForOneMore()
+		{
+			// The game's counts all start unlimited; an empty grass stands for a limited count that has run out.
+			var counts = (System.Collections.Generic.Dictionary<GameFeedCategory, int>)typeof(GameData)
+				.GetField("mCategoryIndoorRemainingCounts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameData.SharedData);
+			counts[GameFeedCategory.Grass] = 0;
+			EnterIndoorAndOpenTheGift();
+			Assert.True(Shown(Item("grass"), "Sprite - Lock"));
+			GameHost.Drag(GameHost.Find("grass"), GameHost.Find("Pony"));
+			Assert.True(Until(() => Active("MiniStore_Product"), 300));
+			Assert.Null(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Grass));
+			PlayerLoop.RunFrames(20);
+			Assert.Equal(GameStoreProductId.Dresses, Find<GameMiniStoreManager>().singleStoreProductId);
+			Click("MiniStore_Product");
+			Assert.True(Until(() => Find<GameMiniStoreManager>() == null, 300));
+			Assert.Equal(0, GameData.SharedData.FeedRemainingCount(GameFeedCategory.Grass));
+
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
+			PlayerLoop.RunFrames(2);
+			Assert.True(Shown(Item("grass"), "Sprite - GetFree"));
+			Click("grass");
+			Assert.True(Until(() => GameData.SharedData.FeedRemainingCount(GameFeedCategory.Grass) > 0, 60));
+			PlayerLoop.RunSeconds(1f);
+			int paid = GameData.SharedData.FeedRemainingCount(GameFeedCategory.Grass);
+			GameHost.Drag(GameHost.Find("grass"), GameHost.Find("Pony"));
+			var hay = GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Grass);
+			Assert.True(Until(() => (hay = GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Grass)) != null, 300));
+			Assert.True(Until(() => hay == null, 600));
+			Assert.Equal(paid - 1, GameData.SharedData.FeedRemainingCount(GameFeedCategory.Grass));
+		}
+
+		[Fact]
 		public void TappingTheFloorWalksThePonyThere()
 		{
 			EnterIndoorAndOpenTheGift();
