@@ -234,13 +234,15 @@ namespace Game.Tests
 		}
 	
 		[Fact]
-		public void TheFlyButtonTakesTheIndoorSceneToTheParkAndBack()
+		public void TheFlyButtonTakesTheIndoorSceneToTheParkAndBackAndTheRaceButtonToTheRace()
 		{
 			EnterIndoorAndOpenTheGift();
 			Click("Scene_Fly");
 			Assert.True(GoesTo(GameSceneId.FeedOutdoor));
 			Click("Scene_Fly");
 			Assert.True(GoesTo(GameSceneId.FeedIndoor));
+			Click("Scene_Race");
+			Assert.True(GoesTo(GameSceneId.Race));
 		}
 	
 		[Fact]
