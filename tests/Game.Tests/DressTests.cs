@@ -161,8 +161,17 @@ namespace Game.Tests
 			float y = ContentRoot.position.y;
 			GameHost.Swipe("up");
 			Assert.NotEqual(y, ContentRoot.position.y, 3);
+			// The background's edges stop the pan: further swipes up move the pony no further.
+			for (int i = 0; i < 4; i++) GameHost.Swipe("up");
+			y = ContentRoot.position.y;
+			GameHost.Swipe("up");
+			Assert.Equal(y, ContentRoot.position.y, 3);
 			for (int i = 0; i < 5; i++) GameHost.Pinch(false);
 			Assert.Equal(1f, ContentRoot.localScale.x, 3);
+			// Unzoomed, the edges hold it where it is.
+			y = ContentRoot.position.y;
+			GameHost.Swipe("up");
+			Assert.Equal(y, ContentRoot.position.y, 3);
 		}
 
 		[Fact]
