@@ -2711,7 +2711,7 @@ public class GameData {
         var vRightDown = Camera.main.ScreenToWorldPoint(vRightDownTarget);
 
         float vWidth = Mathf.Abs(vLeftTop.x - vRightDown.x);
-        float vHeight = Mathf.Abs(vLeftTopTarget.y - vRightDown.y);
+        float vHeight = Mathf.Abs(vLeftTop.y - vRightDown.y);
 
         return new Vector2(vWidth, vHeight);
     }
