@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -98,7 +99,7 @@ namespace Play
 
 		static bool IsUi(GameObject go) { return UICamera.FindFor(go) != null; }
 
-		static Vector2 ScreenPoint(GameObject go)
+		public static Vector2 ScreenPoint(GameObject go)
 		{
 			if (IsUi(go)) return UICamera.ScreenPositionOf(go);
 			var p = Camera.main.WorldToScreenPoint(go.transform.position);
@@ -151,6 +152,35 @@ namespace Play
 			}
 			Input.SetTouches();
 			PlayerLoop.Frame();
+		}
+
+		/// <summary>Presses on a UI object, moves it onto each screen point in turn (each read when its move begins) and holds it
+		/// there for the given seconds, moving a pixel to and fro as a finger does, then lets go.</summary>
+		public static void Drag(GameObject from, IEnumerable<Vector2> points, float holdSeconds)
+		{
+			Vector2 at = UICamera.ScreenPositionOf(from);
+			UICamera.BeginDrag(from);
+			PlayerLoop.Frame();
+			foreach (var to in points)
+			{
+				for (int i = 0; i < 6; i++) { UICamera.MoveDrag((to - at) / 6); PlayerLoop.Frame(); }
+				at = to;
+				for (int k = 0; k * PlayerLoop.FrameSeconds < holdSeconds; k++)
+				{
+					var d = k % 2 == 0 ? Vector2.right : Vector2.left;
+					UICamera.MoveDrag(d);
+					at += d;
+					PlayerLoop.Frame();
+				}
+			}
+			UICamera.EndDrag();
+			PlayerLoop.Frame();
+		}
+
+		/// <summary>The held drag onto objects, each point taken when the move toward it begins.</summary>
+		public static void Drag(GameObject from, IEnumerable<GameObject> targets, float holdSeconds)
+		{
+			Drag(from, targets.Select(ScreenPoint), holdSeconds);
 		}
 
 		/// <summary>One finger (the mouse) down at a, moved to b over the given frames, then up.</summary>

@@ -1,11 +1,14 @@
 using System;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 namespace Play
 {
 	/// <summary>
 	/// The start: boots the game as the Unity player would, then takes commands on standard input:
-	/// frames N | click NAME | drag NAME TO NAME | swipe left|right|up|down | pinch in|out | back | pause | resume | quit.
+	/// frames N | click NAME | drag NAME TO NAME [TO NAME ...] [HOLD SECONDS] | swipe left|right|up|down | pinch in|out | back |
+	/// pause | resume | quit.
 	/// </summary>
 	public static class Program
 	{
@@ -37,9 +40,14 @@ namespace Play
 				case "frames": PlayerLoop.RunFrames(w.Length > 1 ? int.Parse(w[1]) : 1); break;
 				case "click": GameHost.Click(GameHost.Find(Rest(w, 1))); break;
 				case "drag":
-					var to = Array.IndexOf(w, "TO");
-					if (to < 2) throw new ArgumentException("drag NAME TO NAME");
-					GameHost.Drag(GameHost.Find(string.Join(" ", w, 1, to - 1)), GameHost.Find(Rest(w, to + 1)));
+					// drag NAME TO NAME drops onto the target; more targets or a HOLD hold the dragged object on each in turn.
+					var parts = Rest(w, 1).Split(new[] { " TO " }, StringSplitOptions.None);
+					if (parts.Length < 2) throw new ArgumentException("drag NAME TO NAME [TO NAME ...] [HOLD SECONDS]");
+					var hold = parts[parts.Length - 1].Split(new[] { " HOLD " }, StringSplitOptions.None);
+					parts[parts.Length - 1] = hold[0];
+					var from = GameHost.Find(parts[0]);
+					if (parts.Length == 2 && hold.Length == 1) GameHost.Drag(from, GameHost.Find(parts[1]));
+					else GameHost.Drag(from, parts.Skip(1).Select(GameHost.Find), hold.Length > 1 ? float.Parse(hold[1], CultureInfo.InvariantCulture) : 0f);
 					break;
 				case "swipe": GameHost.Swipe(w.Length > 1 ? w[1] : "left"); break;
 				case "pinch": GameHost.Pinch(w.Length > 1 && w[1] == "out"); break;

@@ -17,29 +17,11 @@ namespace Game.Tests
 			Hospital = GameHospitalSceneManager.SharedHospitalController;
 		}
 
-		static Vector2 ScreenOf(GameObject go)
-		{
-			if (UICamera.FindFor(go) != null) return UICamera.ScreenPositionOf(go);
-			var p = Camera.main.WorldToScreenPoint(go.transform.position);
-			return new Vector2(p.x, p.y);
-		}
-
 		// Presses the tool, moves it onto each target in turn, holding it there for the given seconds, and lets go.
 		static void Hold(string tool, string target, float seconds = 0.5f) { Hold(tool, new[] { target }, seconds); }
 		static void Hold(string tool, string[] targets, float seconds)
 		{
-			var go = GameHost.Find(tool);
-			Vector2 at = UICamera.ScreenPositionOf(go);
-			UICamera.BeginDrag(go);
-			PlayerLoop.Frame();
-			foreach (var target in targets)
-			{
-				Vector2 to = ScreenOf(GameHost.Find(target));
-				for (int i = 0; i < 6; i++) { UICamera.MoveDrag((to - at) / 6); PlayerLoop.Frame(); }
-				at = to;
-				for (int k = 0; k * PlayerLoop.FrameSeconds < seconds; k++) { UICamera.MoveDrag(k % 2 == 0 ? Vector2.right : Vector2.left); at += k % 2 == 0 ? Vector2.right : Vector2.left; PlayerLoop.Frame(); }
-			}
-			UICamera.EndDrag();
+			GameHost.Drag(GameHost.Find(tool), System.Linq.Enumerable.Select(targets, GameHost.Find), seconds);
 			PlayerLoop.RunSeconds(1f);
 		}
 

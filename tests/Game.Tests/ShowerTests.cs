@@ -22,17 +22,7 @@ namespace Game.Tests
 		// Presses the tool, moves it over each screen point in turn, rubbing there for the given seconds, and lets go.
 		static void Rub(string tool, Vector2[] points, float seconds)
 		{
-			var go = GameHost.Find(tool);
-			Vector2 at = UICamera.ScreenPositionOf(go);
-			UICamera.BeginDrag(go);
-			PlayerLoop.Frame();
-			foreach (var to in points)
-			{
-				for (int i = 0; i < 6; i++) { UICamera.MoveDrag((to - at) / 6); PlayerLoop.Frame(); }
-				at = to;
-				for (int k = 0; k * PlayerLoop.FrameSeconds < seconds; k++) { var d = k % 2 == 0 ? Vector2.right : Vector2.left; UICamera.MoveDrag(d); at += d; PlayerLoop.Frame(); }
-			}
-			UICamera.EndDrag();
+			GameHost.Drag(GameHost.Find(tool), points, seconds);
 			PlayerLoop.RunSeconds(1f);
 		}
 		// Rubbing on the pony where the bubbles are, then on its middle.
