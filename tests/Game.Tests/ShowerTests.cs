@@ -87,16 +87,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheToolLockOffersTheVideoOnlyWhenAnAdIsReadyElseTheStore()
+		public void TheToolLockOffersTheVideoOnlyWhenAnAdIsReadyElseTheStore_TheVideoLiftsIt()
 		{
 			GoToShower();
 			PlayerLoop.RunFrames(2);
 			var lockObj = GameHost.Find("ToolLock").transform;
 			Assert.False(lockObj.Find("Lock_GetFree").gameObject.activeSelf);
 			Assert.True(lockObj.Find("Lock_Store").gameObject.activeSelf);
+			Click("Lock_Store");
+			Assert.True(Until(() => Active("Store_Close"), 300));
+			PlayerLoop.RunFrames(20);
+			Click("Store_Close");
+			Assert.True(Until(() => !Active("Store_Close"), 300));
+			Assert.Equal(GameSceneId.Shower, Controller.CurrentSceneId);
+
 			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
 			PlayerLoop.RunFrames(2);
 			Assert.True(lockObj.Find("Lock_GetFree").gameObject.activeSelf);
+			Assert.False(lockObj.Find("Lock_Store").gameObject.activeSelf);
+			// The video watched lifts the lock.
+			Click("Lock_GetFree");
+			Assert.True(Until(() => !lockObj.Find("Lock_GetFree").gameObject.activeSelf, 60));
 			Assert.False(lockObj.Find("Lock_Store").gameObject.activeSelf);
 		}
 
