@@ -128,11 +128,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LockedIconOffersTheRewardedVideoOnlyWhenAnAdIsReady()
+		public void LockedIconOffersTheRewardedVideoOnlyWhenAnAdIsReadyAndTheVideoUnlocksIt()
 		{
 			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(true);
 			Enter("Building_Dressup", GameSceneId.Dressup);
-			Assert.True(GameHost.Find("dress_003_001").GetComponent<GameUIDressIconSpriteButton>().IsGetFreeShowed);
+			var icon = GameHost.Find("dress_003_001").GetComponent<GameUIDressIconSpriteButton>();
+			Assert.True(icon.IsGetFreeShowed);
+			// The video watched unlocks the item, and the next tap wears it.
+			Tap("dress_003_001");
+			Assert.True(PlayerLoop.RunUntil(() => !icon.Locked, 60));
+			Assert.False(Dress.StyleItemIsDressed("dress_003_001"));
+			Tap("dress_003_001");
+			Assert.True(Dress.StyleItemIsDressed("dress_003_001"));
 		}
 
 		[Fact]
