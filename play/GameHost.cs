@@ -99,7 +99,7 @@ namespace Play
 
 		static bool IsUi(GameObject go) { return UICamera.FindFor(go) != null; }
 
-		public static Vector2 ScreenPoint(GameObject go)
+		static Vector2 ScreenPoint(GameObject go)
 		{
 			if (IsUi(go)) return UICamera.ScreenPositionOf(go);
 			var p = Camera.main.WorldToScreenPoint(go.transform.position);

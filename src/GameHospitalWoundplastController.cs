@@ -25,9 +25,10 @@ public class GameHospitalWoundplastController : MonoBehaviour
 	// A style picked on the plate: the bandages take its picture and start covering their wounds, and the plate closes.
 	private void OnPickWoundplastStyle(GameObject pStyleObj)
 	{
+		string styleSpriteName = pStyleObj.GetComponent<UISprite>().spriteName;
 		foreach (GameHospitalWoundplastData data in woundplastDatas)
 		{
-			data.ChangeTargetSpriteName(pStyleObj.GetComponent<UISprite>().spriteName);
+			data.ChangeTargetSpriteName(styleSpriteName);
 			data.StartCoroutine("CoverWoundplastProgress");
 		}
 		StartCoroutine(HideWoundplastPlate());
