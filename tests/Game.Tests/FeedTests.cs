@@ -180,7 +180,7 @@ namespace Game.Tests
 			PlayerLoop.RunSeconds(1f);
 			int paid = GameData.SharedData.FeedRemainingCount(GameFeedCategory.Grass);
 			GameHost.Drag(GameHost.Find("grass"), GameHost.Find("Pony"));
-			var hay = GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Grass);
+			GameObject hay = null;
 			Assert.True(Until(() => (hay = GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Grass)) != null, 300));
 			Assert.True(Until(() => hay == null, 600));
 			Assert.Equal(paid - 1, GameData.SharedData.FeedRemainingCount(GameFeedCategory.Grass));

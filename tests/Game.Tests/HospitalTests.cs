@@ -1,3 +1,4 @@
+using System.Linq;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -21,7 +22,7 @@ namespace Game.Tests
 		static void Hold(string tool, string target, float seconds = 0.5f) { Hold(tool, new[] { target }, seconds); }
 		static void Hold(string tool, string[] targets, float seconds)
 		{
-			GameHost.Drag(GameHost.Find(tool), System.Linq.Enumerable.Select(targets, GameHost.Find), seconds);
+			GameHost.Drag(GameHost.Find(tool), targets.Select(GameHost.Find), seconds);
 			PlayerLoop.RunSeconds(1f);
 		}
 
