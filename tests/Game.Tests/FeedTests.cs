@@ -234,6 +234,34 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void CookiesIndoorsAndTheCameraInTheParkRunToTheirEndAndAddTheirPowerAndFeeling()
+		{
+			var errors = new System.Collections.Generic.List<string>();
+			Application.LogCallback record = (c, s, t) => { if (t == LogType.Exception) errors.Add(c + "\n" + s); };
+			Application.logMessageReceived += record;
+			try
+			{
+				EnterIndoorAndOpenTheGift();
+				GameHost.Drag(GameHost.Find("Cookies"), GameHost.Find("Pony"));
+				Assert.NotNull(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Cookies));
+				PlayerLoop.RunSeconds(12);
+				Assert.Null(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Cookies));
+				CollectBubbles();
+				Assert.Equal(35f, Strength.CurrentPowerValue);
+
+				Click("Scene_Fly");
+				Assert.True(GoesTo(GameSceneId.FeedOutdoor));
+				GameHost.Drag(GameHost.Find("camera"), GameHost.Find("Pony"));
+				PlayerLoop.RunSeconds(12);
+				Assert.Null(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.mCamera));
+				CollectBubbles();
+				Assert.Equal(20f, Strength.CurrentFeelingValue);
+				Assert.Empty(errors);
+			}
+			finally { Application.logMessageReceived -= record; }
+		}
+
+		[Fact]
 		public void TheFlyButtonTakesTheIndoorSceneToTheParkAndBackAndTheRaceButtonToTheRace()
 		{
 			EnterIndoorAndOpenTheGift();
