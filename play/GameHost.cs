@@ -90,9 +90,13 @@ namespace Play
 		}
 
 		// ---- input ----
+		/// <summary>The active object of that name; NAME#N is the N-th of the active objects so named, in the order they were made.</summary>
 		public static GameObject Find(string name)
 		{
-			var go = GameObject.Find(name);
+			int hash = name.LastIndexOf('#'), n;
+			var go = hash > 0 && int.TryParse(name.Substring(hash + 1), out n)
+				? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name.Substring(0, hash)).Skip(n - 1).FirstOrDefault()
+				: GameObject.Find(name);
 			if (go == null) throw new ArgumentException("no active object named " + name);
 			return go;
 		}

@@ -229,14 +229,14 @@ public class GameDressSceneManager : GameSceneManagerBase
         mPlayStatus = PlayStatus.None;
 
         mCharacterTrans.gameObject.SetActive(true);
-        mCharacterTrans.gameObject.SetActive(true);
+        mCharacterRootTrans.gameObject.SetActive(true);
 
         mDressController.UpdateStyleItems(true, true, true);
         mDressController.StopCharacterIdleAnimation(false);
 
         if (mCharacterTrans != null)
         {
-            mCharacterAutoYaw = mCharacterTrans.GetComponent<WindowAutoYaw>();
+            mCharacterAutoYaw = mCharacterRootTrans.GetComponent<WindowAutoYaw>();
             if (mCharacterAutoYaw != null)
             {
                 mCharacterAutoYaw.enabled = false;
@@ -245,9 +245,9 @@ public class GameDressSceneManager : GameSceneManagerBase
             mCharacterTrans.transform.localScale = Vector3.one*0.35f;
         }
 
-        if (mCharacterTrans != null)
+        if (mCharacterRootTrans != null)
         {
-            mCharacterTrans.transform.localEulerAngles = new Vector3(0, 30, 0);
+            mCharacterRootTrans.transform.localEulerAngles = new Vector3(0, 30, 0);
         }
 
         TallenorSceneObjectShadow lCharShadow = mCharacterTrans.GetComponentInChildren<TallenorSceneObjectShadow>();
@@ -263,9 +263,9 @@ public class GameDressSceneManager : GameSceneManagerBase
         {
             mDressController.StopCharacterIdleAnimation(true);
         }
-        if (mCharacterTrans != null)
+        if (mCharacterRootTrans != null)
         {
-            mCharacterTrans.gameObject.SetActive(false);
+            mCharacterRootTrans.gameObject.SetActive(false);
         }
 
         if (mCharacterTrans != null)
@@ -589,7 +589,7 @@ public class GameDressSceneManager : GameSceneManagerBase
                 {
                     // Each pixel of horizontal drag turns the shelf half a degree, in the opposite
                     // direction.
-                    mCharacterTrans.Rotate(0, -pDragGesture.DeltaMove.x / 2.0f, 0, Space.Self);
+                    mCharacterRootTrans.Rotate(0, -pDragGesture.DeltaMove.x / 2.0f, 0, Space.Self);
                 }
                 else
                 {
@@ -1689,7 +1689,7 @@ public class GameDressSceneManager : GameSceneManagerBase
 
         mContentIsFocusing = true;
 
-        Vector3 lCharacterEulerAngles = mCharacterTrans.localEulerAngles;
+        Vector3 lCharacterEulerAngles = mCharacterRootTrans.localEulerAngles;
         lCharacterEulerAngles.y = TallenorGlobalDefs.WrapAngle(lCharacterEulerAngles.y);
         pCharacterAngle = TallenorGlobalDefs.WrapAngle(pCharacterAngle);
 
@@ -1721,9 +1721,9 @@ public class GameDressSceneManager : GameSceneManagerBase
             // The angles are wrapped first so the lerp takes the shorter way round instead of
             // spinning through 360.
             lCharacterEulerAngles.y = Mathf.Lerp(lCharacterEulerAngles.y, pCharacterAngle, lDeltaTime / pDuration);
-            lCharacterEulerAngles.x = mCharacterTrans.localEulerAngles.x;
-            lCharacterEulerAngles.z = mCharacterTrans.localEulerAngles.z;
-            mCharacterTrans.localEulerAngles = lCharacterEulerAngles;
+            lCharacterEulerAngles.x = mCharacterRootTrans.localEulerAngles.x;
+            lCharacterEulerAngles.z = mCharacterRootTrans.localEulerAngles.z;
+            mCharacterRootTrans.localEulerAngles = lCharacterEulerAngles;
 
             FitToBackgroundEdges();
 
@@ -1738,9 +1738,9 @@ public class GameDressSceneManager : GameSceneManagerBase
         mContentRootTrans.localPosition = pPosition;
         mContentRootTrans.localScale = pScale;
         lCharacterEulerAngles.y = pCharacterAngle;
-        lCharacterEulerAngles.x = mCharacterTrans.localEulerAngles.x;
-        lCharacterEulerAngles.z = mCharacterTrans.localEulerAngles.z;
-        mCharacterTrans.localEulerAngles = lCharacterEulerAngles;
+        lCharacterEulerAngles.x = mCharacterRootTrans.localEulerAngles.x;
+        lCharacterEulerAngles.z = mCharacterRootTrans.localEulerAngles.z;
+        mCharacterRootTrans.localEulerAngles = lCharacterEulerAngles;
         FitToBackgroundEdges();
 
         mContentIsFocusing = false;

@@ -12,6 +12,7 @@ namespace Game.Tests
 		static TallenorDressController Dress { get { return TallenorDressController.SharedController; } }
 		static Transform ContentRoot { get { return GameObject.FindWithTag("Scene_Content_Root").transform; } }
 		static Transform Pony { get { return GameMainController.SharedController.SceneCharacterTrans; } }
+		static Transform Stand { get { return GameMainController.SharedController.SceneCharacterRootTrans; } }
 		static TallenorUITransitionPlayer IconPanel { get { return GameObject.FindWithTag("UIPanel_DressIcon").GetComponent<TallenorUITransitionPlayer>(); } }
 
 		// From the title to the map, a tap on the building, then until the scene's icons are shown.
@@ -93,7 +94,7 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find("_dress_001_001"));
 			Assert.Equal(new Vector3(0, -0.35f, 0), ContentRoot.localPosition);
 			Assert.Equal(1.8f, ContentRoot.localScale.x, 3);
-			Assert.Equal(20f, Pony.localEulerAngles.y, 1);
+			Assert.Equal(20f, Stand.localEulerAngles.y, 1);
 		}
 
 		[Theory]
@@ -157,12 +158,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SwipesTurnAndPanThePonyAndPinchesZoomWithinLimits()
+		public void ThePonyShowsOnItsStandWhichASidewaysDragTurns()
 		{
 			Enter("Building_Dressup", GameSceneId.Dressup);
-			float angle = Pony.localEulerAngles.y;
+			Assert.True(Stand.gameObject.activeSelf);
+			Assert.True(Pony.gameObject.activeInHierarchy);
+			float angle = Stand.localEulerAngles.y, ponyAngle = Pony.localEulerAngles.y;
 			GameHost.Swipe("left");
-			Assert.NotEqual(angle, Pony.localEulerAngles.y, 1);
+			Assert.NotEqual(angle, Stand.localEulerAngles.y, 1);
+			Assert.Equal(ponyAngle, Pony.localEulerAngles.y, 1);
+		}
+
+		[Fact]
+		public void SwipesPanThePonyAndPinchesZoomWithinLimits()
+		{
+			Enter("Building_Dressup", GameSceneId.Dressup);
 			for (int i = 0; i < 5; i++) GameHost.Pinch(true);
 			Assert.Equal(Controller.SceneContentScaleMaxRatio, ContentRoot.localScale.x, 3);
 			float y = ContentRoot.position.y;
