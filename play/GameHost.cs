@@ -110,11 +110,18 @@ namespace Play
 			return new Vector2(p.x, p.y);
 		}
 
-		/// <summary>A tap: NGUI's press and click for a UI object, a touch at its screen position for a scene object.</summary>
+		/// <summary>A tap: a touch at the object's screen position, which the gesture recognizers see as a device's finger; on a
+		/// UI object NGUI takes its press and click as the finger lifts, before the recognizers see it lifted.</summary>
 		public static void Click(GameObject go)
 		{
-			if (IsUi(go)) { UICamera.Click(go); PlayerLoop.Frame(); return; }
-			Touch(ScreenPoint(go), ScreenPoint(go), 1);
+			var p = ScreenPoint(go);
+			if (!IsUi(go)) { Touch(p, p, 1); return; }
+			Input.mousePosition = p;
+			Input.SetMouseButton(0, true);
+			PlayerLoop.Frame();
+			UICamera.Click(go);
+			Input.SetMouseButton(0, false);
+			PlayerLoop.Frame();
 		}
 
 		/// <summary>Presses on the first object, moves to the second over a few frames and lets go.</summary>

@@ -47,7 +47,7 @@ namespace Play
 					parts[parts.Length - 1] = hold[0];
 					var from = GameHost.Find(parts[0]);
 					if (parts.Length == 2 && hold.Length == 1) GameHost.Drag(from, GameHost.Find(parts[1]));
-					else GameHost.Drag(from, parts.Skip(1).Select(GameHost.Find), hold.Length > 1 ? float.Parse(hold[1], CultureInfo.InvariantCulture) : 0f);
+					else GameHost.Drag(from, parts.Skip(1).Select(GameHost.Find).ToArray(), hold.Length > 1 ? float.Parse(hold[1], CultureInfo.InvariantCulture) : 0f);
 					break;
 				case "swipe": GameHost.Swipe(w.Length > 1 ? w[1] : "left"); break;
 				case "pinch": GameHost.Pinch(w.Length > 1 && w[1] == "out"); break;

@@ -1,4 +1,5 @@
-// Stand-in for the TabTale PSDK's PSDKMgr: setup, the service getters and the back key, on a device with no ads.
+// Stand-in for the TabTale PSDK's PSDKMgr: setup (which starts the app life cycle's session), the service getters and the
+// back key, on a device with no ads.
 using UnityEngine;
 
 namespace TabTale.Plugins.PSDK
@@ -17,6 +18,8 @@ namespace TabTale.Plugins.PSDK
 		public bool Setup(string configJson, string language)
 		{
 			Debug.Log("PSDK: setup");
+			// The app life cycle opens a new session once the SDK is set up, answering on the next frame.
+			PsdkStandIn.NextFrame(() => PsdkSingleton<PsdkEventSystem>.Instance.RaiseResume(AppLifeCycleResumeState.ALCRS_NEW_SESSION));
 			return true;
 		}
 		public void AppIsReady() { Debug.Log("PSDK: app is ready"); }

@@ -67,5 +67,7 @@ namespace TabTale.Plugins.PSDK
 	class PsdkStandInRunner : MonoBehaviour
 	{
 		void Update() { PsdkStandIn.RunPending(); }
+		// The app back from the background resumes its session.
+		void OnApplicationPause(bool paused) { if (!paused) PsdkSingleton<PsdkEventSystem>.Instance.RaiseResume(AppLifeCycleResumeState.ALCRS_RESUME); }
 	}
 }

@@ -106,19 +106,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SessionStartShowsOnResumeUnlessAdsAreRemoved()
+		public void ALaunchAndAReturnFromTheBackgroundShowTheSessionStartOnceReadyUnlessAdsAreRemoved()
 		{
+			// The launch opened a new session: the location is asked for every second until it is ready.
+			PlayerLoop.RunSeconds(2);
+			Assert.True(Logged("sessionStart not ready!!"));
 			PsdkStandIn.SetLocationReady("sessionStart", true);
-			Assert.True(Ads.IsSessionStartLocationSucceed);
-			PsdkStandIn.RaiseResume(AppLifeCycleResumeState.ALCRS_NEW_SESSION);
+			PlayerLoop.RunSeconds(1.1f);
+			Assert.True(Logged("PSDK: location shown sessionStart"));
+
+			Log.Clear();
+			PlayerLoop.Pause(true);
+			PlayerLoop.Pause(false);
 			PlayerLoop.RunFrames(5);
-			Assert.True(Logged("PSDK: app is ready"));
 			Assert.True(Logged("PSDK: location shown sessionStart"));
 
 			GameData.SharedData.RemoveAds();
+			PlayerLoop.Pause(true);
 			Log.Clear();
-			PsdkStandIn.RaiseResume(AppLifeCycleResumeState.ALCRS_RESUME);
-			PlayerLoop.RunFrames(5);
+			Relaunch();
+			PlayerLoop.RunSeconds(2);
+			Assert.True(Logged("PSDK resumed with state: ALCRS_NEW_SESSION"));
 			Assert.False(Logged("PSDK: location shown sessionStart"));
 		}
 

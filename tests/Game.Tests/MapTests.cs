@@ -75,6 +75,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AfterTheStoreButtonOpensAndClosesTheStoreABuildingTapEntersItsScene()
+		{
+			EnterMap(Controller);
+			Click("Common_Store");
+			Assert.True(PlayerLoop.RunUntil(() => GameObject.Find("Store_Close") != null, 120));
+			PlayerLoop.RunFrames(20);
+			Click("Store_Close");
+			Assert.True(PlayerLoop.RunUntil(() => MapTakesInput, 300));
+			Click("Building_Dressup");
+			Assert.True(GoesTo(GameSceneId.Dressup));
+		}
+
+		[Fact]
 		public void TappingABuildingGoesToItsScene()
 		{
 			EnterMap(Controller);
