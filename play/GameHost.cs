@@ -165,26 +165,31 @@ namespace Play
 			PlayerLoop.Frame();
 		}
 
-		/// <summary>Presses on a UI object, moves it onto each screen point in turn (each read when its move begins) and holds it
-		/// there for the given seconds, moving a pixel to and fro as a finger does, then lets go.</summary>
+		/// <summary>Presses on an object (a UI object through NGUI, a scene object with a finger), moves onto each screen point in
+		/// turn (each read when its move begins) and holds there for the given seconds, moving a pixel to and fro as a finger
+		/// does, then lets go.</summary>
 		public static void Drag(GameObject from, IEnumerable<Vector2> points, float holdSeconds)
 		{
-			Vector2 at = UICamera.ScreenPositionOf(from);
-			UICamera.BeginDrag(from);
+			bool ui = IsUi(from);
+			Vector2 at = ScreenPoint(from);
+			Action<Vector2> move = d => { if (ui) UICamera.MoveDrag(d); else Input.mousePosition += (Vector3)d; };
+			if (ui) UICamera.BeginDrag(from);
+			else { Input.mousePosition = at; Input.SetMouseButton(0, true); }
 			PlayerLoop.Frame();
 			foreach (var to in points)
 			{
-				for (int i = 0; i < 6; i++) { UICamera.MoveDrag((to - at) / 6); PlayerLoop.Frame(); }
+				for (int i = 0; i < 6; i++) { move((to - at) / 6); PlayerLoop.Frame(); }
 				at = to;
 				for (int k = 0; k * PlayerLoop.FrameSeconds < holdSeconds; k++)
 				{
 					var d = k % 2 == 0 ? Vector2.right : Vector2.left;
-					UICamera.MoveDrag(d);
+					move(d);
 					at += d;
 					PlayerLoop.Frame();
 				}
 			}
-			UICamera.EndDrag();
+			if (ui) UICamera.EndDrag();
+			else Input.SetMouseButton(0, false);
 			PlayerLoop.Frame();
 		}
 
