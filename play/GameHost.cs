@@ -115,13 +115,8 @@ namespace Play
 		public static void Click(GameObject go)
 		{
 			var p = ScreenPoint(go);
-			if (!IsUi(go)) { Touch(p, p, 1); return; }
-			Input.mousePosition = p;
-			Input.SetMouseButton(0, true);
-			PlayerLoop.Frame();
-			UICamera.Click(go);
-			Input.SetMouseButton(0, false);
-			PlayerLoop.Frame();
+			if (IsUi(go)) Touch(p, p, 0, () => UICamera.Click(go));
+			else Touch(p, p, 1);
 		}
 
 		/// <summary>Presses on the first object, moves to the second over a few frames and lets go.</summary>
@@ -199,8 +194,8 @@ namespace Play
 			Drag(from, targets.Select(ScreenPoint), holdSeconds);
 		}
 
-		/// <summary>One finger (the mouse) down at a, moved to b over the given frames, then up.</summary>
-		static void Touch(Vector2 a, Vector2 b, int frames)
+		/// <summary>One finger (the mouse) down at a, moved to b over the given frames, then up (beforeLift runs just before).</summary>
+		static void Touch(Vector2 a, Vector2 b, int frames, Action beforeLift = null)
 		{
 			Input.mousePosition = a;
 			Input.SetMouseButton(0, true);
@@ -210,6 +205,7 @@ namespace Play
 				Input.mousePosition = Vector2.Lerp(a, b, i / (float)frames);
 				PlayerLoop.Frame();
 			}
+			if (beforeLift != null) beforeLift();
 			Input.SetMouseButton(0, false);
 			PlayerLoop.Frame();
 		}

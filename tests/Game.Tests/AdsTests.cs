@@ -7,14 +7,20 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>What the game logs while a test runs (the PSDK stand-in writes ads and analytics there).</summary>
+	/// <summary>What the game logs while a test runs (the PSDK stand-in writes ads and analytics there), and the exceptions
+	/// that the player loop caught and logged, with their stacks.</summary>
 	public abstract class LoggedGameTest : GameTest
 	{
 		protected readonly List<string> Log = new List<string>();
+		protected readonly List<string> Exceptions = new List<string>();
 
 		protected LoggedGameTest() { Application.logMessageReceived += Record; }
 
-		void Record(string message, string stack, LogType type) { Log.Add(message); }
+		void Record(string message, string stack, LogType type)
+		{
+			Log.Add(message);
+			if (type == LogType.Exception) Exceptions.Add(message + "\n" + stack);
+		}
 
 		protected bool Logged(string text) { return Log.Any(l => l.Contains(text)); }
 
@@ -132,9 +138,7 @@ namespace Game.Tests
 
 		void EnterDressup()
 		{
-			MapTests.EnterMap(Controller);
-			Click("Building_Dressup");
-			Assert.True(GoesTo(GameSceneId.Dressup));
+			EnterThrough("Building_Dressup", GameSceneId.Dressup);
 		}
 
 		[Fact]

@@ -16,11 +16,9 @@ namespace Game.Tests
 		static TallenorUITransitionPlayer IconPanel { get { return GameObject.FindWithTag("UIPanel_DressIcon").GetComponent<TallenorUITransitionPlayer>(); } }
 
 		// From the title to the map, a tap on the building, then until the scene's icons are shown.
-		static void Enter(string building, GameSceneId id)
+		void Enter(string building, GameSceneId id)
 		{
-			MapTests.EnterMap(GameMainController.SharedController);
-			Click(building);
-			Assert.True(GoesTo(id));
+			EnterThrough(building, id);
 			WaitForIcons();
 		}
 

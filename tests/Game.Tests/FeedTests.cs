@@ -5,15 +5,10 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The indoor and outdoor feed scenes, reached from the map as the player does.</summary>
-	public class FeedTests : GameTest
+	public class FeedTests : LoggedGameTest
 	{
 		/// <summary>From the title to the map (its first tip closed), then taps the building and waits for its scene to play.</summary>
-		void Enter(GameSceneId id)
-		{
-			MapTests.EnterMap(Controller);
-			Click("Building_" + id);
-			Assert.True(GoesTo(id));
-		}
+		void Enter(GameSceneId id) { EnterThrough("Building_" + id, id); }
 
 		/// <summary>Indoors the pony first fetches a gift box: taps it once it has landed and waits until the gift is given.</summary>
 		void EnterIndoorAndOpenTheGift()
@@ -236,29 +231,22 @@ namespace Game.Tests
 		[Fact]
 		public void CookiesIndoorsAndTheCameraInTheParkRunToTheirEndAndAddTheirPowerAndFeeling()
 		{
-			var errors = new System.Collections.Generic.List<string>();
-			Application.LogCallback record = (c, s, t) => { if (t == LogType.Exception) errors.Add(c + "\n" + s); };
-			Application.logMessageReceived += record;
-			try
-			{
-				EnterIndoorAndOpenTheGift();
-				GameHost.Drag(GameHost.Find("Cookies"), GameHost.Find("Pony"));
-				Assert.NotNull(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Cookies));
-				PlayerLoop.RunSeconds(12);
-				Assert.Null(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Cookies));
-				CollectBubbles();
-				Assert.Equal(35f, Strength.CurrentPowerValue);
+			EnterIndoorAndOpenTheGift();
+			GameHost.Drag(GameHost.Find("Cookies"), GameHost.Find("Pony"));
+			Assert.NotNull(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Cookies));
+			PlayerLoop.RunSeconds(12);
+			Assert.Null(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.Cookies));
+			CollectBubbles();
+			Assert.Equal(35f, Strength.CurrentPowerValue);
 
-				Click("Scene_Fly");
-				Assert.True(GoesTo(GameSceneId.FeedOutdoor));
-				GameHost.Drag(GameHost.Find("camera"), GameHost.Find("Pony"));
-				PlayerLoop.RunSeconds(12);
-				Assert.Null(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.mCamera));
-				CollectBubbles();
-				Assert.Equal(20f, Strength.CurrentFeelingValue);
-				Assert.Empty(errors);
-			}
-			finally { Application.logMessageReceived -= record; }
+			Click("Scene_Fly");
+			Assert.True(GoesTo(GameSceneId.FeedOutdoor));
+			GameHost.Drag(GameHost.Find("camera"), GameHost.Find("Pony"));
+			PlayerLoop.RunSeconds(12);
+			Assert.Null(GameFoodController.SharedController.GetInteractionObject(GameFeedCategory.mCamera));
+			CollectBubbles();
+			Assert.Equal(20f, Strength.CurrentFeelingValue);
+			Assert.Empty(Exceptions);
 		}
 
 		[Fact]

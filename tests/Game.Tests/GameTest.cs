@@ -1,5 +1,6 @@
 using Play;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -28,6 +29,14 @@ namespace Game.Tests
 		}
 
 		protected static void Click(string name) { GameHost.Click(GameHost.Find(name)); }
+
+		/// <summary>From the title to the map (its first tip closed), then a tap on the building until the scene it leads to plays.</summary>
+		protected void EnterThrough(string building, GameSceneId id)
+		{
+			MapTests.EnterMap(Controller);
+			Click(building);
+			Assert.True(GoesTo(id));
+		}
 
 		protected static bool GoesTo(GameSceneId id, int maxFrames = 1500) { return GameHost.RunUntilScenePlays(id, maxFrames); }
 

@@ -11,9 +11,7 @@ namespace Game.Tests
 
 		void GoToHospital()
 		{
-			MapTests.EnterMap(GameMainController.SharedController);
-			Click("Building_Hospital");
-			Assert.True(GoesTo(GameSceneId.Hospital));
+			EnterThrough("Building_Hospital", GameSceneId.Hospital);
 			PlayerLoop.RunFrames(30);
 			Hospital = GameHospitalSceneManager.SharedHospitalController;
 		}

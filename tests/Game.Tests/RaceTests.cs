@@ -8,15 +8,9 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The race, reached from the map as the player does: countdown, teaching run, swipes, buttons, track, result.</summary>
-	public class RaceTests : GameTest
+	public class RaceTests : LoggedGameTest
 	{
-		readonly List<string> mErrors = new List<string>();
 		GameRaceSceneManager mRace;
-
-		public RaceTests()
-		{
-			Application.logMessageReceived += (c, s, t) => { if (t == LogType.Exception) mErrors.Add(c + "\n" + s); };
-		}
 
 		static object Get(object o, string member)
 		{
@@ -92,7 +86,7 @@ namespace Game.Tests
 			Assert.Equal("race_go", GameObject.Find("Label - CountDown").GetComponent<UISprite>().spriteName);
 			PlayerLoop.RunFrames(10);
 			Assert.True(Root.position.z < -1f);
-			Assert.Empty(mErrors);
+			Assert.Empty(Exceptions);
 		}
 
 		[Fact]
@@ -188,7 +182,7 @@ namespace Game.Tests
 			Assert.Equal(gifts + (won ? 1 : 0), GameData.SharedData.FeedRemainingCount(GameFeedCategory.Gift));
 			Click("UI - Sprite Button - Next");
 			Assert.True(GoesTo(GameSceneId.Map));
-			Assert.Empty(mErrors);
+			Assert.Empty(Exceptions);
 		}
 		[Fact]
 		public void MovingIntoTheLaneOfARivalJustAheadSlowsThePonyAndRaceFasterSpeedsItUp()
@@ -251,7 +245,7 @@ namespace Game.Tests
 			Assert.True(GoesTo(GameSceneId.Map));
 			Assert.Equal(1f, Time.timeScale);
 			Assert.True(Root.GetComponent<Collider>().enabled);
-			Assert.Empty(mErrors);
+			Assert.Empty(Exceptions);
 		}
 
 		[Fact]

@@ -10,9 +10,7 @@ namespace Game.Tests
 
 		void GoToShower()
 		{
-			MapTests.EnterMap(GameMainController.SharedController);
-			Click("Building_Shower");
-			Assert.True(GoesTo(GameSceneId.Shower));
+			EnterThrough("Building_Shower", GameSceneId.Shower);
 			PlayerLoop.RunFrames(30);
 			Shower = GameShowerSceneManager.SharedShowerController;
 		}

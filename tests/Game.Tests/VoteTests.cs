@@ -8,15 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The contest, reached from the map's Building_Vote after dress-up: the jury's rounds, the award, the end popup.</summary>
-	public class VoteTests : GameTest
+	public class VoteTests : LoggedGameTest
 	{
-		readonly List<string> mErrors = new List<string>();
-		readonly List<string> mLog = new List<string>();
-
-		public VoteTests()
-		{
-			Application.logMessageReceived += (c, s, t) => { mLog.Add(c); if (t == LogType.Exception) mErrors.Add(c + "\n" + s); };
-		}
 
 		static string Sprite(string pName) { return GameObject.Find(pName).GetComponent<UISprite>().spriteName; }
 
@@ -94,11 +87,11 @@ namespace Game.Tests
 			Assert.True(AwardToPopup());
 			Assert.Equal(Localization.Get("txt_vote_overword"), Text("Word"));
 			// The popup opens with its event and grows in, music on or off.
-			Assert.Contains(mLog, l => l.Contains("Cotnest_EndScenePopUp_Open"));
+			Assert.Contains(Log, l => l.Contains("Cotnest_EndScenePopUp_Open"));
 			Assert.Equal(Vector3.one.ToString(), GameObject.Find("Panel").transform.localScale.ToString());
 			Click("Home");
 			Assert.True(GoesTo(GameSceneId.Map));
-			Assert.Empty(mErrors);
+			Assert.Empty(Exceptions);
 		}
 
 		[Fact]
@@ -116,7 +109,7 @@ namespace Game.Tests
 			Assert.DoesNotContain(hearts, h => h.spriteName == "heart2");
 			// The player's pony stands last of the three, under its own name.
 			Assert.Equal(GameData.SharedData.getCurRoleName(), Text("Score_2/name"));
-			Assert.Empty(mErrors);
+			Assert.Empty(Exceptions);
 		}
 
 		[Fact]
@@ -150,7 +143,7 @@ namespace Game.Tests
 			// a third win in a row is never given.
 			Assert.True(results[0] && results[1]);
 			Assert.Contains(false, results.Skip(2));
-			Assert.Empty(mErrors);
+			Assert.Empty(Exceptions);
 		}
 
 		[Fact]
