@@ -34,6 +34,7 @@ namespace Game.Tests
 		static void RubMiddle(string tool, float seconds) { Rub(tool, new[] { OnScreen(Body) }, seconds); }
 
 		static readonly Vector3 Body = new Vector3(0f, 0.6f, 0f);
+		static readonly Vector2 Withers = new Vector2(700f, 450f);   // the pony's back, on a path from the tools beyond every bubble's reach
 
 		void CombAllLeaves() { for (int i = 0; i < 7; i++) if (GameObject.Find("Leaf_" + i) != null) { GameHost.Drag(GameHost.Find("Tool_Comb"), GameHost.Find("Leaf_" + i)); PlayerLoop.RunSeconds(1f); } }
 
@@ -126,20 +127,24 @@ namespace Game.Tests
 		}
 	
 		[Fact]
-		public void TheShampooWorksOnlyOnRisenBubblesAndTheNozzleOnlyOnceTheyAreRinsedAway()
+		public void TheShampooWorksOnlyOnRisenBubblesAndTheNozzleOnlyOnceTheyAreRinsedAwayThenTheBackButtonLeaves()
 		{
 			GoToShower();
 			CombAllLeaves();
-			RubMiddle("Tool_Shampoo", 1f);
+			Rub("Tool_Shampoo", new[] { Withers }, 1f);
 			Assert.Equal(0f, Shower.shampooProgressValue);
+			RubMiddle("Tool_Shampoo", 1f);
+			Assert.True(Shower.OpenBubbleCount() > 0);   // the pony's middle foams
 			Rub("Tool_Shampoo", 1.5f);
 			Assert.True(Shower.shampooMessionCompleteStatus);
 			Assert.True(Shower.OpenBubbleCount() > 0);
-			RubMiddle("Tool_Nozzle", 1f);
+			Rub("Tool_Nozzle", new[] { Withers }, 1f);
 			Assert.Equal(0f, Shower.nozzleProgressValue);
 			Rub("Tool_Nozzle", 1.5f);
 			Assert.True(Shower.nozzleMessionCompleteStatus);
 			Assert.Equal(0, Shower.OpenBubbleCount());
+			Click("Button_Sprite_Back");
+			Assert.True(GoesTo(GameSceneId.Map));
 		}
 
 		[Fact]
