@@ -15,7 +15,6 @@ public class GameCoverShootSceneManager : GameSceneManagerBase
 	private const int ShotCount = 3;			// 截图数量，与选择界面的三张图对应
 	private const float ShotInterval = 0.5f;	// 两次截图之间换姿势的时间
 
-	private PlayStatus mPlayStatus;
 	private CoverSceneSelectBestCoverUI mSelectUI;		// 选择最佳封面的界面
 	private TallenorRoleIdleAnimationPlayer mCharacterAnimationPlayer;
 	private List<Texture> mShots = new List<Texture>();
@@ -69,15 +68,7 @@ public class GameCoverShootSceneManager : GameSceneManagerBase
 	protected override void PlayStart()
 	{
 		base.PlayStart();
-
-		mPlayStatus = PlayStatus.Play;
 		StartCoroutine(TakeShots());
-	}
-
-	protected override void PlayEnd()
-	{
-		mPlayStatus = PlayStatus.None;
-		base.PlayEnd();
 	}
 
 	// 拍摄三张截图，每张之间小马换一个姿势
@@ -101,19 +92,19 @@ public class GameCoverShootSceneManager : GameSceneManagerBase
 
 	private void OnSelectClicked(GameObject pButton)
 	{
-		if (mPlayStatus != PlayStatus.Play) { return; }
+		if (mSceneStatus != SceneStatus.ScenePlay) { return; }
 		StartCoroutine(mSelectUI.HideSelectUI());
 	}
 
 	private void OnDownloadClicked(GameObject pButton)
 	{
-		if (mPlayStatus != PlayStatus.Play) { return; }
+		if (mSceneStatus != SceneStatus.ScenePlay) { return; }
 		mSelectUI.SaveSlectPci();
 	}
 
 	private void OnSureClicked(GameObject pButton)
 	{
-		if (mPlayStatus != PlayStatus.Play) { return; }
+		if (mSceneStatus != SceneStatus.ScenePlay) { return; }
 		EnterGameScene(GameSceneId.Map);
 	}
 
@@ -124,18 +115,11 @@ public class GameCoverShootSceneManager : GameSceneManagerBase
 		{
 			return true;
 		}
-		if (mPlayStatus != PlayStatus.Play)
+		if (mSceneStatus != SceneStatus.ScenePlay)
 		{
 			return false;
 		}
 		EnterGameScene(GameSceneId.Map);
 		return true;
-	}
-
-	private enum PlayStatus
-	{
-		None,
-
-		Play,
 	}
 }

@@ -9,7 +9,6 @@ using RenreRia.SceneManagement;
 [AddComponentMenu("Game/Global/Scene Manager - Photo")]
 public class GamePhotoSceneManager : GameSceneManagerBase
 {
-	private PlayStatus mPlayStatus;
 	private Texture2D mPhotoTexture;		// 读取的照片
 
 	protected override void InitSceneElementTypes()
@@ -47,23 +46,11 @@ public class GamePhotoSceneManager : GameSceneManagerBase
 		base.CleanUI();
 	}
 
-	protected override void PlayStart()
-	{
-		base.PlayStart();
-		mPlayStatus = PlayStatus.Play;
-	}
-
-	protected override void PlayEnd()
-	{
-		mPlayStatus = PlayStatus.None;
-		base.PlayEnd();
-	}
-
 	protected override bool AllowUITouch
 	{
 		get
 		{
-			return mPlayStatus == PlayStatus.Play && base.AllowUITouch;
+			return mSceneStatus == SceneStatus.ScenePlay && base.AllowUITouch;
 		}
 	}
 
@@ -74,18 +61,11 @@ public class GamePhotoSceneManager : GameSceneManagerBase
 		{
 			return true;
 		}
-		if (mPlayStatus != PlayStatus.Play)
+		if (mSceneStatus != SceneStatus.ScenePlay)
 		{
 			return false;
 		}
 		EnterGameScene(GameSceneId.Map);
 		return true;
-	}
-
-	private enum PlayStatus
-	{
-		None,
-
-		Play,
 	}
 }
