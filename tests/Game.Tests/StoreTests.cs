@@ -23,9 +23,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ChoosingAnOwnedPonySelectsItAndReturnsToTheMap()
+		public void ThePonyAlreadyChosenStays_AnotherOwnedPonyIsChosenAndReturnsToTheMap()
 		{
 			EnterRoleSelection();
+			Assert.Equal(0, GameData.SharedData.CurSelectRoleIndex);
+			Click("Role_0");
+			PlayerLoop.RunFrames(200);
+			Assert.Equal(GameSceneId.RoleSelection, Controller.CurrentSceneId);
 			Assert.Equal(0, GameData.SharedData.CurSelectRoleIndex);
 			Click("Role_2");
 			Assert.True(GoesTo(GameSceneId.Map));
