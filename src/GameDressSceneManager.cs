@@ -1364,6 +1364,10 @@ public class GameDressSceneManager : GameSceneManagerBase
         else
         {
             mCurrDressUICategoryStepIndex--;
+            while (mCurrDressUICategoryStepIndex >= 0 && !mDressUICategoryStepDatas[mCurrDressUICategoryStepIndex].HasAvailableIconItemData)
+            {
+                mCurrDressUICategoryStepIndex--;
+            }
             // Going back before the first step leaves for the map, the same way finishing the last
             // step does.
             if (mCurrDressUICategoryStepIndex < 0)
@@ -1376,8 +1380,8 @@ public class GameDressSceneManager : GameSceneManagerBase
         }
 
         List<TallenorUIDressCategoryData> lUICategoryDatas = mDressUICategoryStepDatas[mCurrDressUICategoryStepIndex].AvailableUICategoryDatas;
-        // InitUICategoryStepData only keeps a step that has available icons, so this step is
-        // expected to have at least one category.
+        // Steps without available icons are skipped going forward (InitUICategoryStepData) and
+        // going back (above), so this step has at least one category.
         mCurrUICategoryData = lUICategoryDatas[0];
         mCurrSelectedCategoryButton = null;
         mPlayStatus = PlayStatus.DressIconPrepare;
