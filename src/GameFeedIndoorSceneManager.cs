@@ -1553,7 +1553,7 @@ public class GameFeedIndoorSceneManager : GameFeedSceneManagerBase
 
     protected override void OnFeedPromptWillHide(GameFeedCategory pCategory)
     {
-        base.OnFeedPromptWillShow(pCategory);
+        base.OnFeedPromptWillHide(pCategory);
         if (pCategory == GameFeedCategory.Sleep)
         {
             if (mSleepTipsController != null)
