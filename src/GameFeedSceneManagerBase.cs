@@ -428,7 +428,7 @@ public abstract class GameFeedSceneManagerBase : GameSceneManagerBase
             mRoleShadow.transform.localScale = mShadowScale;
         }
 
-        mStrengthController.AllowAutoReducePower = false;
+        mStrengthController.AllowAutoReducePower = true;
 
         mDressController.StopCharacterIdleAnimation(true);
 

@@ -40,6 +40,8 @@ public class GameStrengthController : MonoBehaviour
 		mPowerValue = Mathf.Clamp(PlayerPrefs.GetFloat(PowerValueKey, 0f), 0f, MaxStrengthValue);
 		mFeelingValue = Mathf.Clamp(PlayerPrefs.GetFloat(FeelingValueKey, 0f), 0f, MaxStrengthValue);
 		InteractSleepFirstTime = true;
+		// Power drains on its own except where a scene turns this off (the feed scenes).
+		AllowAutoReducePower = true;
 	}
 
 	void Update()

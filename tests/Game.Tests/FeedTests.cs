@@ -106,7 +106,10 @@ namespace Game.Tests
 			CollectBubbles();
 			Click("Common_Map");
 			Assert.True(GoesTo(GameSceneId.Map));
-			Assert.Equal(35f, Strength.CurrentPowerValue);
+			float power = Strength.CurrentPowerValue;
+			Assert.InRange(power, 34f, 35f);
+			PlayerLoop.RunSeconds(5);
+			Assert.True(Strength.CurrentPowerValue < power);
 		}
 	
 		static GameFeedDragFrameButton Item(string name) { return GameHost.Find(name).GetComponent<GameFeedDragFrameButton>(); }

@@ -80,7 +80,7 @@ namespace Game.Tests
 		{
 			ToRace();
 			Assert.True(Until(() => Status == "CountDownFlow"));
-			Assert.Equal(100f, GameStrengthController.SharedController.CurrentPowerValue);
+			Assert.InRange(GameStrengthController.SharedController.CurrentPowerValue, 99f, 100f);
 			Assert.True(Until(() => Status == "RaceFlow"));
 			Assert.Equal(0f, GameStrengthController.SharedController.CurrentPowerValue);
 			Assert.Equal("race_go", GameObject.Find("Label - CountDown").GetComponent<UISprite>().spriteName);
