@@ -1635,8 +1635,8 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
 			return false;
 		}
 		
-		// This throws if no clip has been assigned yet.
-		if(GetComponent<AudioSource>().clip.name != pBgMusicName.BgMusicName)
+		// With no clip assigned yet, nothing is playing.
+		if(GetComponent<AudioSource>().clip == null || GetComponent<AudioSource>().clip.name != pBgMusicName.BgMusicName)
 		{
 			return false;
 		}
