@@ -1055,7 +1055,7 @@ public class GameMapSceneManager : GameSceneManagerBase
 
 	/// <summary>
 	/// Input is blocked first, so a second tap cannot start another flight. For the store, the flow
-	/// stops here when the limit check refuses, and the status stays None.
+	/// stops here when the limit check refuses, and the status returns to Play.
 	/// </summary>
 	private IEnumerator SwitchEnterNextScene(GameMainMapBuildingData pData)
 	{
@@ -1068,7 +1068,10 @@ public class GameMapSceneManager : GameSceneManagerBase
 			}));
 
 			if (!canEntered)
+			{
+				this.mPlayStatus = GameMapSceneManager.PlayStatus.Play;
 				yield break;
+			}
 		}
 		mGameMainController.ShowOrHideAppShelf(false);
 		if (this.mGameMainController.MusicIsOn)
