@@ -401,7 +401,7 @@ public class GameRoleSelectionSceneManager : GameSceneManagerBase
     /// </summary>
     private IEnumerator changeDress(int pRoleIndex)
     {
-        if (mData.CurSelectRoleIndex != pRoleIndex)
+        if (mData.CurSelectRoleIndex != pRoleIndex && roleSelectEffect != null)
         {
             // While set, taps, pony presses and button clicks are ignored, so a second selection
             // cannot start mid-change.
