@@ -28,6 +28,9 @@ public class GameSceneContentAutoEvade : MonoBehaviour
 		if ( evadedRootTrans == null ) {
 			EvadedRootTrans = transform;
 		}
+		else {
+			EvadedRootTrans = evadedRootTrans;
+		}
 	}
 	
 	/// <summary>
