@@ -588,7 +588,7 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase
 			EnterGameScene(GameSceneId.Map);
 			break;
 		case GameButtonId.Common_Store:
-			GameObject storeObj = Instantiate(Resources.Load(mainStoreObjectPrefabName)) as GameObject;
+			StartCoroutine(UpdateProductInfosAndEnterMainStore());
 			break;
 		// A mini store purchase unlocks the scene at once. The locked duration timer is ended and
 		// an unlocked one started, so the "_duration_unlocked" timer that PlayEnd ends has been
