@@ -19,6 +19,8 @@ public class GameShowerToolLockController : MonoBehaviour
 	/// </summary>
 	private bool mIsNeedCheck = true;
 
+	private bool mIsUnlocked = false;
+
 	private void Start()
 	{
 		mData = GameData.SharedData;
@@ -37,7 +39,10 @@ public class GameShowerToolLockController : MonoBehaviour
 
 	private void RefreshRV()
 	{
-		mIsNeedCheck = true;
+		if (!mIsUnlocked)
+		{
+			mIsNeedCheck = true;
+		}
 	}
 
 	/// <summary>
@@ -94,6 +99,7 @@ public class GameShowerToolLockController : MonoBehaviour
 	{
 		if (pIsSucces) 
 		{
+			mIsUnlocked = true;
 			mIsNeedCheck = false;
 			mGetFreeObj.SetActive (false);
 			mLockObj.SetActive (false);

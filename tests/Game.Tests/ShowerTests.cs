@@ -108,6 +108,10 @@ namespace Game.Tests
 			Click("Lock_GetFree");
 			Assert.True(Until(() => !lockObj.Find("Lock_GetFree").gameObject.activeSelf, 60));
 			Assert.False(lockObj.Find("Lock_Store").gameObject.activeSelf);
+			// It stays lifted when the ad's readiness changes later.
+			TabTale.Plugins.PSDK.PsdkStandIn.SetRewardedAdReady(false);
+			PlayerLoop.RunFrames(2);
+			Assert.False(lockObj.Find("Lock_Store").gameObject.activeSelf);
 		}
 
 		[Fact]
