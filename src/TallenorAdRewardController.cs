@@ -410,13 +410,17 @@ public class TallenorAdRewardController : MonoBehaviour {
 			// Flags are cleared just before showing, so a result left over from an earlier ad
 			// cannot end the wait in PlayRewardVideo.
 			ResetRvAdsStatus();
-			// If ShowAd fails, no close event arrives and PlayRewardVideo keeps waiting.
+			// If ShowAd fails, no close event arrives, so the result is reported here as not rewarded.
 			if(!_rewardedAdsService.ShowAd())
+			{
+				OnRewardedVideoClosedWithResult(false);
 				return;
+			}
 		}
 		else
 		{
 			Debug.Log("RewardedAd  not ready !!");
+			OnRewardedVideoClosedWithResult(false);
 		}
 	}
 
@@ -620,8 +624,11 @@ public class TallenorAdRewardController : MonoBehaviour {
 	public 	void showPopUp(System.Action finishDelegate = null)
 	{
 
-		// While a session start run is active, new calls are ignored, and so is their delegate.
+		// While a session start run is active, new calls only add their delegate to that run.
 		if (_showSessionStartCoroInProgress) {
+			if (finishDelegate != null) {
+				_finishDelegates.Add(finishDelegate);
+			}
 			return;
 		}
 		_showSessionStartCoroInProgress = true;
