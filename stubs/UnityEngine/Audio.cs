@@ -6,7 +6,6 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		int mSamples, mChannels = 1, mFrequency = 44100;
-		bool mStream;
 
 		AudioClip() { }
 
@@ -14,7 +13,7 @@ namespace UnityEngine
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
 			if (lengthSamples < 0 || channels < 1 || frequency < 1) throw new ArgumentException("Invalid AudioClip length, channels or frequency");
-			return new AudioClip { name = name, mSamples = lengthSamples, mChannels = channels, mFrequency = frequency, mStream = stream };
+			return new AudioClip { name = name, mSamples = lengthSamples, mChannels = channels, mFrequency = frequency };
 		}
 
 		public float length { get { return mFrequency > 0 ? (float)mSamples / mFrequency : 0f; } }
