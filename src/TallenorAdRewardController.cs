@@ -648,8 +648,6 @@ public class TallenorAdRewardController : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 
-		String _wantedLocation = "sessionStart";
-		IPsdkLocationManagerService _locationMgrService = PSDKMgr.Instance.GetLocationManagerService();
 		float pTimeUse = 0;
 
 		// Retries every second with no limit, so the finish delegates wait until the location
