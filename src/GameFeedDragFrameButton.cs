@@ -55,6 +55,7 @@ public class GameFeedDragFrameButton: GameUIDragButton {
                 // Counts above 99, including int.MaxValue, read "99+".
                 CountLabel.text = (value == int.MaxValue || value > 99) ? "99+" : value.ToString();
                 CountLabel.gameObject.SetActive(ShowRemainingCount);
+            }
 
                 // Reset on each set, so IsGetFreeShowing is true only while the free badge is
                 // actually shown.
@@ -105,7 +106,6 @@ public class GameFeedDragFrameButton: GameUIDragButton {
                         }
                     }
                 }
-            }
         }
         get {
             return mRemainingCount;
