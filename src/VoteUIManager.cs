@@ -359,11 +359,8 @@ public class VoteUIManager : MonoBehaviour {
 		// totalselecttime is 1-based: the first vote fills heart index 0.
 		if (mHeartProgressList.Count >= totalselecttime) {
 			mHeartProgressList [totalselecttime - 1].spriteName = "heart2";
+			GenerEffect (gameObject, mHeartProgressList [totalselecttime - 1].transform.position);
 		}
-
-		// This index is not checked against the list, so totalselecttime has to be between 1 and
-		// the number of hearts.
-		GenerEffect (gameObject, mHeartProgressList [totalselecttime - 1].transform.position);
 
 		mSwitchToAwardBut.SetActive (false);
 	}
