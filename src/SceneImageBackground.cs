@@ -88,6 +88,7 @@ class SceneImageBackground
 			yield break;
 		}
 		
+		LinkedListNode<CocoAssetRefData> lLoadingNode = mLinkedAssetDataNode;
 		CocoAssetRefData backgroundData = mLinkedAssetDataNode.Value;
 		if ( backgroundData == null ) {
 			yield break;
@@ -99,7 +100,8 @@ class SceneImageBackground
 			yield return new WaitForEndOfFrame();
 		}
 		
-		if ( !mIsCleaned ) {
+		// A switch to another node during the wait leaves the picture to that node's own load.
+		if ( !mIsCleaned && lLoadingNode == mLinkedAssetDataNode ) {
 			UpdateBackgroundTexture();
 		}
 

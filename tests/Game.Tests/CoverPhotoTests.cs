@@ -110,5 +110,24 @@ namespace Game.Tests
 			PlayerLoop.RunFrames(10);
 			Assert.Null(texture.mainTexture);
 		}
+
+		[Fact]
+		public void BackgroundSwitchedBeforeItsDownloadEndsUsesTheNewPictureOnceAndReleasesItOnClean()
+		{
+			var texture = Ui("Background", GameHost.Find("UI Root").transform, typeof(UITexture)).GetComponent<UITexture>();
+			var path = Path.Combine(Application.temporaryCachePath, "bg_castle.png");
+			File.WriteAllBytes(path, new Texture2D(5, 2).EncodeToPNG());
+			var castle = new LinkedList<CocoAssetRefData>().AddFirst(new TallenorTextureRefData("file://" + path, -1));
+			Assert.True(PlayerLoop.RunUntil(() => castle.Value.IsDownloaded, 100));
+			var background = NewBackground(texture, "bg_meadow.png", 3);
+			Background.GetMethod("SwitchLinkedAssetDataNode").Invoke(background, new object[] { castle });
+			PlayerLoop.RunFrames(10);
+			var picture = texture.mainTexture;
+			Assert.Equal(5, picture.width);
+
+			Clean(background);
+			PlayerLoop.Frame();
+			Assert.True(picture == null);
+		}
 	}
 }
