@@ -75,12 +75,17 @@ namespace Game.Tests
 
 		static readonly Type Background = typeof(GameMainController).Assembly.GetType("SceneImageBackground");
 
-		object NewBackground(UITexture texture, string file, int width)
+		/// <summary>A list node holding a blank picture of the given width, saved as a local file and downloading from it.</summary>
+		static LinkedListNode<CocoAssetRefData> NewNode(string file, int width)
 		{
 			var path = Path.Combine(Application.temporaryCachePath, file);
 			File.WriteAllBytes(path, new Texture2D(width, 2).EncodeToPNG());
-			var node = new LinkedList<CocoAssetRefData>().AddFirst(new TallenorTextureRefData("file://" + path, -1));
-			return Activator.CreateInstance(Background, texture, node);
+			return new LinkedList<CocoAssetRefData>().AddFirst(new TallenorTextureRefData("file://" + path, -1));
+		}
+
+		object NewBackground(UITexture texture, string file, int width)
+		{
+			return Activator.CreateInstance(Background, texture, NewNode(file, width));
 		}
 
 		static void Clean(object background) { Background.GetMethod("CleanBackground").Invoke(background, null); }
@@ -115,9 +120,7 @@ namespace Game.Tests
 		public void BackgroundSwitchedBeforeItsDownloadEndsUsesTheNewPictureOnceAndReleasesItOnClean()
 		{
 			var texture = Ui("Background", GameHost.Find("UI Root").transform, typeof(UITexture)).GetComponent<UITexture>();
-			var path = Path.Combine(Application.temporaryCachePath, "bg_castle.png");
-			File.WriteAllBytes(path, new Texture2D(5, 2).EncodeToPNG());
-			var castle = new LinkedList<CocoAssetRefData>().AddFirst(new TallenorTextureRefData("file://" + path, -1));
+			var castle = NewNode("bg_castle.png", 5);
 			Assert.True(PlayerLoop.RunUntil(() => castle.Value.IsDownloaded, 100));
 			var background = NewBackground(texture, "bg_meadow.png", 3);
 			Background.GetMethod("SwitchLinkedAssetDataNode").Invoke(background, new object[] { castle });
